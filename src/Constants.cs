@@ -5,7 +5,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 {
     public sealed class Constants
     {
-        public static string DeviceNameForDemoMode { get; } = Strings.Simulated + nameof(RFSA);
+        public static string DeviceNameForDemoMode { get; } = Strings.Simulated + "RFSA";
         public const string InstrumentFolder = "Instr Settings";
         public const string OptionStringForDebug = "RFmxSetup=SpecialClient:1; SessionAccess:1";
         public const string OptionStringForStandAlone = "RFmxSetup=SpecialClient:1; SessionAccess:0";

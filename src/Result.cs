@@ -50,8 +50,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// <returns>true if so, false if not</returns>
         public bool IsSnapshot()
         {
-            // Any result type other than Scalar counts as a snapshot.
-            return ResultType != ResultType.Scalar;
+            // Any result type other than the active result counts as a snapshot.
+            return ResultType != ResultType.ActiveResult;
         }
 
         /// <summary>

@@ -1,3 +1,5 @@
+using NationalInstruments.InstrumentFramework.RFSigAn;
+
 namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Capabilities
 {
     /// <summary>

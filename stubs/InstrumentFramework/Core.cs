@@ -1,0 +1,110 @@
+// Stand-in for the host framework's core contracts (units, formatting, capabilities, errors and
+// notifications): the members that the plug-in calls or implements.
+using System;
+
+namespace NationalInstruments.InstrumentFramework
+{
+    /// <summary>How a double is shown; the project uses several spellings of the same modes.</summary>
+    public enum DoubleFormattingMode
+    {
+        SignificantDigits = 0,
+        DigitsAfterDecimal = 1,
+        NumberOfDigits = DigitsAfterDecimal,
+        FixedDigits = DigitsAfterDecimal,
+        UseDecimalPlaces = DigitsAfterDecimal,
+        Decimal = DigitsAfterDecimal,
+        SmartDigits = 2,
+        SmartPrecision = SmartDigits,
+        Automatic = SmartDigits,
+    }
+
+    public enum MetricValueFormat
+    {
+        Nominal,
+        FloorWithPlusSign,
+    }
+
+    public interface IUnits
+    {
+        string UnitsLabel { get; }
+
+        string FormattedUnits { get; }
+    }
+
+    /// <summary>A device's capabilities, as the attribute state checkers read them.</summary>
+    public interface IDeviceCapabilities
+    {
+        RFSigAn.IAmplitudeCapabilities AmplitudeCapabilities { get; }
+
+        RFSigAn.IBandwidthCapabilities BandwidthCapabilities { get; }
+
+        RFSigAn.IFrequencyCapabilities FrequencyCapabilities { get; }
+
+        RFSigAn.ISystemCapabilities SystemCapabilities { get; }
+
+        RFSigAn.IMultiPointNoiseCalibrationCapabilities MultiPointNoiseCalibrationCapabilities { get; }
+    }
+
+    public interface IInstrumentInformation
+    {
+    }
+
+    public interface IErrorInformation
+    {
+        string Title { get; }
+
+        string ShortDescription { get; }
+
+        string LongDescription { get; }
+
+        int Code { get; }
+    }
+
+    public delegate IErrorInformation TranslateErrorDelegate(Exception error, string title, IInstrumentInformation instrumentInformation);
+
+    public interface IExceptionTranslator
+    {
+        TranslateErrorDelegate ErrorDelegate { get; }
+
+        bool CanTranslate(Exception error);
+
+        NotificationIdentifier NotificationIdentifier(Exception error);
+    }
+
+    /// <summary>Names one kind of notification; equal when the names are equal.</summary>
+    public sealed record NotificationIdentifier(string Name);
+
+    public static class Notifications
+    {
+        public static NotificationIdentifier DriverExceptionNotificationID { get; } = new NotificationIdentifier(nameof(DriverExceptionNotificationID));
+    }
+}
+
+namespace NationalInstruments.InstrumentFramework.RFSigAn
+{
+    public interface IDeviceCapabilities : InstrumentFramework.IDeviceCapabilities
+    {
+    }
+
+    public interface IMeasurementResultsFormatter
+    {
+    }
+}
+
+namespace NationalInstruments.InstrumentFramework.Debug
+{
+    [Flags]
+    public enum MonitorModeExceptionFlags
+    {
+        None = 0,
+        ForceRetry = 1,
+        ForceReset = 2,
+    }
+
+    public class DebugControllerModeNotSupportedException : Exception
+    {
+        public DebugControllerModeNotSupportedException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,103 @@
+// Stand-in for the host framework's settings-panel contracts: the tier-1/tier-2 panel builder
+// interfaces that a mode's settings panel is laid out through, and the view-model attributes
+// they return (plain records of what they show).
+using System;
+using System.Collections.Generic;
+
+namespace NationalInstruments.InstrumentFramework
+{
+    public interface IViewModelAttribute
+    {
+        string Label { get; }
+
+        IEnumerable<IViewModelAttribute> Children { get; }
+    }
+
+    public interface IGroupViewModelAttribute : IViewModelAttribute
+    {
+    }
+
+    public interface IAttributeUpdateStrategy
+    {
+    }
+
+    /// <summary>A view-model attribute: an attribute, or a group with its children.</summary>
+    public class ViewModelAttribute : IGroupViewModelAttribute
+    {
+        public ViewModelAttribute(IAttribute attribute, IViewModelAttribute parent)
+        {
+            Attribute = attribute;
+            Label = attribute?.Label;
+            Parent = parent;
+        }
+
+        public ViewModelAttribute(string label, IEnumerable<IViewModelAttribute> children)
+        {
+            Label = label;
+            Children = children;
+        }
+
+        public IAttribute Attribute { get; }
+
+        public IViewModelAttribute Parent { get; }
+
+        public string Label { get; }
+
+        public IEnumerable<IViewModelAttribute> Children { get; } = Array.Empty<IViewModelAttribute>();
+    }
+}
+
+namespace NationalInstruments.InstrumentFramework.RFSigAn
+{
+    public interface IRepeatedAttributesCollection
+    {
+    }
+
+    public interface IInstrumentPanelsTierTwoListItem
+    {
+    }
+
+    public interface ISettingsPanelViewModelAttributeBuilder
+    {
+    }
+
+    public static class ViewModelAttributeListCreators
+    {
+    }
+
+    public delegate IEnumerable<IViewModelAttribute> ViewModelAttributeListCreatorDelegate();
+
+    public interface ISettingsPanelBuilder
+    {
+        IAttributeUpdateStrategy UpdateStrategy { get; }
+
+        void CreateDeembeddingPopup(EnumAttribute<RF.Port> selectedPortAttribute, EnumAttribute<string> activeTableNameAttribute, bool isInterpolationTypeSupported);
+    }
+
+    public interface ITierOneSettingsPanelBuilder
+    {
+        IEnumerable<IViewModelAttribute> CreateViewModelAttributesFromTags(IEnumerable<IEnumerable<string>> tags, Dictionary<string, IDriverAttribute> attributeDictionary);
+
+        IViewModelAttribute CreateHeaderViewModelAttributeFromTag(string tag, Dictionary<string, IDriverAttribute> attributeDictionary);
+    }
+
+    public interface ITierTwoSettingsPanelBuilder : ISettingsPanelBuilder
+    {
+        IEnumerable<IViewModelAttribute> CreateViewModelAttributesFromTags(IEnumerable<string> tags, Dictionary<string, IDriverAttribute> attributeDictionary);
+
+        IEnumerable<IViewModelAttribute> CreateGroupWithAttributes(string groupName, IEnumerable<IViewModelAttribute> attributes);
+
+        IEnumerable<IViewModelAttribute> CreateGroupViewModelAttributes(Dictionary<string, IDriverAttribute> attributeDictionary, Dictionary<string, IList<string>> tagsByGroup);
+
+        IEnumerable<IViewModelAttribute> CreateAutoCompositeViewModelAttributes(Dictionary<string, IDriverAttribute> attributeDictionary, IEnumerable<(string, string)> autoAndValueTags);
+
+        IEnumerable<IViewModelAttribute> CreateViewModelAttributesFromCollection(string indexTag, Dictionary<string, IRepeatedAttributesCollection> attributeCollectionDictionary, IEnumerable<string> tags);
+
+        IEnumerable<IViewModelAttribute> CreateAutoCompositeViewModelAttributesFromCollection(Dictionary<string, IRepeatedAttributesCollection> attributeCollectionDictionary, string indexTag, IEnumerable<(string, string)> autoAndValueTags);
+    }
+
+    public interface IModeSettingsPanel
+    {
+        string ModeName { get; }
+    }
+}
