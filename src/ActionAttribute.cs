@@ -1,4 +1,3 @@
-using NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Widgets;
 using System;
 using System.Collections.Generic;
 
@@ -8,7 +7,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
     /// Front-panel action wired to the RFmx attribute model; it has no driver value of its own, so
     /// configure, query and reset are no-ops.
     /// </summary>
-    public class ActionAttribute : InstrumentFramework.RFSigAn.ActionAttribute
+    public class ActionAttribute : InstrumentFramework.RFSigAn.ActionAttribute, InstrumentFramework.RFSigAn.IDriverAttribute
     {
         /// <summary>
         /// Standalone access is fixed at None, so the action is reachable only through the
@@ -57,12 +56,14 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
         private IStateChecker StateChecker { get; set; }
 
-        public void Configure(IDriverOperations driverOperations, IChannelParameters channelParameters = null)
+        public void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameters = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
 
-        public void Query(IDriverOperations driverOperations, IChannelParameters channelParameters = null)
+        public void Query(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameters = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
 
         public IDriverAttribute Duplicate()
@@ -70,8 +71,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             throw new NotImplementedException();
         }
 
-        public void QueryUnvalidated(IDriverOperations driverOperations)
+        public void QueryUnvalidated(InstrumentFramework.IDriverOperations hostDriverOperations)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
 
         public void QueryAuthorship(InstrumentFramework.RFSigAn.IDriverOperations driverOperations)
@@ -83,8 +85,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             return StateChecker.GetAttributesCausingVisibilityChange(attributes);
         }
 
-        public void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, IDriverOperations driverOperations)
+        public void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, InstrumentFramework.IDriverOperations hostDriverOperations)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
 
         /// <summary>

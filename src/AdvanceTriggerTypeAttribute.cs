@@ -38,8 +38,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             MarkClean();
         }
 
-        public override void Configure(IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public override void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             base.Configure(driverOperations, channelParameter);
             // Digital Edge needs a source; one is supplied only if the user has not already
             // authored it.

@@ -31,7 +31,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// <summary>
         /// Returns attribute with the given tag and selector string
         /// </summary>
-        public static NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute GetAttributeFromTagAndSelectorString(IEnumerable<NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute> attributes, string tagName, IDictionary<string, int> selectorStringDictionary)
+        public static NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute GetAttributeFromTagAndSelectorString(this IEnumerable<NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute> attributes, string tagName, IDictionary<string, int> selectorStringDictionary)
         {
             // Every attribute in the collection must implement IRFmxAttribute, or the cast throws.
             // The dictionary match is a subset match, as CompareRfmxSelectorString describes.

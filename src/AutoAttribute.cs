@@ -20,8 +20,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             MarkClean();
         }
 
-        public override void Configure(IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public override void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             // False writes nothing; the dependent attribute keeps whatever value it has.
             if (CurrentValue)
             {
@@ -47,8 +48,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
         }
 
-        public override void Query(IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public override void Query(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             // Unavailable toggles keep their current value.
             if (!Available)
             {

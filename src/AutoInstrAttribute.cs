@@ -22,8 +22,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             MarkClean();
         }
 
-        public override void Configure(IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public override void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             // True resets the dependent instrument property to its default; false leaves it
             // untouched.
             if (CurrentValue)
@@ -36,8 +37,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
         }
 
-        public override void Query(IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public override void Query(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             if (!Available)
             {
                 return;
@@ -69,8 +71,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// Unvalidated queries behave the same as validated ones here, because authorship has no
         /// desired/actual split.
         /// </summary>
-        public override void QueryUnvalidated(IDriverOperations driverOperations)
+        public override void QueryUnvalidated(InstrumentFramework.IDriverOperations hostDriverOperations)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             this.Query(driverOperations);
         }
     }

@@ -16,8 +16,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
         protected IDoubleAttribute MeasurementIntervalAttribute { get; }
 
-        public override void Configure(IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public override void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             if (CurrentValue)
             {
                 // Zero is passed as the bandwidth; the bandwidth subclass supplies a real value
@@ -41,16 +42,19 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// Nothing to read back, because the flag only triggers the action and is never stored in
         /// the driver.
         /// </summary>
-        public override void Query(IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public override void Query(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
 
-        public override void QueryUnvalidated(IDriverOperations driverOperations)
+        public override void QueryUnvalidated(InstrumentFramework.IDriverOperations hostDriverOperations)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
 
-        public override void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, IDriverOperations driverOperations)
+        public override void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, InstrumentFramework.IDriverOperations hostDriverOperations)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
     }
 }

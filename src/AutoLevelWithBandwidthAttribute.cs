@@ -13,8 +13,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             _measurementBandwidthAttribute = measurementBandwidthAttribute;
         }
 
-        public override void Configure(IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public override void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             if (CurrentValue)
             {
                 try

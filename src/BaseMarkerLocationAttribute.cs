@@ -23,18 +23,18 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         private bool _isAuthored;
         private bool _pendingReset;
 
-        public abstract void Configure(IDriverOperations driverOperations, IChannelParameters channelParameter = null);
+        public abstract void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null);
 
-        public abstract void Query(IDriverOperations driverOperations, IChannelParameters channelParameter = null);
+        public abstract void Query(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null);
 
         public abstract void CheckState(IEnumerable<IDriverAttribute> attributes, IDeviceCapabilities deviceCapabilities);
 
         public abstract void ResetAttribute();
 
-        public abstract void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, IDriverOperations driverOperations);
+        public abstract void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, InstrumentFramework.IDriverOperations hostDriverOperations);
 
         protected BaseMarkerLocationAttribute(AttributeAccess controllerModeAccess, UpdateBehavior updateBehavior, int identifier, ISelectorStringBuilder selectorStringBuilder, bool configureToRFmx, string label, string tag, string grouping, double value, IRangeChecker<double> rangeChecker, string markerTypeTag, int markerTypeValueDeterminingInvisibility, string markerTraceTag, IDictionary<long, string> markerTraceToTraceTagDictionary)
-            : base(AttributeUtility.GetAttributeAccessBehavior(AttributeAccess.None, controllerModeAccess), updateBehavior, new HelpSource($"RFSigAn.{tag}"), double.NegativeInfinity, double.PositiveInfinity, value, 1e-6, NumericValueFormatterFactory.CreateDoubleValueFormatter(UnitsFactory.CreateMetricUnits(Units.Null), MarkerLocationFormatter.DefaultDigitsMode, MarkerLocationFormatter.DefaultNumberOfDigits))
+            : base(AttributeUtility.GetAttributeAccessBehavior(AttributeAccess.None, controllerModeAccess), updateBehavior, new HelpSource($"RFSigAn.{tag}"), double.NegativeInfinity, double.PositiveInfinity, value, 1e-6, NumericValueFormatterFactory.CreateDoubleValueFormatter(UnitsFactory.CreateMetricUnits(NationalInstruments.InstrumentFramework.Units.Null), MarkerLocationFormatter.DefaultDigitsMode, MarkerLocationFormatter.DefaultNumberOfDigits))
         {
             Identifier = identifier;
             SelectorStringBuilder = selectorStringBuilder;
@@ -122,8 +122,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
         protected ISelectorStringBuilder SelectorStringBuilder { get; private set; }
 
-        public void QueryUnvalidated(IDriverOperations driverOperations)
+        public void QueryUnvalidated(InstrumentFramework.IDriverOperations hostDriverOperations)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
 
         public void QueryAuthorship(InstrumentFramework.RFSigAn.IDriverOperations driverOperations)

@@ -40,7 +40,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             StateChecker = new DefaultStateChecker();
             RangeChecker = rangeChecker;
             // Units are always checked as hertz.
-            UnitsChecker = new DefaultMetricUnitsChecker(Units.Hertz);
+            UnitsChecker = new DefaultMetricUnitsChecker(NationalInstruments.InstrumentFramework.Units.Hertz);
             _doubleFormatter = doubleFormatter;
             _dataCaptureUtility = new DoubleAttributeDataCaptureUtility(this, doubleFormatter);
             // Starts clean so construction is not treated as an edit.
@@ -90,7 +90,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
         protected ISelectorStringBuilder SelectorStringBuilder { get; private set; }
 
-        protected DoubleAttribute DependentStartStopFrequencyAttribute { get; private set; }
+        protected BaseStartStopFrequencyAttribute DependentStartStopFrequencyAttribute { get; private set; }
 
         private IStateChecker StateChecker { get; set; }
 
@@ -107,25 +107,29 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// Start and stop are written together so center and span are derived from one consistent
         /// pair.
         /// </summary>
-        public void Configure(IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             double startFrequency, stopFrequency;
             QueryStartStopFrequencies(out startFrequency, out stopFrequency);
             driverOperations.ModeOperations.ConfigureFrequencyStartStop(string.Empty, startFrequency, stopFrequency);
         }
 
-        public void Query(IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public void Query(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             Query(driverOperations, true);
         }
 
-        public void QueryUnvalidated(IDriverOperations driverOperations)
+        public void QueryUnvalidated(InstrumentFramework.IDriverOperations hostDriverOperations)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             Query(driverOperations, false);
         }
 
-        public void QueryAuthorship(InstrumentFramework.RFSigAn.IDriverOperations driverOperations)
+        public void QueryAuthorship(InstrumentFramework.RFSigAn.IDriverOperations hostDriverOperations)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             string selectorString = SelectorStringBuilder.GetSelectorString(driverOperations, SelectorStringUtility.QueryDesiredActions);
             IsAuthored = this.IsUserAuthored(driverOperations, selectorString);
         }
@@ -179,12 +183,13 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             // use.
             if (DependentStartStopFrequencyAttribute == null)
             {
-                DependentStartStopFrequencyAttribute = (DoubleAttribute)AttributeUtility.GetAttributeFromTag(attributes, _dependentStartStopFrequencyAttributeTag);
+                DependentStartStopFrequencyAttribute = (BaseStartStopFrequencyAttribute)AttributeUtility.GetAttributeFromTag(attributes, _dependentStartStopFrequencyAttributeTag);
             }
         }
 
-        public void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, IDriverOperations driverOperations)
+        public void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, InstrumentFramework.IDriverOperations hostDriverOperations)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
 
         public IEnumerable<IDriverAttribute> GetAttributesCausingVisibilityChange(IEnumerable<IDriverAttribute> attributes)
@@ -214,11 +219,12 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
         private static DoubleValueFormatter CreateDoubleValueFormatter(IDoubleFormatter doubleFormatter)
         {
-            return NumericValueFormatterFactory.CreateDoubleValueFormatter(UnitsFactory.CreateMetricUnits(Units.Null), doubleFormatter.DigitsMode, doubleFormatter.NumberOfDigits, doubleFormatter.MetricValueFormat);
+            return NumericValueFormatterFactory.CreateDoubleValueFormatter(UnitsFactory.CreateMetricUnits(NationalInstruments.InstrumentFramework.Units.Null), doubleFormatter.DigitsMode, doubleFormatter.NumberOfDigits, doubleFormatter.MetricValueFormat);
         }
 
-        private void Query(IDriverOperations driverOperations, bool isValidated)
+        private void Query(InstrumentFramework.IDriverOperations hostDriverOperations, bool isValidated)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             if (!Available)
             {
                 return;

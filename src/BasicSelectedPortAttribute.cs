@@ -50,9 +50,10 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
     /// <inheritdoc/>
     public override void Configure(
-      NationalInstruments.InstrumentFramework.IDriverOperations driverOperations,
+      NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations,
       IChannelParameters channelParameter = null)
     {
+      var driverOperations = (IDriverOperations)hostDriverOperations;
       string selectorString = SelectorStringBuilder.GetSelectorString(driverOperations, SelectorStringUtility.ConfigureActions);
 
       // A pending reset takes precedence over writing the current port, and the flag is cleared
@@ -131,9 +132,10 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
     }
 
     private void Query(
-      NationalInstruments.InstrumentFramework.IDriverOperations driverOperations,
+      NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations,
       bool isValidated)
     {
+      var driverOperations = (IDriverOperations)hostDriverOperations;
       if (!Available)
       {
         return;
@@ -141,7 +143,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
       // Starts empty so that the length check below also covers a driver that fills nothing in.
       string[] availablePorts = new string[0];
-      driverOperations.GetAvailablePorts(ref availablePorts);
+      ((IDriverOperationsInternal)driverOperations).GetAvailablePorts(ref availablePorts);
       // With no ports reported, the supported list and value are left as they are rather than
       // being replaced by an empty list.
       if (availablePorts.Length == 0)

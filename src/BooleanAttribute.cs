@@ -193,8 +193,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
     /// </summary>
     /// <param name="driverOperations">The driver operations.</param>
     /// <param name="channelParameter">The channel parameter.</param>
-    public virtual void Configure(NationalInstruments.InstrumentFramework.IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+    public virtual void Configure(NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
     {
+      var driverOperations = (IDriverOperations)hostDriverOperations;
       // Attributes not yet in the driver are never written; Query skips them in the same way.
       if (!ConfigureToRFmx)
       {
@@ -348,8 +349,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
       base.DeepCopyAttribute(other);
     }
 
-    private void Query(NationalInstruments.InstrumentFramework.IDriverOperations driverOperations, bool isValidated)
+    private void Query(NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations, bool isValidated)
     {
+      var driverOperations = (IDriverOperations)hostDriverOperations;
       if (!ConfigureToRFmx)
       {
         return;

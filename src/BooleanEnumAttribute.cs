@@ -55,8 +55,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
     /// </summary>
     /// <param name="driverOperations">The driver operations.</param>
     /// <param name="channelParameter">The channel parameter.</param>
-    public override void Configure(NationalInstruments.InstrumentFramework.IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+    public override void Configure(NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
     {
+      var driverOperations = (IDriverOperations)hostDriverOperations;
       if (!ConfigureToRFmx)
       {
         return;
@@ -99,8 +100,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
     /// Duplicates the base private Query because that one is private and cannot be called from
     /// here; the two must be kept in step.
     /// </summary>
-    private void Query(NationalInstruments.InstrumentFramework.IDriverOperations driverOperations, bool isValidated)
+    private void Query(NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations, bool isValidated)
     {
+      var driverOperations = (IDriverOperations)hostDriverOperations;
       if (!ConfigureToRFmx)
       {
         return;
@@ -118,13 +120,13 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         {
           var selectorString = SelectorStringBuilder.GetSelectorString(driverOperations, SelectorStringUtility.QueryActions);
 
-          driverOperations.GetBooleanAttribute(selectorString, Identifier, out value);
+          driverOperations.GetBooleanEnumAttribute(selectorString, Identifier, out value);
         }
         else
         {
           var selectorString = SelectorStringBuilder.GetSelectorString(driverOperations, SelectorStringUtility.QueryDesiredActions);
 
-          driverOperations.GetDesiredBooleanAttribute(selectorString, Identifier, out value);
+          driverOperations.GetDesiredBooleanEnumAttribute(selectorString, Identifier, out value);
         }
       }
       catch (Exception e)

@@ -113,9 +113,10 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
     }
 
     public override void Query(
-      NationalInstruments.InstrumentFramework.IDriverOperations driverOperations,
+      NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations,
       IChannelParameters channelParameter = null)
     {
+      var driverOperations = (IDriverOperations)hostDriverOperations;
       if (!Available)
       {
         return;

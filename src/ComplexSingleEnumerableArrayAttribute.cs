@@ -135,8 +135,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// Fetches every waveform for the current selector strings. On failure the previous value
         /// and Y units are kept.
         /// </summary>
-        public virtual void Query(NationalInstruments.InstrumentFramework.IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public virtual void Query(NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             if (!Available)
                 return;
 

@@ -58,7 +58,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
                     grouping,
                     stateChecker,
                     value,
-                    new DefaultMetricUnitsChecker(Units.Unitless),
+                    new DefaultMetricUnitsChecker(NationalInstruments.InstrumentFramework.Units.Unitless),
                     new Range(long.MinValue, long.MaxValue),
                     new IntegerValueFormatter(),
                     true)

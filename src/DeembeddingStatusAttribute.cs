@@ -43,26 +43,30 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// Intentionally empty: this status is derived from driver state and is never written to
         /// the instrument.
         /// </summary>
-        public override void Configure(IDriverOperations driverOperations, IChannelParameters? channelParameter = null)
+        public override void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters? channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
 
         /// <summary>
         /// Validated and unvalidated queries behave the same, since the status has no desired value
         /// of its own.
         /// </summary>
-        public override void Query(IDriverOperations driverOperations, IChannelParameters? channelParameter = null)
+        public override void Query(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters? channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             Query(driverOperations);
         }
 
-        public override void QueryUnvalidated(IDriverOperations driverOperations)
+        public override void QueryUnvalidated(InstrumentFramework.IDriverOperations hostDriverOperations)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             Query(driverOperations);
         }
 
-        private void Query(IDriverOperations driverOperations)
+        private void Query(InstrumentFramework.IDriverOperations hostDriverOperations)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             // Skipped when unavailable, so CurrentValue keeps its last status text.
             if (!Available)
             {
@@ -73,7 +77,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             {
                 var selectedPort = _selectedPortQueryStrategy.GetSelectedPort(driverOperations);
                 var calPlaneNames = new string[0];
-                driverOperations.GetCalibrationPlaneNames(ref calPlaneNames);
+                ((IDriverOperationsInternal)driverOperations).GetCalibrationPlaneNames(ref calPlaneNames);
 
                 // Any calibration plane with at least one table on the selected port counts as
                 // loaded; with no planes the status stays "no table".
@@ -81,7 +85,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
                 foreach (var name in calPlaneNames)
                 {
                     var deembPlaneNames = new string[0];
-                    driverOperations.GetExternalAttenuationTableNames(name, selectedPort, ref deembPlaneNames);
+                    ((IDriverOperationsInternal)driverOperations).GetExternalAttenuationTableNames(name, selectedPort, ref deembPlaneNames);
                     if (deembPlaneNames.Any())
                     {
                         tableLoaded = true;
@@ -96,7 +100,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
                 // Exceptions the monitor-mode flags do not ask to rethrow are swallowed, leaving
                 // the previous status unchanged.
                 var exceptionFlags = driverOperations.GetFlagsForMonitorModeException(exception);
-                if (exceptionFlags.HasFlag(MonitorModeExceptionFlags.RethrowException))
+                if (exceptionFlags.HasFlag(Debug.MonitorModeExceptionFlags.RethrowException))
                 {
                     throw;
                 }

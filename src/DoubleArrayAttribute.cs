@@ -87,7 +87,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
     /// A numeric-list setting that is written to and read from the driver as a double array, with
     /// range, units and state kept in step with other attributes.
     /// </summary>
-    public class DoubleArrayAttribute : RFSigAn.DoubleArrayAttribute, IRFmxAttribute, RFSigAn.IAttributeDataCapture
+    public class DoubleArrayAttribute : global::NationalInstruments.InstrumentFramework.RFSigAn.DoubleArrayAttribute, IRFmxAttribute, global::NationalInstruments.InstrumentFramework.RFSigAn.IAttributeDataCapture
     {
         #region Fields
         private IUnits _derivedUnits;
@@ -140,7 +140,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
                 coercionStrategy,
                 unitsChecker,
                 rangeChecker,
-                NumericValueFormatterFactory.CreateDoubleValueFormatter(UnitsFactory.CreateMetricUnits(Units.None), digitsMode,
+                NumericValueFormatterFactory.CreateDoubleValueFormatter(UnitsFactory.CreateMetricUnits(NationalInstruments.InstrumentFramework.Units.None), digitsMode,
                     numberOfDigits),
                 availableInMonitorMode)
         {
@@ -256,8 +256,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
         #region Public Methods
 
-        public void Configure(IDriverOperations driverOperations, IChannelParameters? channelParameter = null)
+        public void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters? channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             // Check for attribute changes and configure
             if (!ConfigureToRFmx)
             {
@@ -279,17 +280,19 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
         }
 
-        public virtual void Query(IDriverOperations driverOperations, IChannelParameters? channelParameter = null)
+        public virtual void Query(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters? channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             Query(driverOperations, true);
         }
 
-        public virtual void QueryUnvalidated(IDriverOperations driverOperations)
+        public virtual void QueryUnvalidated(InstrumentFramework.IDriverOperations hostDriverOperations)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             Query(driverOperations, false);
         }
 
-        public void QueryAuthorship(IDriverOperations driverOperations)
+        public void QueryAuthorship(InstrumentFramework.RFSigAn.IDriverOperations driverOperations)
         {
             if (ResultOnlyUsage)
             {
@@ -337,8 +340,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             IEnumerable<IDriverAttribute> attributes,
             IEnumerable<IDriverAttribute> changedAttributes,
             IDeviceCapabilities deviceCapabilities,
-            IDriverOperations driverOperations)
+            InstrumentFramework.IDriverOperations hostDriverOperations)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             StateChecker.CheckState(attributes, deviceCapabilities, out var valid, out var available);
             RangeChecker.CheckRange(attributes, deviceCapabilities, out var newMin, out var newMax);
 
@@ -386,8 +390,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
         #region Private Methods
 
-        private void Query(IDriverOperations driverOperations, bool isValidated)
+        private void Query(InstrumentFramework.IDriverOperations hostDriverOperations, bool isValidated)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             if (!ConfigureToRFmx)
             {
                 return;
@@ -434,7 +439,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
                 }
 
                 var exceptionFlags = driverOperations.GetFlagsForMonitorModeException(exception);
-                if (exceptionFlags.HasFlag(MonitorModeExceptionFlags.RethrowException))
+                if (exceptionFlags.HasFlag(Debug.MonitorModeExceptionFlags.RethrowException))
                 {
                     throw;
                 }

@@ -9,7 +9,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
     /// A single numeric setting written to and read from the driver, with range, units and display
     /// formatting updated from other attributes.
     /// </summary>
-    public class DoubleAttribute : RFSigAn.DoubleAttribute, IRFmxAttribute, RFSigAn.IAttributeDataCapture
+    public class DoubleAttribute : global::NationalInstruments.InstrumentFramework.RFSigAn.DoubleAttribute, IRFmxAttribute, global::NationalInstruments.InstrumentFramework.RFSigAn.IAttributeDataCapture
     {
         #region Fields
         private IUnits _derivedUnits;
@@ -196,8 +196,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
         #region Public Methods
 
-        public virtual void Configure(IDriverOperations driverOperations, IChannelParameters? channelParameter = null)
+        public virtual void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters? channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             // Check for attribute changes and configure
             if (!ConfigureToRFmx)
             {
@@ -219,16 +220,18 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
         }
 
-        public virtual void Query(IDriverOperations driverOperations, IChannelParameters? channelParameter = null)
+        public virtual void Query(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters? channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             Query(driverOperations, true);
         }
 
-        public virtual void QueryUnvalidated(IDriverOperations driverOperations)
+        public virtual void QueryUnvalidated(InstrumentFramework.IDriverOperations hostDriverOperations)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             Query(driverOperations, false);
         }
-        public virtual void QueryAuthorship(IDriverOperations driverOperations)
+        public virtual void QueryAuthorship(InstrumentFramework.RFSigAn.IDriverOperations driverOperations)
         {
             if (ResultOnlyUsage)
             {
@@ -279,8 +282,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             IEnumerable<IDriverAttribute> attributes,
             IEnumerable<IDriverAttribute> changedAttributes,
             IDeviceCapabilities deviceCapabilities,
-            IDriverOperations driverOperations)
+            InstrumentFramework.IDriverOperations hostDriverOperations)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             StateChecker.CheckState(attributes, deviceCapabilities, out var valid, out var available);
             RangeChecker.CheckRange(attributes, deviceCapabilities, out var newMin, out var newMax);
 
@@ -333,13 +337,14 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         private static DoubleValueFormatter CreateDoubleValueFormatter(DoubleFormattingMode digitsMode, int digits,
             MetricValueFormat metricValueFormat)
         {
-            return NumericValueFormatterFactory.CreateDoubleValueFormatter(UnitsFactory.CreateMetricUnits(Units.None), digitsMode,
+            return NumericValueFormatterFactory.CreateDoubleValueFormatter(UnitsFactory.CreateMetricUnits(NationalInstruments.InstrumentFramework.Units.None), digitsMode,
                 digits,
                 metricValueFormat);
         }
 
-        private void Query(IDriverOperations driverOperations, bool isValidated)
+        private void Query(InstrumentFramework.IDriverOperations hostDriverOperations, bool isValidated)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             if (!ConfigureToRFmx)
             {
                 return;
@@ -382,7 +387,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
                 }
 
                 var exceptionFlags = driverOperations.GetFlagsForMonitorModeException(exception);
-                if (exceptionFlags.HasFlag(MonitorModeExceptionFlags.RethrowException))
+                if (exceptionFlags.HasFlag(Debug.MonitorModeExceptionFlags.RethrowException))
                 {
                     throw;
                 }

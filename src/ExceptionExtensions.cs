@@ -37,8 +37,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         }
 
         /// <summary>
-        /// Any of the listed causes sets both retry and reset; when none of them match, the default
-        /// flags are returned. Several matching causes give the same result as one.
+        /// Any of the listed causes sets both retry and reset, and an invalid session also marks the
+        /// session invalid; when none of them match, the default flags are returned. Several
+        /// matching causes give the same result as one.
         /// </summary>
         public static MonitorModeExceptionFlags GetFlagsForMonitorModeException(this Exception e)
         {
@@ -50,7 +51,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             {
                 if (e.Message.Contains(expectedMessage))
                 {
-                    flag |= MonitorModeExceptionFlags.ForceRetry | MonitorModeExceptionFlags.ForceReset;
+                    flag |= MonitorModeExceptionFlags.ForceRetry | MonitorModeExceptionFlags.ForceReset | MonitorModeExceptionFlags.IsSessionInvalidException;
 
                     break;
                 }

@@ -116,8 +116,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         }
 
         /// <inheritdoc/>
-        public virtual void Query(NationalInstruments.InstrumentFramework.IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public virtual void Query(NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             if (!Available)
             {
                 return;

@@ -33,7 +33,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
                   new HelpSource("RFSigAn." + tag),
                   Single.MinValue, 
                   Single.MaxValue, 
-                  UnitsFactory.CreateMetricUnits(Units.DecibelMilliwatt),
+                  UnitsFactory.CreateMetricUnits(NationalInstruments.InstrumentFramework.Units.DecibelMilliwatt),
                   true)
         {
             Identifier = identifier;
@@ -46,7 +46,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             FetchSpectrum = fetchSpectrum;
             UnitsChecker = unitsChecker;
 
-            _xUnits = UnitsFactory.CreateMetricUnits(Units.Hertz);
+            _xUnits = UnitsFactory.CreateMetricUnits(NationalInstruments.InstrumentFramework.Units.Hertz);
 
             MarkClean();
         }
@@ -113,8 +113,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         }
 
         /// <inheritdoc/>
-        public virtual void Query(NationalInstruments.InstrumentFramework.IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public virtual void Query(NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             if (!Available)
             {
                 return;

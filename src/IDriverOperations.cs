@@ -168,6 +168,16 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// </summary>
         void AddDriverMessageNotification(string title, string description);
 
+        NationalInstruments.InstrumentFramework.Debug.MonitorModeExceptionFlags GetFlagsForMonitorModeException(Exception e);
+
+        bool IsMeasurementDone();
+
+        bool CachedResultAvailable { get; }
+
+        IEnumerable<string> GetAvailablePorts();
+
+        void LoadSParameterExternalAttenuationTableFromS2pFile(NationalInstruments.InstrumentFramework.RF.Deembedding.DeembeddingParameters deembeddingParameters);
+
         /// <summary>
         /// Adds a warning-level notification; the arguments are the same as for messages.
         /// </summary>

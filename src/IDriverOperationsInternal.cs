@@ -169,6 +169,10 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// <returns>True/False value indicating whether the DebugModeAllTracesEnabled attribute is enabled or disabled.</returns>
         bool GetDebugModeAllTracesEnabled();
 
+        bool ResultsAvailable { get; }
+
+        void ConfigureForceAllTracesEnabled(bool forceAllTracesEnabled);
+
         /// <summary>
         /// Returns whether the MonitorModeAllTracesEnabled attribute is enabled or disabled.
         /// </summary>

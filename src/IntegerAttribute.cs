@@ -73,7 +73,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             // set calls.
             AttributeDataConverter = new NoDataConverter();
             // Placeholder until the first CheckState gives the real units.
-            _derivedUnits = UnitsFactory.CreateIntegerUnits(Units.Unspecified);
+            _derivedUnits = UnitsFactory.CreateIntegerUnits(NationalInstruments.InstrumentFramework.Units.Unspecified);
 
             // Setting up properties during construction must not leave the attribute dirty.
             MarkClean();
@@ -197,8 +197,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// </summary>
         /// <param name="driverOperations">An instance of <see cref="IDriverOperations"/> used to access RFmx.</param>
         /// <param name="channelParameter"><see cref="IChannelParameters"/> containing channel specific parameters to be used in the configure.</param>
-        public void Configure(NationalInstruments.InstrumentFramework.IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public void Configure(NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             // Attributes used only for fetching results never write to the driver, including
             // pending resets.
             if (!ConfigureToRFmx)
@@ -396,8 +397,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         }
 
         /// <inheritdoc/>
-        protected virtual void Query(NationalInstruments.InstrumentFramework.IDriverOperations driverOperations, bool isValidated)
+        protected virtual void Query(NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations, bool isValidated)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             // Result-only attributes are not queried, and neither are unavailable ones, so their
             // cached value stays unchanged.
             if (!ConfigureToRFmx)

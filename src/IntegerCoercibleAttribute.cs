@@ -68,7 +68,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             // Default converter, which passes the value straight to the driver's integer get and
             // set calls.
             AttributeDataConverter = new NoDataConverter();
-            _derivedUnits = UnitsFactory.CreateIntegerUnits(Units.Unspecified);
+            _derivedUnits = UnitsFactory.CreateIntegerUnits(NationalInstruments.InstrumentFramework.Units.Unspecified);
 
             // Setting up properties during construction must not leave the attribute dirty.
             MarkClean();
@@ -187,8 +187,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// </summary>
         /// <param name="driverOperations">An instance of <see cref="IDriverOperations"/> used to access RFmx.</param>
         /// <param name="channelParameter"><see cref="IChannelParameters"/> containing channel specific parameters to be used in the configure.</param>
-        public void Configure(NationalInstruments.InstrumentFramework.IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public void Configure(NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             // Attributes used only for fetching results never write to the driver, including
             // pending resets.
             if (!ConfigureToRFmx)
@@ -345,8 +346,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         }
 
         /// <inheritdoc/>
-        protected virtual void Query(NationalInstruments.InstrumentFramework.IDriverOperations driverOperations, bool isValidated)
+        protected virtual void Query(NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations, bool isValidated)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             if (!ConfigureToRFmx)
             {
                 return;

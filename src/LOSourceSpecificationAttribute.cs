@@ -90,8 +90,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// </summary>
         /// <param name="driverOperations">An instance of <see cref="IDriverOperations"/> used to access RFmx.</param>
         /// <param name="channelParameter">An instance of <see cref="IChannelParameters"/> containing channel specific parameters to be used in the query.</param>
-        public override void Query(NationalInstruments.InstrumentFramework.IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public override void Query(NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             if (!Available)
             {
                 return;

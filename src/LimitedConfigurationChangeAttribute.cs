@@ -35,8 +35,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         public static string LimitedConfigurationChangeAttributeTag => "Limited_Configuration_Change";
 
         /// <inheritdoc/>
-        public override void Configure(NationalInstruments.InstrumentFramework.IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public override void Configure(NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             // If we are configuring with Limited Configuration Change disabled, then add a warning.
             base.Configure(driverOperations, channelParameter);
             // Checked after the base configure, so a base configure that throws raises no warning;

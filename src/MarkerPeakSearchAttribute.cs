@@ -67,8 +67,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
         private NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute MarkerXLocationAttribute { get; set; }
 
-        public void Configure(NationalInstruments.InstrumentFramework.IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public void Configure(NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperationsInternal)hostDriverOperations;
             // None means no search is pending, so nothing is sent to the driver.
             if (CurrentValue == MarkerPeakSearch.None) return;
             var selectorString = SelectorStringBuilder.GetSelectorString(driverOperations, SelectorStringUtility.ConfigureActions);

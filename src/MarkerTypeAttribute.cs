@@ -53,15 +53,16 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             MarkClean();
         }
 
-        public override void CheckForConfigure(IEnumerable<NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute> attributes, IEnumerable<NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, NationalInstruments.InstrumentFramework.IDriverOperations driverOperations)
+        public override void CheckForConfigure(IEnumerable<NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute> attributes, IEnumerable<NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             // Snapshot results are left untouched, so no marker settings are changed while one is
             // shown.
             if (driverOperations.ModeOperations.CurrentResult.IsSnapshot())
                 return;
 
-            var markerTypeChanged = (changedAttributes.FirstOrDefault(attribute => attribute.Tag.Equals(_markerTypeAttributeTag) && AttributeUtility.CompareRfmxSelectorString(attribute, SelectorStringDictionary)) != null);
-            var referenceMarkerChanged = (changedAttributes.FirstOrDefault(attribute => attribute.Tag.Equals(_markerReferenceMarkerAttributeTag) && AttributeUtility.CompareRfmxSelectorString(attribute, SelectorStringDictionary)) != null);
+            var markerTypeChanged = (changedAttributes.FirstOrDefault(attribute => attribute.Tag.Equals(_markerTypeAttributeTag) && AttributeUtility.CompareRfmxSelectorString((IRFmxAttribute)attribute, SelectorStringDictionary)) != null);
+            var referenceMarkerChanged = (changedAttributes.FirstOrDefault(attribute => attribute.Tag.Equals(_markerReferenceMarkerAttributeTag) && AttributeUtility.CompareRfmxSelectorString((IRFmxAttribute)attribute, SelectorStringDictionary)) != null);
             // Any type other than Delta has no use for a reference marker, so it is cleared.
             if (_markerTypeToMarkerTypeEnum[CurrentValue] != MarkerType.Delta)
             {
@@ -118,7 +119,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
                 var selectorStringAtReferenceMarkerIndex = GetSelectorStringDictionaryAtIndex(referenceMarker);
                 // When only the reference marker's type changed, this delta marker is checked to
                 // see whether its reference has been turned off.
-                if (changedAttributes.FirstOrDefault(attribute => attribute.Tag.Equals(_markerTypeAttributeTag) && AttributeUtility.CompareRfmxSelectorString(attribute, selectorStringAtReferenceMarkerIndex)) != null)
+                if (changedAttributes.FirstOrDefault(attribute => attribute.Tag.Equals(_markerTypeAttributeTag) && AttributeUtility.CompareRfmxSelectorString((IRFmxAttribute)attribute, selectorStringAtReferenceMarkerIndex)) != null)
                     ValidateAndUpdateReferenceMarker(attributes, driverOperations, selectorStringAtReferenceMarkerIndex);
             }
         }
@@ -343,16 +344,18 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             return orderedMarkerList;
         }
 
-        private bool TryGetXLocationAttributeAuthorship(NationalInstruments.InstrumentFramework.IDriverOperations driverOperations, BaseMarkerLocationAttribute xLocationAttribute, out RFmxInstrMXAttributeAuthor markerXLocationAuthorship)
+        private bool TryGetXLocationAttributeAuthorship(NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations, BaseMarkerLocationAttribute xLocationAttribute, out RFmxInstrMXAttributeAuthor markerXLocationAuthorship)
         {
+            var driverOperations = (IDriverOperationsInternal)hostDriverOperations;
             var dictionaryAtIndex = xLocationAttribute.SelectorStringDictionary;
             string referenceMarkerSelectorString;
             driverOperations.GetSelectorString(dictionaryAtIndex, out referenceMarkerSelectorString);
             return driverOperations.TryGetAttributeAuthorship(referenceMarkerSelectorString, xLocationAttribute.Identifier, out markerXLocationAuthorship);
         }
 
-        private bool TryGetYLocationAttributeAuthorship(NationalInstruments.InstrumentFramework.IDriverOperations driverOperations, BaseMarkerLocationAttribute yLocationAttribute, out RFmxInstrMXAttributeAuthor markerYLocationAuthorship)
+        private bool TryGetYLocationAttributeAuthorship(NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations, BaseMarkerLocationAttribute yLocationAttribute, out RFmxInstrMXAttributeAuthor markerYLocationAuthorship)
         {
+            var driverOperations = (IDriverOperationsInternal)hostDriverOperations;
             var dictionaryAtIndex = yLocationAttribute.SelectorStringDictionary;
             string referenceMarkerSelectorString;
             driverOperations.GetSelectorString(dictionaryAtIndex, out referenceMarkerSelectorString);

@@ -57,8 +57,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
 
         /// <inheritdoc />
-        public override void Configure(IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public override void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
             {
+                var driverOperations = (IDriverOperations)hostDriverOperations;
             // Attributes not bound to the RFmx session never write to the driver.
             if (!ConfigureToRFmx)
                 {
@@ -85,8 +86,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
 
         /// <inheritdoc />
-        public override void Query(IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public override void Query(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
             {
+                var driverOperations = (IDriverOperations)hostDriverOperations;
             /*
              * Call to QueryUnvalidated is omitted because marker location attributes
              * are results independent. Therefore there is no way to know if we are reading
@@ -169,8 +171,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
 
         /// <inheritdoc />
-        public override void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, IDriverOperations driverOperations)
+        public override void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, InstrumentFramework.IDriverOperations hostDriverOperations)
             {
+                var driverOperations = (IDriverOperations)hostDriverOperations;
             // Snapshot results are fixed, so the marker is not rewritten for them.
             if (((IDriverOperationsInternal)driverOperations).ModeOperations.CurrentResult.IsSnapshot())
                 {

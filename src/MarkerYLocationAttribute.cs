@@ -70,8 +70,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
 
         /// <inheritdoc />
-        public override void Configure(IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public override void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
             {
+                var driverOperations = (IDriverOperations)hostDriverOperations;
             // With the fixed-marker toggle off, Y location is never written to the driver.
             if (!IFRFSigAnFeatureToggles.IsFixedMarkerEnabled)
                 {
@@ -111,8 +112,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
 
         /// <inheritdoc />
-        public override void Query(IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public override void Query(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
             {
+                var driverOperations = (IDriverOperations)hostDriverOperations;
             /*
              * Call to QueryUnvalidated is omitted because marker location attributes
              * are results independent. Therefore there is no way to know if we are reading
@@ -180,7 +182,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             // e.g. a dBm trace gives dB.
             if (GetMarkerType(attributes) == MarkerType.Notched && activeTraceAttribute.YAxisUnits.FormattedUnits.Contains("dB"))
                 {
-                _derivedUnits = UnitsFactory.CreateMetricUnits(Units.dB);
+                _derivedUnits = UnitsFactory.CreateMetricUnits(NationalInstruments.InstrumentFramework.Units.dB);
                 }
             else
                 {
@@ -203,8 +205,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
 
         /// <inheritdoc />
-        public override void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, IDriverOperations driverOperations)
+        public override void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, InstrumentFramework.IDriverOperations hostDriverOperations)
             {
+                var driverOperations = (IDriverOperations)hostDriverOperations;
             if (!IFRFSigAnFeatureToggles.IsFixedMarkerEnabled)
                 {
                 return;

@@ -62,8 +62,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
 
         /// <inheritdoc />
-        public override void Configure(IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public override void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
             {
+                var driverOperations = (IDriverOperations)hostDriverOperations;
             // The base write of the measurement-enabled value must come before enabling traces.
             base.Configure(driverOperations);
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using NationalInstruments.InstrumentFramework;
 using NationalInstruments.InstrumentFramework.RFSigAn;
-using static NationalInstruments.InstrumentFramework.RFSigAn.AttributeUtility;
+using static NationalInstruments.InstrumentFramework.RFmx.RFSigAn.AttributeUtility;
 
 namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
     {
@@ -58,8 +58,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
 
         /// <inheritdoc />
-        public override void Configure(IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public override void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
             {
+                var driverOperations = (IDriverOperations)hostDriverOperations;
             // Runs the calibration once, then reverts to Measure before the base write, so the
             // driver is left in Measure mode.
             if (CurrentValue == CalibrateNoiseFloor)
@@ -74,8 +75,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
 
         /// <inheritdoc />
-        public override void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, IDriverOperations driverOperations)
+        public override void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, InstrumentFramework.IDriverOperations hostDriverOperations)
             {
+                var driverOperations = (IDriverOperations)hostDriverOperations;
             // CalibrateNoiseFloorMode defines how data will not be properly computed. We set it back to Measure  when calibration is completed.
             if (changedAttributes.FirstOrDefault(attribute => attribute.Tag.Equals(Tag)) == null && CurrentValue != Measure)
                 {

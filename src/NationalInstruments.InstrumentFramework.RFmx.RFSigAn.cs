@@ -7,7 +7,7 @@ using NationalInstruments.InstrumentFramework.RF.Plugin;
 using NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal;
 using NationalInstruments.InstrumentFramework.RFSigAn;
 using NationalInstruments.InstrumentFramework.RFSigAn.Internal;
-using RfsaInstrAttr = NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal.InstrAttributeTag;
+using RfsaInstrAttr = NationalInstruments.InstrumentFramework.RFmx.RFSigAn.InstrAttributeTag;
 
 namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 {
@@ -110,9 +110,10 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         }
 
         public virtual void Query(
-            NationalInstruments.InstrumentFramework.IDriverOperations driverOperations,
+            NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations,
             IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             // Nothing is fetched while the attribute is unavailable, and CurrentValue keeps its
             // last trace.
             if (!Available)
@@ -260,7 +261,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
                 new HelpSource("RFSigAn." + tag),
                 float.MinValue,
                 float.MaxValue,
-                UnitsFactory.CreateMetricUnits(Units.None))
+                UnitsFactory.CreateMetricUnits(NationalInstruments.InstrumentFramework.Units.None))
         {
             Identifier = identifier;
             SelectorStringBuilder = selectorStringBuilder;
@@ -278,7 +279,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             _initialMarkerXLocation = initialMarkerXLocation;
             // Starting with unitless units means Query always passes non-null units, even before
             // the first CheckState.
-            _derivedUnits = UnitsFactory.CreateMetricUnits(Units.None);
+            _derivedUnits = UnitsFactory.CreateMetricUnits(NationalInstruments.InstrumentFramework.Units.None);
             MarkClean();
         }
 
@@ -332,9 +333,10 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         }
         
         public virtual void Query(
-            NationalInstruments.InstrumentFramework.IDriverOperations driverOperations,
+            NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations,
             IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             if (!Available)
             {
                 return;
@@ -487,8 +489,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
     public class ForceAllTracesEnabledAttribute :
         NationalInstruments.InstrumentFramework.RFSigAn.BooleanAttribute,
-        NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute,
-        IDriverAttribute
+        NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute
     {
         
         public ForceAllTracesEnabledAttribute()

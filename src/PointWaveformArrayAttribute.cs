@@ -3,7 +3,7 @@ using System.Linq;
 using System.Windows;
 using NationalInstruments.InstrumentFramework;
 using NationalInstruments.InstrumentFramework.RFSigAn;
-using static NationalInstruments.InstrumentFramework.RFSigAn.AttributeUtility;
+using static NationalInstruments.InstrumentFramework.RFmx.RFSigAn.AttributeUtility;
 
 namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
     {
@@ -111,14 +111,16 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         private IUnitsChecker UnitsChecker { get; set; }
 
         /// <inheritdoc />
-        public virtual void Configure(IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public virtual void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
             {
+                var driverOperations = (IDriverOperations)hostDriverOperations;
             // This data cannot be configured
             }
 
         /// <inheritdoc />
-        public virtual void Query(IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public virtual void Query(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
             {
+                var driverOperations = (IDriverOperations)hostDriverOperations;
             if (!Available)
                 {
                 return;
@@ -148,13 +150,14 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
 
         /// <inheritdoc />
-        public virtual void QueryUnvalidated(IDriverOperations driverOperations)
+        public virtual void QueryUnvalidated(InstrumentFramework.IDriverOperations hostDriverOperations)
             {
+                var driverOperations = (IDriverOperations)hostDriverOperations;
             // This data cannot be query unvalidated.
             }
 
         /// <inheritdoc />
-        public void QueryAuthorship(IDriverOperations driverOperations)
+        public void QueryAuthorship(InstrumentFramework.RFSigAn.IDriverOperations driverOperations)
             {
             // authorship cannot currently be query for this attribute.
             }
@@ -192,8 +195,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// <param name="changedAttributes">Specifies the changed attributes.</param>
         /// <param name="deviceCapabilities">Specifies the deviceCapabilities.</param>
         /// <param name="driverOperations">Specifies the instrument driver operations.</param>
-        public void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, IDriverOperations driverOperations)
+        public void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, InstrumentFramework.IDriverOperations hostDriverOperations)
             {
+                var driverOperations = (IDriverOperations)hostDriverOperations;
             // This data cannot be reconfigured
             }
 

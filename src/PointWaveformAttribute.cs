@@ -4,7 +4,7 @@ using System.Windows;
 using NationalInstruments.InstrumentFramework;
 using NationalInstruments.InstrumentFramework.RFSigAn;
 using NationalInstruments.InstrumentFramework.RFSigAn.Resources;
-using static NationalInstruments.InstrumentFramework.RFSigAn.AttributeUtility;
+using static NationalInstruments.InstrumentFramework.RFmx.RFSigAn.AttributeUtility;
 
 namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
     {
@@ -103,14 +103,16 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         private IUnitsChecker UnitsChecker { get; set; }
 
         /// <inheritdoc />
-        public virtual void Configure(IDriverOperations driverOperations, IChannelParameters channelParameters = null)
+        public virtual void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameters = null)
             {
+                var driverOperations = (IDriverOperations)hostDriverOperations;
             // This data cannot be configured
             }
 
         /// <inheritdoc />
-        public virtual void Query(IDriverOperations driverOperations, IChannelParameters channelParameters = null)
+        public virtual void Query(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameters = null)
             {
+                var driverOperations = (IDriverOperations)hostDriverOperations;
             if (!Available)
                 {
                 return;
@@ -145,13 +147,14 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
 
         /// <inheritdoc />
-        public void QueryUnvalidated(IDriverOperations driverOperations)
+        public void QueryUnvalidated(InstrumentFramework.IDriverOperations hostDriverOperations)
             {
+                var driverOperations = (IDriverOperations)hostDriverOperations;
             // This data cannot be query unvalidated.
             }
 
         /// <inheritdoc />
-        public void QueryAuthorship(IDriverOperations driverOperations)
+        public void QueryAuthorship(InstrumentFramework.RFSigAn.IDriverOperations driverOperations)
             {
             // authorship cannot currently be query for this attribute.
             }
@@ -163,8 +166,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
 
         /// <inheritdoc />
-        public void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, IDriverOperations driverOperations)
+        public void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, InstrumentFramework.IDriverOperations hostDriverOperations)
             {
+                var driverOperations = (IDriverOperations)hostDriverOperations;
             // This data cannot be configured
             }
 

@@ -31,18 +31,18 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 				  UpdateBehavior.OnlyWhenChanged,
 				  0,
 				  selectorStringBuilder,
-				  isConfigurable: false,
-				  isAuthored: true,
+				  configureToRFmx: false,
+				  resultOnlyUsage: true,
 				  label: "Reference Level in dBm Units",
 				  tag,
 				  grouping,
 				  stateChecker: new DefaultStateChecker(),
-				  defaultValue: 0.0,
-				  unitsChecker: new DefaultMetricUnitsChecker(Units.Dbm),
+				  value: 0.0,
+				  unitsChecker: new DefaultMetricUnitsChecker(NationalInstruments.InstrumentFramework.Units.Dbm),
 				  rangeChecker: new DefaultDoubleRangeChecker(double.NegativeInfinity, double.PositiveInfinity),
-				  decimalPlaces: 2,
-				  formattingMode: DoubleFormattingMode.UseDecimalPlaces,
-				  dumpNewValue: true)
+				  numberOfDigits: 2,
+				  digitsMode: DoubleFormattingMode.UseDecimalPlaces,
+				  availableInMonitorMode: true)
 		{
 			_referenceLevelAttributeID = referenceLevelAttributeID;
 			// Starts clean so the initial default is not treated as a pending change to push to
@@ -65,7 +65,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 			{
 				// Read failures are swallowed unless the monitor mode flags ask for a dump, in
 				// which case the exception propagates unchanged.
-				if (driverOperationsInternal.GetFlagsForMonitorModeException(exception).HasFlag(MonitorModeExceptionFlags.Dump))
+				if (driverOperationsInternal.GetFlagsForMonitorModeException(exception).HasFlag(Debug.MonitorModeExceptionFlags.Dump))
 				{
 					throw;
 				}

@@ -50,18 +50,18 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 				  UpdateBehavior.OnlyWhenChanged,
 				  0,
 				  selectorStringBuilder,
-				  isConfigurable: false,
-				  isAuthored: true,
+				  configureToRFmx: false,
+				  resultOnlyUsage: true,
 				  label: "Reference Level in Power Units",
 				  tag,
 				  grouping,
 				  stateChecker: new DefaultStateChecker(),
-				  defaultValue: 0.0,
-				  unitsChecker: new DefaultMetricUnitsChecker(Units.Dbm),
+				  value: 0.0,
+				  unitsChecker: new DefaultMetricUnitsChecker(NationalInstruments.InstrumentFramework.Units.Dbm),
 				  rangeChecker: new DefaultDoubleRangeChecker(double.NegativeInfinity, double.PositiveInfinity),
-				  decimalPlaces: 2,
-				  formattingMode: DoubleFormattingMode.UseDecimalPlaces,
-				  dumpNewValue: true)
+				  numberOfDigits: 2,
+				  digitsMode: DoubleFormattingMode.UseDecimalPlaces,
+				  availableInMonitorMode: true)
 		{
 			_referenceLevelAttributeID = referenceLevelAttributeID;
 			_powerUnitAttributeID = powerUnitAttributeID;
@@ -98,7 +98,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 			{
 				// Errors are rethrown only when the monitor mode flags request a dump; otherwise
 				// the method returns and CurrentValue stays unchanged.
-				if (driverOperationsInternal.GetFlagsForMonitorModeException(exception).HasFlag(MonitorModeExceptionFlags.Dump))
+				if (driverOperationsInternal.GetFlagsForMonitorModeException(exception).HasFlag(Debug.MonitorModeExceptionFlags.Dump))
 				{
 					throw;
 				}

@@ -189,7 +189,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             {
                 // Query failures are swallowed unless monitor mode flags ask for a dump, leaving
                 // the previous value in place.
-                if (((IDriverOperationsInternal)driverOperations).GetFlagsForMonitorModeException(exception).HasFlag(MonitorModeExceptionFlags.Dump))
+                if (((IDriverOperationsInternal)driverOperations).GetFlagsForMonitorModeException(exception).HasFlag(Debug.MonitorModeExceptionFlags.Dump))
                 {
                     throw;
                 }

@@ -117,7 +117,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
             catch (Exception exception)
             {
-                if (((IDriverOperationsInternal)driverOperations).GetFlagsForMonitorModeException(exception).HasFlag(MonitorModeExceptionFlags.Dump))
+                if (((IDriverOperationsInternal)driverOperations).GetFlagsForMonitorModeException(exception).HasFlag(Debug.MonitorModeExceptionFlags.Dump))
                 {
                     throw;
                 }

@@ -6,7 +6,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
     /// <summary>
     /// Represents an RFmx <see cref="string">string</see> attribute.
     /// </summary>
-    public class StringAttribute : NationalInstruments.InstrumentFramework.RFSigAn.StringAttribute, IRFmxAttribute, NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute, IDriverAttribute, IAttribute, IAttributeExchange, IViewModelAttributeFactory, IUpdateActionFactory, NationalInstruments.InstrumentFramework.RFSigAn.IAttribute, NationalInstruments.InstrumentFramework.RFSigAn.IAttributeDataCapture
+    public class StringAttribute : NationalInstruments.InstrumentFramework.RFSigAn.StringAttribute, IRFmxAttribute, NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute, IAttribute, IAttributeExchange, IViewModelAttributeFactory, IUpdateActionFactory, NationalInstruments.InstrumentFramework.RFSigAn.IAttribute, NationalInstruments.InstrumentFramework.RFSigAn.IAttributeDataCapture
     {
         /// <summary>
         /// Gets the ID of the RFmx <see cref="string">string</see> attribute.
@@ -121,8 +121,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
         /// <inheritdoc/>
         /// <exception cref="NationalInstruments.InstrumentFramework.NIDriverException">if the configuration fails.</exception>
-        public virtual void Configure(NationalInstruments.InstrumentFramework.IDriverOperations driverOperations, IChannelParameters channelParameter = null)
+        public virtual void Configure(NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             // Attributes that are not configured to RFmx never write to the driver; Query and
             // QueryUnvalidated skip them as well.
             if (!ConfigureToRFmx)
@@ -173,7 +174,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
             // The cast selects the RFmx interface's IsUserAuthored, which is separate from the
             // RFSigAn interface this class also implements.
-            IsAuthored = ((NationalInstruments.InstrumentFramework.RFmx.IRFmxAttribute)this).IsUserAuthored(driverOperations, SelectorStringBuilder);
+            IsAuthored = ((NationalInstruments.InstrumentFramework.RFmx.RFSigAn.IRFmxAttribute)this).IsUserAuthored(driverOperations, SelectorStringBuilder);
         }
 
         /// <inheritdoc/>
@@ -186,14 +187,14 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             // State validity is pushed before availability, and both come from the same
             // StateChecker for every call.
             StateChecker.CheckState(attributes, deviceCapabilities, out stateIsValid, out stateNeedsReconcile);
-            ((NationalInstruments.InstrumentFramework.RFmx.IRFmxAttribute)this).UpdateState(
+            ((NationalInstruments.InstrumentFramework.RFmx.RFSigAn.IRFmxAttribute)this).UpdateState(
                 stateIsValid,
                 stateNeedsReconcile);
 
             bool isAvailable;
             StateChecker.CheckAvailability(deviceCapabilities, out isAvailable);
 
-            ((NationalInstruments.InstrumentFramework.RFmx.IRFmxAttribute)this).UpdateAvailability(isAvailable);
+            ((NationalInstruments.InstrumentFramework.RFmx.RFSigAn.IRFmxAttribute)this).UpdateAvailability(isAvailable);
         }
 
         /// <summary>
@@ -245,8 +246,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             base.DeepCopyAttribute(other);
         }
 
-        private void Query(NationalInstruments.InstrumentFramework.IDriverOperations driverOperations, bool isValidated)
+        private void Query(NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations, bool isValidated)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             if (!ConfigureToRFmx)
             {
                 return;

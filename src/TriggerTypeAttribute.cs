@@ -45,8 +45,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             IEnumerable<NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute> attributes,
             IEnumerable<NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute> changedAttributes,
             IDeviceCapabilities deviceCapabilities,
-            NationalInstruments.InstrumentFramework.IDriverOperations driverOperations)
+            NationalInstruments.InstrumentFramework.IDriverOperations hostDriverOperations)
         {
+            var driverOperations = (IDriverOperations)hostDriverOperations;
             base.CheckForConfigure(attributes, changedAttributes, deviceCapabilities, driverOperations);
 
             // Read after the base configure, so the value matches what was just sent to the

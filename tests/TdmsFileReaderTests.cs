@@ -19,7 +19,7 @@ namespace Tests
             var spectrum = TdmsFileReader.ReadFirstSpectrumWaveform(path);
             Assert.Equal(1e9, spectrum.StartFrequency);
             Assert.Equal(1e3, spectrum.FrequencyIncrement);
-            Assert.Equal(new[] { -90f, -20f, -85f }, spectrum.GetData());
+            Assert.Equal(new[] { -90f, -20f, -85f }, spectrum.Samples);
             File.Delete(path);
         }
 

@@ -17,7 +17,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
     /// Capabilities come from a static table chosen by product identifier and associated model
     /// names; only the naming and chassis fields can change after construction.
     /// </summary>
-    internal sealed class DeviceCapabilities : InstrumentFramework.RFSigAn.IDeviceCapabilities, RFSigAn.IDeviceCapabilities, IRemoteDebugAttributeAccessor
+    internal sealed class DeviceCapabilities : InstrumentFramework.RFSigAn.IDeviceCapabilities, IRemoteDebugAttributeAccessor
     {
         private readonly IInstrFactory _instrFactory;
         private readonly IModeFactories _modeFactories;
@@ -186,14 +186,6 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
         public string UniqueIdentifier => _staticCapabilities.ProductID;
 
         public GrpcDeviceServerIdentifier Server { get; }
-
-        string RFSigAn.IDeviceCapabilities.RuntimeRegistryKeyLocation
-        {
-            get
-            {
-                throw new NotImplementedException();
-            }
-        }
 
         public static BusType DetermineBusType(string productName)
         {

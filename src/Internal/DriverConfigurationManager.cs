@@ -10,7 +10,7 @@ using System.ComponentModel.Composition;
 namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
 {
     [Export(typeof(IDriverConfigurationManager))]
-    [ExportMetadata(DriverMetadataKeys.DriverName, Constants.DriverName)]
+    [ExportMetadata(DriverMetadataKeys.DriverName, RFmx.Internal.Constants.DriverName)]
     internal sealed partial class DriverConfigurationManager : IDriverConfigurationManager
     {
         /// <summary>

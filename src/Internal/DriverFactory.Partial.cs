@@ -141,7 +141,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
     }
 
     [ExportDriverFactory("NationalInstruments.InstrumentFramework.RFSigAn", "RFmx", true)]
-    internal sealed class DriverFactory : BaseDriverFactory
+    internal sealed class DriverFactory : RFmx.Internal.BaseDriverFactory
     {
         protected override string InstrumentName { get; } = "NationalInstruments.InstrumentFramework.RFSigAn";
         private readonly Lazy<IDriverUtility> _driverUtilityLazy;
@@ -172,7 +172,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
             bool shouldCreateHighPrioritySessions)
         {
             return new DriverOperations(
-                driverFactory: this,
+                modeFactories: this,
                 deviceManager: deviceManager,
                 notificationCollection: notificationCollection,
                 sessionOperations: this.DriverUtility as ISessionOperations,

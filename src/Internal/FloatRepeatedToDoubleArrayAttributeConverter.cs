@@ -62,7 +62,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
             long result = 0;
             // The selector string passed in is not used; both the count and the elements are
             // addressed through the stored dictionaries.
-            driverOperations.GetSelectorString(_countAttributeSelectorString, out string attributeSelectorString, SelectorStringUtility.QueryActions);
+            ((IDriverOperationsInternal)driverOperations).GetSelectorString(_countAttributeSelectorString, out string attributeSelectorString, SelectorStringUtility.QueryActions);
             driverOperations.GetIntegerAttribute(attributeSelectorString, _countAttributeIdentifier, out result);
 
             // The caller's array is replaced, not filled, so its previous length has no effect.
@@ -74,7 +74,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
                 // Mutates shared instance state, so concurrent calls on one converter can
                 // interleave indices.
                 _selectorStringDictionary[_selectorStringSpecifier] = i;
-                driverOperations.GetSelectorString(_selectorStringDictionary, out attributeSelectorString, SelectorStringUtility.QueryActions);
+                ((IDriverOperationsInternal)driverOperations).GetSelectorString(_selectorStringDictionary, out attributeSelectorString, SelectorStringUtility.QueryActions);
                 driverOperations.GetFloatAttribute(attributeSelectorString, attributeID, out floatValue);
                 // Each float is widened to double, which is exact.
                 value[i] = floatValue;
@@ -92,7 +92,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
         {
             long result = 0;
             // Same as GetAttributeValue but reads the desired values with QueryDesiredActions.
-            driverOperations.GetSelectorString(_countAttributeSelectorString, out string? attributeSelectorString, SelectorStringUtility.QueryDesiredActions);
+            ((IDriverOperationsInternal)driverOperations).GetSelectorString(_countAttributeSelectorString, out string? attributeSelectorString, SelectorStringUtility.QueryDesiredActions);
             driverOperations.GetDesiredIntegerAttribute(attributeSelectorString!, _countAttributeIdentifier, out result);
 
             value = new double[result];
@@ -101,7 +101,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
             {
                 float floatValue;
                 _selectorStringDictionary[_selectorStringSpecifier] = i;
-                driverOperations.GetSelectorString(_selectorStringDictionary, out attributeSelectorString, SelectorStringUtility.QueryDesiredActions);
+                ((IDriverOperationsInternal)driverOperations).GetSelectorString(_selectorStringDictionary, out attributeSelectorString, SelectorStringUtility.QueryDesiredActions);
                 driverOperations.GetDesiredFloatAttribute(attributeSelectorString!, attributeID, out floatValue);
                 value[i] = floatValue;
             }

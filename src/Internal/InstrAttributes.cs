@@ -1,4 +1,3 @@
-using NationalInstruments.InstrumentFramework.RFmx.RF.Internal;
 using NationalInstruments.InstrumentFramework.RFSigAn;
 using NationalInstruments.RFmx.InstrMX;
 using System;

@@ -2,11 +2,6 @@ using System.Collections.Generic;
 using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.RFSigAn;
 using NationalInstruments.RFmx.InstrMX;
-using DefaultDoubleRangeChecker = NationalInstruments.InstrumentFramework.RFmx.RFSigAn.RangeChecker.DefaultDoubleRangeChecker;
-using DefaultIntegerRangeChecker = NationalInstruments.InstrumentFramework.RFmx.RFSigAn.RangeChecker.DefaultIntegerRangeChecker;
-using DefaultLongRangeChecker = NationalInstruments.InstrumentFramework.RFmx.RFSigAn.RangeChecker.DefaultLongRangeChecker;
-using Range = NationalInstruments.InstrumentFramework.RFmx.RFSigAn.RangeChecker.Range;
-using NationalInstruments.InstrumentFramework.RFmx.RFSigAn.RangeChecker;
 
 namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
 {
@@ -30,7 +25,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
             // user cannot change the number of LOs. The LO Index enum values 0 and 1 must stay in
             // step with that count.
             result.Add(NationalInstruments.InstrumentFramework.RFSigAn.RepeatedAttributesCollectionFactory.CreateRepeatedAttributesCollection(
-                InstrAttributeFactory.CreateIntegerCoercibleAttribute(AttributeAccess.MonitorModeReadOnly, UpdateBehavior.RequiresConfiguration, 0, _instrSelectorString, false, "Number of LOs", InstrAttributeTag.LOSettings_NumberOfLOs.ToString(), new RepeatedLOStateChecker(), (long)2, new DefaultMetricUnitsChecker(RFSigAn.Units.None), new RangeChecker.Range((long)2, (long)2)),
+                InstrAttributeFactory.CreateIntegerCoercibleAttribute(AttributeAccess.MonitorModeReadOnly, UpdateBehavior.RequiresConfiguration, 0, _instrSelectorString, false, "Number of LOs", InstrAttributeTag.LOSettings_NumberOfLOs.ToString(), new RepeatedLOStateChecker(), (long)2, new DefaultMetricUnitsChecker(Units.None), new Range((long)2, (long)2)),
                     InstrAttributeFactory.CreateEnumAttribute<long>((AttributeAccessBehavior.MonitorModeReadOnly), (UpdateBehavior.NoImmediateApply), 0, _instrSelectorString, false, "LO Index", InstrAttributeTag.LOSettings_Index.ToString(), new RepeatedLOStateChecker(), new System.Collections.Generic.Dictionary<long, string>()
 					{
 						{0, "LO1"},{1, "LO2"},
@@ -81,7 +76,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
             attributes.Add(InstrAttributeFactory.CreateDoubleAttribute(AttributeAccess.ReadWriteInitialWrite, UpdateBehavior.RequiresConfiguration, (int)RFmxInstrMXPropertyId.LOFrequency,
                     indexSelectorString, true, "LO Frequency", InstrAttributeTag.LOSettings_LOFrequency.ToString(),
                     new RepeatedLOStateChecker(new AutoRepeatedAttributeStateChecker(InstrAttributeTag.LOSettings_AutoLOFrequency.ToString(), indexSelectorString)),
-                    0.0, new DefaultMetricUnitsChecker(RFSigAn.Units.Hertz), new DefaultDoubleRangeChecker(), new FrequencyFormatter()));
+                    0.0, new DefaultMetricUnitsChecker(Units.Hertz), new DefaultDoubleRangeChecker(double.NegativeInfinity, double.PositiveInfinity), new FrequencyFormatter()));
             // This Auto attribute controls the LO Export Enabled enum below.
             attributes.Add(InstrAttributeFactory.CreateAutoInstrAttribute(AttributeAccess.ReadWriteInitialWrite, UpdateBehavior.RequiresConfiguration, indexSelectorString,
                     "Auto LO Export Enabled", InstrAttributeTag.LOSettings_AutoLOExportEnabled.ToString(), new RepeatedLOStateChecker(), RFmxInstrMXPropertyId.LOExportEnabled, true));
@@ -102,13 +97,13 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
             attributes.Add(InstrAttributeFactory.CreateDoubleAttribute(AttributeAccess.ReadWriteInitialWrite, UpdateBehavior.RequiresConfiguration, (int)RFmxInstrMXPropertyId.LOInPower,
                     indexSelectorString, true, "LO In Power", InstrAttributeTag.LOSettings_LOInPower.ToString(),
                     new RepeatedLOStateChecker(new AutoRepeatedAttributeStateChecker(InstrAttributeTag.LOSettings_AutoLOInPower.ToString(), indexSelectorString)),
-                    0.0, new DefaultMetricUnitsChecker(RFSigAn.Units.Decibels), new DefaultDoubleRangeChecker(), new LogUnitsFormatter()));
+                    0.0, new DefaultMetricUnitsChecker(Units.Decibels), new DefaultDoubleRangeChecker(double.NegativeInfinity, double.PositiveInfinity), new LogUnitsFormatter()));
             attributes.Add(InstrAttributeFactory.CreateAutoInstrAttribute(AttributeAccess.ReadWriteInitialWrite, UpdateBehavior.RequiresConfiguration, indexSelectorString,
                     "Auto LO Out Power", InstrAttributeTag.LOSettings_AutoLOOutPower.ToString(), new RepeatedLOStateChecker(), RFmxInstrMXPropertyId.LOOutPower, true));
             attributes.Add(InstrAttributeFactory.CreateDoubleAttribute(AttributeAccess.ReadWriteInitialWrite, UpdateBehavior.RequiresConfiguration, (int)RFmxInstrMXPropertyId.LOOutPower,
                     indexSelectorString, true, "LO Out Power", InstrAttributeTag.LOSettings_LOOutPower.ToString(),
                     new RepeatedLOStateChecker(new AutoRepeatedAttributeStateChecker(InstrAttributeTag.LOSettings_AutoLOOutPower.ToString(), indexSelectorString)),
-                    0.0, new DefaultMetricUnitsChecker(RFSigAn.Units.Decibels), new DefaultDoubleRangeChecker(), new LogUnitsFormatter()));
+                    0.0, new DefaultMetricUnitsChecker(Units.Decibels), new DefaultDoubleRangeChecker(double.NegativeInfinity, double.PositiveInfinity), new LogUnitsFormatter()));
             // This Auto attribute controls LO PLL Fractional Mode below.
             attributes.Add(InstrAttributeFactory.CreateAutoInstrAttribute(AttributeAccess.ReadWriteInitialWrite, UpdateBehavior.RequiresConfiguration, indexSelectorString,
                     "Auto LO PLL Fractional Mode", InstrAttributeTag.LOSettings_AutoLOPLLFractionalMode.ToString(), new RepeatedLOStateChecker(), RFmxInstrMXPropertyId.LOPLLFractionalMode, true));

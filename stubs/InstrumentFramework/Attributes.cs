@@ -57,14 +57,7 @@ namespace NationalInstruments.InstrumentFramework
         StateAttribute = 65536,
     }
 
-    public enum ActionBehavior
-    {
-        Immediate,
-        AlwaysPerform,
-        SeparateAction,
-    }
-
-    public sealed class HelpSource
+    public sealed class HelpSource : IHelpSource
     {
         public HelpSource()
         {
@@ -95,6 +88,7 @@ namespace NationalInstruments.InstrumentFramework
         Time = Second,
         Decibel,
         Decibels = Decibel,
+        dB = Decibel,
         DecibelMilliwatt,
         DecibelMilliwatts = DecibelMilliwatt,
         Dbm = DecibelMilliwatt,
@@ -272,6 +266,8 @@ namespace NationalInstruments.InstrumentFramework
         string CurrentValueAsString { get; }
 
         void MarkClean();
+
+        void MarkDirty();
     }
 
     public interface IUpdateAction
@@ -474,5 +470,43 @@ namespace NationalInstruments.InstrumentFramework
 
             return value.CompareTo(Maximum) > 0 ? Maximum : value;
         }
+    }
+
+    /// <summary>An attribute whose value is one of a set, each with its display text.</summary>
+    public class EnumAttribute<T> : DriverAttribute<T>
+    {
+        public EnumAttribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, IDictionary<T, IEnumValueInformation> supportedEnumValueInformationPairs, T value, bool availableInMonitorMode = true)
+            : base(accessBehavior, updateBehavior, helpSource, value, availableInMonitorMode)
+        {
+            SupportedEnumValueInformationPairs = supportedEnumValueInformationPairs;
+        }
+
+        public IDictionary<T, IEnumValueInformation> SupportedEnumValueInformationPairs { get; private set; }
+
+        public override string CurrentValueAsString =>
+            CurrentValue != null && SupportedEnumValueInformationPairs != null && SupportedEnumValueInformationPairs.TryGetValue(CurrentValue, out var information)
+                ? information.ValueAsString
+                : base.CurrentValueAsString;
+
+        public static IDictionary<T, IEnumValueInformation> ConvertEnumStringPairsToInformationPairs(IDictionary<T, string> enumStringPairs)
+            => enumStringPairs.ToDictionary(pair => pair.Key, pair => (IEnumValueInformation)new EnumValueInformation(pair.Value));
+
+        public void UpdateSupportedEnumValueInformationPairs(IDictionary<T, IEnumValueInformation> supportedEnumValueInformationPairs)
+        {
+            SupportedEnumValueInformationPairs = supportedEnumValueInformationPairs;
+            MarkDirty();
+        }
+
+        public void UpdateSupportedEnumValueInformationPairsAndValue(IDictionary<T, IEnumValueInformation> supportedEnumValueInformationPairs, T value)
+        {
+            UpdateSupportedEnumValueInformationPairs(supportedEnumValueInformationPairs);
+            CurrentValue = value;
+        }
+
+        public void UpdateSupportedEnumValuePairsAndValue(IDictionary<T, string> supportedEnumValuePairs, T value)
+            => UpdateSupportedEnumValueInformationPairsAndValue(ConvertEnumStringPairsToInformationPairs(supportedEnumValuePairs), value);
+
+        public IViewModelAttribute CreateEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, string label, EnumControlType controlType)
+            => new ViewModelAttribute(this, parent);
     }
 }

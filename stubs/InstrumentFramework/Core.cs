@@ -26,6 +26,8 @@ namespace NationalInstruments.InstrumentFramework
 
     public interface IUnits
     {
+        Units BaseUnits { get; }
+
         string UnitsLabel { get; }
 
         string FormattedUnits { get; }
@@ -72,7 +74,14 @@ namespace NationalInstruments.InstrumentFramework
     }
 
     /// <summary>Names one kind of notification; equal when the names are equal.</summary>
-    public sealed record NotificationIdentifier(string Name);
+    public sealed record NotificationIdentifier(string Name)
+    {
+        public static NotificationIdentifier AcquisitionWarning { get; } = new NotificationIdentifier(nameof(AcquisitionWarning));
+
+        public static NotificationIdentifier DriverWarning { get; } = new NotificationIdentifier(nameof(DriverWarning));
+
+        public static NotificationIdentifier DriverMessage { get; } = new NotificationIdentifier(nameof(DriverMessage));
+    }
 
     public static class Notifications
     {
@@ -82,8 +91,26 @@ namespace NationalInstruments.InstrumentFramework
 
 namespace NationalInstruments.InstrumentFramework.RFSigAn
 {
+    /// <summary>A signal analyzer's capabilities, as the host and the plug-in read them.</summary>
     public interface IDeviceCapabilities : InstrumentFramework.IDeviceCapabilities
     {
+        string DeviceName { get; }
+
+        string ProductName { get; }
+
+        ulong ProductIdentifier { get; }
+
+        string DeviceForPinMapMatching { get; }
+
+        bool IviSimulationSupported { get; }
+
+        string ModelNameForSimulation { get; }
+
+        string SimulationSetup { get; }
+
+        RF.Calibration.ISelfCalCapabilities SelfCalCapabilities { get; }
+
+        IModeManager CreateModeManager();
     }
 
     public interface IMeasurementResultsFormatter
@@ -93,12 +120,26 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
 
 namespace NationalInstruments.InstrumentFramework.Debug
 {
+    /// <summary>
+    /// What a driver error means while monitoring. The names that attribute code tests before it
+    /// rethrows all stand for the retry bit that the error classification sets.
+    /// </summary>
     [Flags]
     public enum MonitorModeExceptionFlags
     {
         None = 0,
         ForceRetry = 1,
         ForceReset = 2,
+        IsSessionInvalidException = 4,
+        IsResourceReservedException = 8,
+        Dump = ForceRetry,
+        Fatal = ForceRetry,
+        IgnoreException = ForceRetry,
+        QueryRethrow = ForceRetry,
+        RethrowException = ForceRetry,
+        ThrowException = ForceRetry,
+        TemporarilyUnavailable = ForceRetry,
+        AttributeUnavailable = ForceRetry,
     }
 
     public class DebugControllerModeNotSupportedException : Exception

@@ -4,14 +4,81 @@ using System.Collections.Generic;
 
 namespace NationalInstruments.InstrumentFramework
 {
+    /// <summary>The host's devices: their capabilities by name or by source.</summary>
     public interface IDeviceManager
     {
         IDeviceCapabilities GetDeviceCapabilities(string deviceName);
+
+        IDeviceCapabilities GetDeviceCapabilitiesForSource(SourceIdentificationInformation source);
+
+        void GetModelNamesForSource(string source, out string deviceModelName, out string accessoryModelName);
     }
 
+    /// <summary>What the host asks of a driver's operations for one task.</summary>
     public interface IDriverOperations
     {
         IDeviceManager DeviceManager { get; }
+
+        ISessionParameters SessionParameters { get; }
+
+        void Initialize(string taskName, bool reset);
+
+        void Start();
+
+        void Stop();
+
+        void ValidateConfiguration();
+
+        void ClearConfiguration(string taskName);
+
+        void Close();
+
+        void Abort();
+
+        void ImportConfiguration(string configuration);
+
+        void ExportConfiguration(string name, out string configuration, out string configurationFormat);
+
+        void ExportConfigurationFile(string directoryName, string filePrefix);
+    }
+
+    public abstract class BaseDriverOperations : IDriverOperations
+    {
+        public abstract IDeviceManager DeviceManager { get; }
+
+        public abstract ISessionParameters SessionParameters { get; }
+
+        public abstract void Initialize(string taskName, bool reset);
+
+        public abstract void Start();
+
+        public abstract void Stop();
+
+        public abstract void ValidateConfiguration();
+
+        public abstract void ClearConfiguration(string taskName);
+
+        public abstract void Close();
+
+        public abstract void Abort();
+
+        public abstract void ImportConfiguration(string configuration);
+
+        public abstract void ExportConfiguration(string name, out string configuration, out string configurationFormat);
+
+        public abstract void ExportConfigurationFile(string directoryName, string filePrefix);
+
+        /// <summary>The path of a new configuration file: the name in the directory, numbered when taken.</summary>
+        protected string GetExportConfigurationFilePath(string directoryName, string fileName, string extension)
+        {
+            var path = System.IO.Path.Combine(directoryName, fileName + extension);
+            for (var index = 1; System.IO.File.Exists(path); index++)
+            {
+                path = System.IO.Path.Combine(directoryName, $"{fileName} ({index}){extension}");
+            }
+
+            return path;
+        }
     }
 }
 

@@ -49,10 +49,6 @@ namespace NationalInstruments.InstrumentFramework
 
 namespace NationalInstruments.InstrumentFramework.RFSigAn
 {
-    public interface IRepeatedAttributesCollection
-    {
-    }
-
     public interface IInstrumentPanelsTierTwoListItem
     {
     }

@@ -18,6 +18,13 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
         ApplicationReasons = 1,
     }
 
+    public enum ActionBehavior
+    {
+        Immediate,
+        AlwaysPerform,
+        SeparateAction,
+    }
+
     public enum EnumControlType
     {
         ComboBox,
@@ -123,7 +130,7 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
 
     public interface IEnumAttribute<T> : IDriverAttribute
     {
-        T CurrentValue { get; }
+        T CurrentValue { get; set; }
 
         IDictionary<T, IEnumValueInformation> SupportedEnumValueInformationPairs { get; }
     }
@@ -133,14 +140,69 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
         bool CurrentValue { get; }
     }
 
-    public interface IIntegerAttribute : IDriverAttribute
+    public interface IIntegerAttribute
     {
         long CurrentValue { get; }
     }
 
-    public interface IDoubleAttribute : IDriverAttribute
+    public interface IDoubleAttribute
     {
         double CurrentValue { get; }
+
+        string Label { get; }
+
+        IUnits Units { get; }
+
+        void UpdateFormatting(DoubleFormattingMode mode, int digits, bool showTrailingZeros = true);
+    }
+
+    /// <summary>
+    /// Base of the value attributes that are driver attributes by their interfaces. The driver
+    /// members do nothing here: each derived attribute implements them again through its own
+    /// IDriverAttribute in its base list.
+    /// </summary>
+    public abstract class DriverAttribute<T> : Attribute<T>, IDriverAttribute
+    {
+        protected DriverAttribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, T value, bool availableInMonitorMode)
+            : base(accessBehavior, updateBehavior, helpSource, value, availableInMonitorMode)
+        {
+        }
+
+        string IDriverAttribute.Tag => null;
+
+        string IDriverAttribute.Grouping => null;
+
+        bool IDriverAttribute.IsAuthored => false;
+
+        void IDriverAttribute.Configure(InstrumentFramework.IDriverOperations driverOperations, IChannelParameters channelParameter)
+        {
+        }
+
+        void IDriverAttribute.Query(InstrumentFramework.IDriverOperations driverOperations, IChannelParameters channelParameter)
+        {
+        }
+
+        void IDriverAttribute.QueryUnvalidated(InstrumentFramework.IDriverOperations driverOperations)
+        {
+        }
+
+        void IDriverAttribute.QueryAuthorship(IDriverOperations driverOperations)
+        {
+        }
+
+        void IDriverAttribute.CheckState(IEnumerable<IDriverAttribute> attributes, InstrumentFramework.IDeviceCapabilities deviceCapabilities)
+        {
+        }
+
+        void IDriverAttribute.CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, InstrumentFramework.IDeviceCapabilities deviceCapabilities, InstrumentFramework.IDriverOperations driverOperations)
+        {
+        }
+
+        void IDriverAttribute.ResetAttribute()
+        {
+        }
+
+        IEnumerable<IDriverAttribute> IDriverAttribute.GetAttributesCausingVisibilityChange(IEnumerable<IDriverAttribute> attributes) => Enumerable.Empty<IDriverAttribute>();
     }
 
     public interface IAttributeExchange
@@ -159,12 +221,14 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
     {
     }
 
-    public class DoubleAttribute : NumericAttribute<double>
+    public class DoubleAttribute : NumericAttribute<double>, IDoubleAttribute
     {
         public DoubleAttribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, double minimum, double maximum, double value, double epsilon, INumericValueFormatter valueFormatter, bool availableInMonitorMode = true)
             : base(accessBehavior, updateBehavior, helpSource, minimum, maximum, value, valueFormatter, availableInMonitorMode)
         {
         }
+
+        public virtual IDoubleAttribute Duplicate() => (IDoubleAttribute)CopyAttribute();
 
         public void UpdateFormatting(DoubleFormattingMode mode, int digits, bool showTrailingZeros = true)
         {
@@ -177,7 +241,7 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
         }
     }
 
-    public class IntegerAttribute : NumericAttribute<long>
+    public class IntegerAttribute : NumericAttribute<long>, IIntegerAttribute
     {
         public IntegerAttribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, long minimum, long maximum, long value, long increment, INumericValueFormatter valueFormatter, bool availableInMonitorMode = true)
             : base(accessBehavior, updateBehavior, helpSource, minimum, maximum, value, valueFormatter, availableInMonitorMode)
@@ -231,7 +295,7 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
         }
     }
 
-    public class BooleanAttribute : Attribute<bool>
+    public class BooleanAttribute : DriverAttribute<bool>, IBooleanAttribute
     {
         public BooleanAttribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, bool value, string trueText, string falseText, bool availableInMonitorMode = true)
             : base(accessBehavior, updateBehavior, helpSource, value, availableInMonitorMode)
@@ -254,45 +318,16 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
         {
         }
 
-        public IViewModelAttribute CreateReadOnlyStringViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, StringControlType controlType = StringControlType.ShortText)
+        public IViewModelAttribute CreateReadOnlyStringViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, string label, StringControlType controlType = StringControlType.ShortText)
             => new ViewModelAttribute(this, parent);
     }
 
-    public class EnumAttribute<T> : Attribute<T>
+    public class EnumAttribute<T> : InstrumentFramework.EnumAttribute<T>, IEnumAttribute<T>
     {
         public EnumAttribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, IDictionary<T, IEnumValueInformation> supportedEnumValueInformationPairs, T value, bool availableInMonitorMode = true)
-            : base(accessBehavior, updateBehavior, helpSource, value, availableInMonitorMode)
+            : base(accessBehavior, updateBehavior, helpSource, supportedEnumValueInformationPairs, value, availableInMonitorMode)
         {
-            SupportedEnumValueInformationPairs = supportedEnumValueInformationPairs;
         }
-
-        public IDictionary<T, IEnumValueInformation> SupportedEnumValueInformationPairs { get; private set; }
-
-        public override string CurrentValueAsString =>
-            CurrentValue != null && SupportedEnumValueInformationPairs != null && SupportedEnumValueInformationPairs.TryGetValue(CurrentValue, out var information)
-                ? information.ValueAsString
-                : base.CurrentValueAsString;
-
-        public static IDictionary<T, IEnumValueInformation> ConvertEnumStringPairsToInformationPairs(IDictionary<T, string> enumStringPairs)
-            => enumStringPairs.ToDictionary(pair => pair.Key, pair => (IEnumValueInformation)new EnumValueInformation(pair.Value));
-
-        public void UpdateSupportedEnumValueInformationPairs(IDictionary<T, IEnumValueInformation> supportedEnumValueInformationPairs)
-        {
-            SupportedEnumValueInformationPairs = supportedEnumValueInformationPairs;
-            MarkDirty();
-        }
-
-        public void UpdateSupportedEnumValueInformationPairsAndValue(IDictionary<T, IEnumValueInformation> supportedEnumValueInformationPairs, T value)
-        {
-            UpdateSupportedEnumValueInformationPairs(supportedEnumValueInformationPairs);
-            CurrentValue = value;
-        }
-
-        public void UpdateSupportedEnumValuePairsAndValue(IDictionary<T, string> supportedEnumValuePairs, T value)
-            => UpdateSupportedEnumValueInformationPairsAndValue(ConvertEnumStringPairsToInformationPairs(supportedEnumValuePairs), value);
-
-        public IViewModelAttribute CreateEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, EnumControlType controlType)
-            => new ViewModelAttribute(this, parent);
     }
 
     public class ActionAttribute : Attribute<Action>
@@ -324,25 +359,12 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
 
         public string InitialSetupMessage { get; }
 
+        /// <summary>Set when the user asks for the action; the next configure runs it.</summary>
+        public bool PerformAction { get; set; }
+
         public bool ConfigurationSuccess { get; protected set; } = true;
 
         public string ExceptionMessage { get; protected set; } = string.Empty;
-
-        /// <summary>Runs the action on the driver; a failure is kept in ExceptionMessage.</summary>
-        public virtual void PerformAction(IDriverOperations driverOperations)
-        {
-            try
-            {
-                CurrentValue?.Invoke(driverOperations);
-                ConfigurationSuccess = true;
-                ExceptionMessage = string.Empty;
-            }
-            catch (Exception exception)
-            {
-                ConfigurationSuccess = false;
-                ExceptionMessage = exception.Message;
-            }
-        }
     }
 
     public interface ICustomVisualStrategy
@@ -370,14 +392,14 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
         {
             Minimum = minimum;
             Maximum = maximum;
-            YAxisUnits = units;
+            Units = units;
         }
 
         public float Minimum { get; private set; }
 
         public float Maximum { get; private set; }
 
-        public IUnits YAxisUnits { get; private set; }
+        public IUnits Units { get; private set; }
 
         public string ChannelName { get; private set; }
 
@@ -385,7 +407,7 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
         {
             Minimum = minimum;
             Maximum = maximum;
-            YAxisUnits = units;
+            Units = units;
             ChannelName = channelName;
             CurrentValue = spectrum;
             MarkDirty();
@@ -449,7 +471,7 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
         }
     }
 
-    public class ComplexSingleEnumerableArrayAttribute : TraceAttribute<IEnumerable<GenericWaveform<ComplexSingle>>>
+    public class ComplexSingleEnumerableArrayAttribute : TraceAttribute<GenericWaveform<ComplexSingle>[]>
     {
         public ComplexSingleEnumerableArrayAttribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, IEnumerable<string> plotLegendLabels)
             : base(accessBehavior, updateBehavior, helpSource, true)
@@ -461,7 +483,7 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
 
         public void UpdateData(IEnumerable<GenericWaveform<ComplexSingle>> data)
         {
-            CurrentValue = data;
+            CurrentValue = data.ToArray();
             MarkDirty();
         }
     }
@@ -480,7 +502,7 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
         }
     }
 
-    public class PointWaveformArrayAttribute : TraceAttribute<IEnumerable<PointWaveform>>
+    public class PointWaveformArrayAttribute : TraceAttribute<PointWaveform[]>
     {
         public PointWaveformArrayAttribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, IEnumerable<string> plotLegendLabels)
             : base(accessBehavior, updateBehavior, helpSource, true)
@@ -492,8 +514,57 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
 
         public void UpdateData(IEnumerable<PointWaveform> data)
         {
-            CurrentValue = data;
+            CurrentValue = data.ToArray();
             MarkDirty();
+        }
+    }
+
+    /// <summary>One instance of a repeated group: its attributes and nested collections.</summary>
+    public interface IRepeatedAttributeGroup
+    {
+        IEnumerable<IDriverAttribute> Attributes { get; }
+
+        IEnumerable<IRepeatedAttributesCollection> RepeatedAttributesCollections { get; }
+    }
+
+    /// <summary>A count attribute, an index attribute and one group for each index below the count.</summary>
+    public interface IRepeatedAttributesCollection
+    {
+        IDriverAttribute CountAttribute { get; }
+
+        IDriverAttribute IndexAttribute { get; }
+
+        IReadOnlyList<IRepeatedAttributeGroup> Groups { get; }
+    }
+
+    public static class RepeatedAttributeGroupFactory
+    {
+        public static IRepeatedAttributeGroup CreateRepeatedAttributeGroup(IEnumerable<IDriverAttribute> attributes, IEnumerable<IRepeatedAttributesCollection> repeatedAttributesCollections)
+            => new RepeatedAttributeGroup(attributes.ToList(), repeatedAttributesCollections.ToList());
+
+        private sealed record RepeatedAttributeGroup(IEnumerable<IDriverAttribute> Attributes, IEnumerable<IRepeatedAttributesCollection> RepeatedAttributesCollections) : IRepeatedAttributeGroup;
+    }
+
+    public static class RepeatedAttributesCollectionFactory
+    {
+        public static IRepeatedAttributesCollection CreateRepeatedAttributesCollection(IDriverAttribute countAttribute, IDriverAttribute indexAttribute, Func<IRepeatedAttributesCollection, int, IRepeatedAttributeGroup> createGroup)
+            => new RepeatedAttributesCollection(countAttribute, indexAttribute, createGroup);
+
+        private sealed class RepeatedAttributesCollection : IRepeatedAttributesCollection
+        {
+            public RepeatedAttributesCollection(IDriverAttribute countAttribute, IDriverAttribute indexAttribute, Func<IRepeatedAttributesCollection, int, IRepeatedAttributeGroup> createGroup)
+            {
+                CountAttribute = countAttribute;
+                IndexAttribute = indexAttribute;
+                var count = (int)((IIntegerAttribute)countAttribute).CurrentValue;
+                Groups = Enumerable.Range(0, count).Select(index => createGroup(this, index)).ToList();
+            }
+
+            public IDriverAttribute CountAttribute { get; }
+
+            public IDriverAttribute IndexAttribute { get; }
+
+            public IReadOnlyList<IRepeatedAttributeGroup> Groups { get; }
         }
     }
 }

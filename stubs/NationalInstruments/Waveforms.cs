@@ -18,11 +18,13 @@ namespace NationalInstruments
 
         public double FrequencyIncrement { get; set; }
 
+        public string ChannelName { get; set; } = string.Empty;
+
         public int SampleCount => _samples.Count;
 
-        public void Append(T[] samples) => _samples.AddRange(samples);
+        public T[] Samples => _samples.ToArray();
 
-        public T[] GetData() => _samples.ToArray();
+        public void Append(T[] samples) => _samples.AddRange(samples);
     }
 }
 

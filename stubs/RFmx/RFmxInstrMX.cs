@@ -13,27 +13,25 @@ using Newtonsoft.Json.Linq;
 namespace NationalInstruments.RFmx.InstrMX
 {
     /// <summary>
-    /// One driver session on a resource. It keeps attribute values by (selector string, id),
-    /// signal configurations per personality, snapshots, de-embedding tables and self-calibration
-    /// records in memory. Every failure throws <see cref="RFmxInstrMXException"/> with the error code
-    /// in its message; any call on a closed session fails with -379900.
+    /// One driver session on a resource. It keeps attribute values by (selector string, id), signal
+    /// configurations per personality, snapshots, de-embedding tables and self-calibration records
+    /// in memory. Failures throw <see cref="RFmxInstrMXException"/> with the error code in the
+    /// message; any call on a closed session fails with -379900. Selector strings are
+    /// '/'-separated "kind::name" parts (signal::, list::, result::, calplane::, port::, lo::).
     /// </summary>
     public sealed class RFmxInstrMX
     {
         public const string DriverVersion = "24.0.0";
         private const int FrequencyReferenceSourceId = 2;
-        private const int SelfCalValidityCheckId = (int)RFmxInstrMXPropertyId.AdvAcqSelfCalValidityCheck;
-        private const int SelfCalValidityCheckTimeIntervalId = (int)RFmxInstrMXPropertyId.AdvAcqSelfCalValidityCheckTimeInterval;
         private const int SelfCalValidityCheckWarningCode = 377906;
 
         private static readonly object _tableLock = new object();
         private static readonly List<RFmxInstrMX> _openSessions = new List<RFmxInstrMX>();
         private static readonly ConcurrentDictionary<string, ChannelBase> _grpcChannels = new ConcurrentDictionary<string, ChannelBase>();
         private static readonly ConcurrentDictionary<string, bool> _snapshotInterest = new ConcurrentDictionary<string, bool>();
-        private static long _clock;
-
         private static readonly Type[] _valueTypes =
             { typeof(double), typeof(bool), typeof(int), typeof(long), typeof(string), typeof(float), typeof(double[]), typeof(float[]), typeof(int[]) };
+        private static long _clock;
 
         private readonly object _sync = new object();
         private readonly Dictionary<string, string> _options;
@@ -85,10 +83,9 @@ namespace NationalInstruments.RFmx.InstrMX
         public string OptionString { get; }
         public bool IsDisposed { get; private set; }
 
-        /// <summary>Models reported by GetInstrumentModel for resources whose option string names no model (registry-like setting).</summary>
+        /// <summary>Models reported for resources whose option string names no model (a registry-like setting for hosts and tests).</summary>
         public static ConcurrentDictionary<string, string> DeviceModels { get; } = new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
-        /// <summary>The sessions open in this process.</summary>
         public static IReadOnlyList<RFmxInstrMX> OpenSessions
         {
             get { lock (_tableLock) { return _openSessions.ToArray(); } }
@@ -110,14 +107,14 @@ namespace NationalInstruments.RFmx.InstrMX
         public int SoftwareEdgeAdvanceTriggerCount { get; private set; }
         public int SelfCalibrationCount { get; private set; }
         public RFmxInstrMXSelfCalibrateSteps? LastSelfCalibrateStepsOmitted { get; private set; }
-        /// <summary>The range of the last SelfCalibrateRange call; null after a full SelfCalibrate.</summary>
-        public (double MinimumFrequency, double MaximumFrequency, double MinimumPowerLevel, double MaximumPowerLevel)? LastSelfCalibrateRange { get; private set; }
+        /// <summary>The range passed to the last SelfCalibrateRange; null after a full SelfCalibrate.</summary>
+        public (double MinimumFrequency, double MaximumFrequency, double MinimumReferenceLevel, double MaximumReferenceLevel)? LastSelfCalibrateRange { get; private set; }
 
-        #region Sessions
+        // ---- Sessions ----
 
         public static RFmxInstrMX GetSession(string resourceName, string optionString) => GetSession(string.Empty, resourceName, optionString);
 
-        /// <summary>Returns the open session for (channel id, resource) if there is one, else opens a new one. Each call needs its own Close.</summary>
+        /// <summary>Returns the open session for (channel id, resource) if there is one, else opens one. Each call needs its own Close.</summary>
         public static RFmxInstrMX GetSession(string grpcChannelId, string resourceName, string optionString)
         {
             lock (_tableLock)
@@ -137,157 +134,99 @@ namespace NationalInstruments.RFmx.InstrMX
         {
             lock (_tableLock)
             {
-                if (IsDisposed || --_referenceCount > 0)
+                if (!IsDisposed && --_referenceCount == 0)
                 {
-                    return;
+                    IsDisposed = true;
+                    _openSessions.Remove(this);
                 }
-
-                IsDisposed = true;
-                _openSessions.Remove(this);
             }
         }
 
         public static int GetOpenSessionsInformation(string resourceName, out string infoJson) => GetOpenSessionsInformation(string.Empty, resourceName, out infoJson);
 
-        /// <summary>JSON: formatVersion, oldestCompatibleFormatVersion, and sessions[] with priority 0 for special (SFP) clients and 1 for others.</summary>
+        /// <summary>JSON {formatVersion, oldestCompatibleFormatVersion, sessions[{resourceName, priority, privilege}]}; priority is 0 for special (SFP) clients, 1 for others.</summary>
         public static int GetOpenSessionsInformation(string grpcChannelId, string resourceName, out string infoJson)
         {
-            var sessions = new JArray();
-            foreach (var session in OpenSessions.Where(s => s.GrpcChannelId == (grpcChannelId ?? string.Empty) && SameDevice(s.ResourceName, resourceName)))
-            {
-                sessions.Add(new JObject
-                {
-                    ["resourceName"] = session.ResourceName,
-                    ["priority"] = session.Option("SpecialClient") == "1" ? 0 : 1,
-                    ["privilege"] = session._privilege.ToString(),
-                });
-            }
-
-            infoJson = new JObject { ["formatVersion"] = 2, ["oldestCompatibleFormatVersion"] = 1, ["sessions"] = sessions }.ToString(Formatting.None);
+            var sessions = OpenSessions.Where(s => s.GrpcChannelId == (grpcChannelId ?? string.Empty) && DeviceOf(s.ResourceName) == DeviceOf(resourceName))
+                .Select(s => new JObject { ["resourceName"] = s.ResourceName, ["priority"] = s.Option("SpecialClient") == "1" ? 0 : 1, ["privilege"] = s._privilege.ToString() });
+            infoJson = new JObject { ["formatVersion"] = 2, ["oldestCompatibleFormatVersion"] = 1, ["sessions"] = new JArray(sessions) }.ToString(Formatting.None);
             return 0;
         }
 
         public static void RegisterGrpcChannel(string grpcChannelId, ChannelBase grpcChannel) => _grpcChannels[grpcChannelId] = grpcChannel;
-
         public static void UnregisterGrpcChannel(string grpcChannelId) => _grpcChannels.TryRemove(grpcChannelId, out _);
-
         public static ChannelBase GetGrpcChannel(string grpcChannelId) => _grpcChannels.TryGetValue(grpcChannelId, out var channel) ? channel : null;
 
+        /// <summary>While a special client has snapshot interest in a resource, its sessions keep a snapshot at each Commit and Initiate.</summary>
         public static int RegisterSpecialClientSnapshotInterest(string resourceName) => RegisterSpecialClientSnapshotInterest(string.Empty, resourceName);
+        public static int UnregisterSpecialClientSnapshotInterest(string resourceName) => UnregisterSpecialClientSnapshotInterest(string.Empty, resourceName);
 
         public static int RegisterSpecialClientSnapshotInterest(string grpcChannelId, string resourceName)
         {
-            _snapshotInterest[grpcChannelId + "|" + resourceName] = true;
+            _snapshotInterest[grpcChannelId + "|" + DeviceOf(resourceName)] = true;
             return 0;
         }
 
-        public static int UnregisterSpecialClientSnapshotInterest(string resourceName) => UnregisterSpecialClientSnapshotInterest(string.Empty, resourceName);
-
         public static int UnregisterSpecialClientSnapshotInterest(string grpcChannelId, string resourceName)
         {
-            _snapshotInterest.TryRemove(grpcChannelId + "|" + resourceName, out _);
+            _snapshotInterest.TryRemove(grpcChannelId + "|" + DeviceOf(resourceName), out _);
             return 0;
         }
 
         public static string BuildLOString(string selectorString, int loIndex) => Append(selectorString, "lo::" + loIndex.ToString(CultureInfo.InvariantCulture));
 
-        public int GetInstrumentModel(string selectorString, out string instrumentModel)
-        {
-            EnsureOpen();
-            instrumentModel = Option("Model") ?? (DeviceModels.TryGetValue(ResourceName.Split('/')[0], out var model) ? model : string.Empty);
-            return 0;
-        }
+        public int GetInstrumentModel(string selectorString, out string instrumentModel) =>
+            Out(out instrumentModel, () => Option("Model") ?? (DeviceModels.TryGetValue(DeviceOf(ResourceName), out var model) ? model : string.Empty));
 
-        public int GetRFmxVersion(out string version)
-        {
-            EnsureOpen();
-            version = DriverVersion;
-            return 0;
-        }
-
-        public int RequestPrivilege(RFmxInstrMXClientPrivilegeLevel privilegeLevel)
-        {
-            EnsureOpen();
-            _privilege = privilegeLevel;
-            return 0;
-        }
+        public int GetRFmxVersion(out string version) => Out(out version, () => DriverVersion);
+        public int RequestPrivilege(RFmxInstrMXClientPrivilegeLevel privilegeLevel) => Do(() => _privilege = privilegeLevel);
+        public int SetIOTraceStatus(bool enabled) => Do(() => IOTraceEnabled = enabled);
 
         public int GetPrivilegeLevel(out bool sessionValid, out RFmxInstrMXClientPrivilegeLevel privilegeLevel)
         {
-            EnsureOpen();
+            privilegeLevel = Read(() => _privilege);
             sessionValid = true;
-            privilegeLevel = _privilege;
             return 0;
         }
 
-        public int SetIOTraceStatus(bool enabled)
-        {
-            EnsureOpen();
-            IOTraceEnabled = enabled;
-            return 0;
-        }
-
+        /// <summary>Returns the pending warning and clears it.</summary>
         public int GetWarning(out int warningCode, out string warningMessage)
         {
             EnsureOpen();
             lock (_sync)
             {
-                warningCode = _warningCode;
-                warningMessage = _warningMessage;
-                _warningCode = 0;
-                _warningMessage = string.Empty;
+                (warningCode, warningMessage) = (_warningCode, _warningMessage);
+                (_warningCode, _warningMessage) = (0, string.Empty);
             }
             return 0;
         }
 
-        /// <summary>Posts a warning that the next GetWarning returns and clears (used by personalities).</summary>
-        public void SetWarning(int warningCode, string warningMessage)
-        {
-            lock (_sync)
-            {
-                _warningCode = warningCode;
-                _warningMessage = warningMessage ?? string.Empty;
-            }
-        }
+        /// <summary>Posts a warning for the next GetWarning (used by personalities).</summary>
+        public void SetWarning(int warningCode, string warningMessage) => Do(() => (_warningCode, _warningMessage) = (warningCode, warningMessage ?? string.Empty));
 
         /// <summary>Clears attributes, signal configurations, snapshots, de-embedding tables and warnings.</summary>
-        public int ResetEntireSession()
+        public int ResetEntireSession() => Do(() =>
         {
-            EnsureOpen();
-            lock (_sync)
-            {
-                _attributes.Clear();
-                _signals.Clear();
-                _snapshots.Clear();
-                _deembedding.Clear();
-                _calibrationPlanes.Clear();
-                _disabledCalibrationPlanes.Clear();
-                _forceAllTracesEnabled = false;
-                _warningCode = 0;
-                _warningMessage = string.Empty;
-                _acquisitionStart = null;
-            }
-            return 0;
-        }
+            _attributes.Clear();
+            _signals.Clear();
+            _snapshots.Clear();
+            _deembedding.Clear();
+            _calibrationPlanes.Clear();
+            _disabledCalibrationPlanes.Clear();
+            (_forceAllTracesEnabled, _warningCode, _warningMessage, _acquisitionStart) = (false, 0, string.Empty, null);
+        });
 
-        /// <summary>Returns the instrument attributes (selectors without a signal, list or result) to their defaults.</summary>
-        public int ResetToDefault()
+        /// <summary>Returns the instrument attributes (selectors without signal, list or result) to their defaults.</summary>
+        public int ResetToDefault() => Do(() =>
         {
-            EnsureOpen();
-            lock (_sync)
+            foreach (var key in _attributes.Keys.Where(k => SignalNameOf(k.Selector) == null && Specifier(k.Selector, "result::") == null).ToList())
             {
-                foreach (var key in _attributes.Keys.Where(k => SignalNameOf(k.Selector) == null && Specifier(k.Selector, "result::") == null).ToList())
-                {
-                    _attributes.Remove(key);
-                }
-                MarkUncommitted(string.Empty);
+                _attributes.Remove(key);
             }
-            return 0;
-        }
+            MarkUncommitted(string.Empty);
+        });
 
-        #endregion
-
-        #region Attributes
+        // ---- Attributes: an unset attribute reads as its type's default ("" for strings, empty arrays); the desired value is the value set ----
 
         public int SetAttributeDouble(string selectorString, int attributeId, double value) => Set(selectorString, attributeId, value);
         public int SetAttributeBool(string selectorString, int attributeId, bool value) => Set(selectorString, attributeId, value);
@@ -309,7 +248,6 @@ namespace NationalInstruments.RFmx.InstrMX
         public int GetAttributeFloatArray(string selectorString, int attributeId, ref float[] value) => GetArray(selectorString, attributeId, out value);
         public int GetAttributeIntArray(string selectorString, int attributeId, ref int[] value) => GetArray(selectorString, attributeId, out value);
 
-        // The desired value is the value last set; this device applies it unchanged.
         public int GetAttributeDesiredDouble(string selectorString, int attributeId, out double value) => Get(selectorString, attributeId, out value);
         public int GetAttributeDesiredBool(string selectorString, int attributeId, out bool value) => Get(selectorString, attributeId, out value);
         public int GetAttributeDesiredInt(string selectorString, int attributeId, out int value) => Get(selectorString, attributeId, out value);
@@ -320,75 +258,36 @@ namespace NationalInstruments.RFmx.InstrMX
         public int GetAttributeDesiredFloatArray(string selectorString, int attributeId, ref float[] value) => GetArray(selectorString, attributeId, out value);
         public int GetAttributeDesiredIntArray(string selectorString, int attributeId, ref int[] value) => GetArray(selectorString, attributeId, out value);
 
-        public int GetAttributeAuthor(string selectorString, int attributeId, out RFmxInstrMXAttributeAuthor author)
-        {
-            EnsureOpen();
-            lock (_sync)
-            {
-                author = _attributes.ContainsKey((selectorString ?? string.Empty, attributeId)) ? RFmxInstrMXAttributeAuthor.Signal : RFmxInstrMXAttributeAuthor.Default;
-            }
-            return 0;
-        }
+        /// <summary>Signal (same value as User) when a Set call wrote the attribute, Default (same as RFmx) otherwise.</summary>
+        public int GetAttributeAuthor(string selectorString, int attributeId, out RFmxInstrMXAttributeAuthor author) =>
+            Out(out author, () => _attributes.ContainsKey((selectorString ?? string.Empty, attributeId)) ? RFmxInstrMXAttributeAuthor.Signal : RFmxInstrMXAttributeAuthor.Default);
 
-        public int ResetAttribute(string selectorString, RFmxInstrMXPropertyId attributeId)
+        public int ResetAttribute(string selectorString, RFmxInstrMXPropertyId attributeId) => Do(() =>
         {
-            EnsureOpen();
-            lock (_sync)
-            {
-                _attributes.Remove((selectorString ?? string.Empty, (int)attributeId));
-                MarkUncommitted(selectorString);
-            }
-            return 0;
-        }
+            _attributes.Remove((selectorString ?? string.Empty, (int)attributeId));
+            MarkUncommitted(selectorString);
+        });
 
+        /// <summary>Attribute 2, which src also writes by its literal id.</summary>
         public int GetFrequencyReferenceSource(string selectorString, out string source) => Get(selectorString, FrequencyReferenceSourceId, out source);
-
         public int SetFrequencyReferenceSource(string selectorString, string source) => SetAttributeString(selectorString, FrequencyReferenceSourceId, source);
 
-        public int GetForceAllTracesEnabled(string selectorString, out bool enabled)
-        {
-            EnsureOpen();
-            enabled = _forceAllTracesEnabled;
-            return 0;
-        }
+        public int GetForceAllTracesEnabled(string selectorString, out bool enabled) => Out(out enabled, () => _forceAllTracesEnabled);
+        public int SetForceAllTracesEnabled(string selectorString, bool enabled) => Do(() => _forceAllTracesEnabled = enabled);
 
-        public int SetForceAllTracesEnabled(string selectorString, bool enabled)
+        private int Set(string selectorString, int attributeId, object value) => Do(() =>
         {
-            EnsureOpen();
-            _forceAllTracesEnabled = enabled;
-            return 0;
-        }
+            _attributes[(selectorString ?? string.Empty, attributeId)] = value;
+            MarkUncommitted(selectorString);
+        });
 
-        private int Set(string selectorString, int attributeId, object value)
-        {
-            EnsureOpen();
-            lock (_sync)
-            {
-                _attributes[(selectorString ?? string.Empty, attributeId)] = value;
-                MarkUncommitted(selectorString);
-            }
-            return 0;
-        }
-
-        /// <summary>An unset attribute reads as the type default ("" for strings).</summary>
         private int Get<T>(string selectorString, int attributeId, out T value)
         {
-            EnsureOpen();
-            object stored;
-            lock (_sync)
-            {
-                _attributes.TryGetValue((selectorString ?? string.Empty, attributeId), out stored);
-            }
-
-            if (stored == null)
-            {
-                value = typeof(T) == typeof(string) ? (T)(object)string.Empty : default;
-                return 0;
-            }
-
+            object stored = Read(() => _attributes.TryGetValue((selectorString ?? string.Empty, attributeId), out var v) ? v : null);
             try
             {
-                value = stored is T typed ? typed : (T)Convert.ChangeType(stored, typeof(T), CultureInfo.InvariantCulture);
+                value = stored == null ? (typeof(T) == typeof(string) ? (T)(object)string.Empty : default)
+                    : stored is T typed ? typed : (T)Convert.ChangeType(stored, typeof(T), CultureInfo.InvariantCulture);
             }
             catch (Exception e) when (e is InvalidCastException || e is FormatException || e is OverflowException)
             {
@@ -399,404 +298,236 @@ namespace NationalInstruments.RFmx.InstrMX
 
         private int GetArray<T>(string selectorString, int attributeId, out T[] value)
         {
-            EnsureOpen();
-            object stored;
-            lock (_sync)
+            object stored = Read(() => _attributes.TryGetValue((selectorString ?? string.Empty, attributeId), out var v) ? v : null);
+            if (stored != null && !(stored is Array))
             {
-                _attributes.TryGetValue((selectorString ?? string.Empty, attributeId), out stored);
+                throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"Attribute {attributeId} is not an array.");
             }
-
-            switch (stored)
-            {
-                case null:
-                    value = new T[0];
-                    break;
-                case T[] typed:
-                    value = (T[])typed.Clone();
-                    break;
-                case Array array:
-                    value = array.Cast<object>().Select(x => (T)Convert.ChangeType(x, typeof(T), CultureInfo.InvariantCulture)).ToArray();
-                    break;
-                default:
-                    throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"Attribute {attributeId} is not an array.");
-            }
+            value = stored == null ? new T[0] : ((Array)stored).Cast<object>().Select(x => (T)Convert.ChangeType(x, typeof(T), CultureInfo.InvariantCulture)).ToArray();
             return 0;
         }
 
-        #endregion
+        // ---- Signal configurations, acquisition and snapshots (Create/Commit/Initiate/AbortMeasurements are the personalities' side) ----
 
-        #region Signal configurations, acquisition and snapshots
+        /// <summary>Creates a signal (or list) configuration; an empty name means the personality's default signal "default@&lt;id&gt;".</summary>
+        public int CreateSignalConfiguration(RFmxInstrMXPersonalities personality, string signalName, bool isList = false) =>
+            Do(() => RequireSignal(personality, string.IsNullOrEmpty(signalName) ? string.Empty : (isList ? "list::" : "signal::") + signalName, true));
 
-        /// <summary>Creates a signal (or list) configuration for a personality; an empty name means the personality's default signal "default@&lt;id&gt;".</summary>
-        public void CreateSignalConfiguration(RFmxInstrMXPersonalities personality, string signalName, bool isList = false)
-        {
-            EnsureOpen();
-            lock (_sync)
-            {
-                string selector = string.IsNullOrEmpty(signalName) ? string.Empty : (isList ? "list::" : "signal::") + signalName;
-                if (FindSignal(personality, selector) == null)
-                {
-                    AddSignal(personality, string.IsNullOrEmpty(signalName) ? DefaultSignalName(personality) : signalName, isList);
-                }
-            }
-        }
-
-        /// <summary>Renames a signal configuration and moves the attributes set on it.</summary>
-        public void RenameSignalConfiguration(RFmxInstrMXPersonalities personality, string oldSignalName, string newSignalName)
-        {
-            EnsureOpen();
-            lock (_sync)
-            {
-                var signal = RequireSignal(personality, "signal::" + oldSignalName, false);
-                if (FindSignal(personality, "signal::" + newSignalName) != null)
-                {
-                    throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"Signal configuration '{newSignalName}' already exists.");
-                }
-
-                foreach (var pair in _attributes.Where(p => SignalNameOf(p.Key.Selector) == oldSignalName).ToList())
-                {
-                    _attributes.Remove(pair.Key);
-                    _attributes[(ReplaceFirst(pair.Key.Selector, "signal::" + oldSignalName, "signal::" + newSignalName), pair.Key.Id)] = pair.Value;
-                }
-                signal.Name = newSignalName;
-                signal.State = RFmxInstrMXSignalConfigurationState.Uncommitted;
-            }
-        }
-
-        /// <summary>Commits a signal; returns the warning code it raised (377906 when the self-calibration validity check fails), else 0.</summary>
+        /// <summary>Commits a signal (no signal in the selector: the default signal, created if missing); returns the warning it raised (377906 when the self-calibration validity check fails) or 0.</summary>
         public int Commit(RFmxInstrMXPersonalities personality, string selectorString)
         {
-            EnsureOpen();
-            lock (_sync)
+            return Read(() =>
             {
-                var signal = RequireSignal(personality, selectorString, true);
+                var signal = RequireSignal(personality, selectorString, SignalNameOf(selectorString) == null);
                 signal.State = RFmxInstrMXSignalConfigurationState.Committed;
                 signal.TimeStamp = NextTime();
-                if (HasSnapshotInterest())
+                TakeSnapshotIfWanted(signal, string.Empty, true);
+                Get(string.Empty, (int)RFmxInstrMXPropertyId.AdvAcqSelfCalValidityCheck, out int validityCheck);
+                Get(string.Empty, (int)RFmxInstrMXPropertyId.AdvAcqSelfCalValidityCheckTimeInterval, out double interval);
+                if (validityCheck == 0 || (_lastSelfCalibration != null && (DateTime.UtcNow - _lastSelfCalibration.Value).TotalSeconds <= interval))
                 {
-                    TakeSnapshot(signal, string.Empty, true);
+                    return 0;
                 }
-
-                Get(string.Empty, SelfCalValidityCheckId, out int validityCheck);
-                Get(string.Empty, SelfCalValidityCheckTimeIntervalId, out double interval);
-                if (validityCheck != 0 && (_lastSelfCalibration == null || (DateTime.UtcNow - _lastSelfCalibration.Value).TotalSeconds > interval))
-                {
-                    SetWarning(SelfCalValidityCheckWarningCode, "The last self-calibration is older than the validity check time interval.");
-                    return SelfCalValidityCheckWarningCode;
-                }
-            }
-            return 0;
+                (_warningCode, _warningMessage) = (SelfCalValidityCheckWarningCode, "The last self-calibration is older than the validity check time interval.");
+                return SelfCalValidityCheckWarningCode;
+            });
         }
 
-        /// <summary>Initiates a measurement on a signal: the acquisition runs for AcquisitionTime seconds, and a snapshot is kept while a special client has snapshot interest.</summary>
-        public void Initiate(RFmxInstrMXPersonalities personality, string selectorString, string resultName)
+        /// <summary>Starts an acquisition of AcquisitionTime seconds on a signal.</summary>
+        public int Initiate(RFmxInstrMXPersonalities personality, string selectorString, string resultName) => Do(() =>
         {
-            EnsureOpen();
-            lock (_sync)
-            {
-                var signal = RequireSignal(personality, selectorString, true);
-                signal.State = RFmxInstrMXSignalConfigurationState.Initiated;
-                signal.TimeStamp = NextTime();
-                _acquisitionStart = DateTime.UtcNow;
-                _acquisitionAborted = false;
-                if (HasSnapshotInterest())
-                {
-                    TakeSnapshot(signal, string.IsNullOrEmpty(resultName) ? "**Result" : resultName, false);
-                }
-            }
-        }
+            var signal = RequireSignal(personality, selectorString, SignalNameOf(selectorString) == null);
+            signal.State = RFmxInstrMXSignalConfigurationState.Initiated;
+            signal.TimeStamp = NextTime();
+            (_acquisitionStart, _acquisitionAborted) = (DateTime.UtcNow, false);
+            TakeSnapshotIfWanted(signal, string.IsNullOrEmpty(resultName) ? "**Result" : resultName, false);
+        });
 
-        /// <summary>Stops a running acquisition; the next wait fails with -380432.</summary>
-        public void AbortMeasurements(RFmxInstrMXPersonalities personality, string selectorString)
+        /// <summary>Stops a running acquisition; the next wait then fails with -380432.</summary>
+        public int AbortMeasurements(RFmxInstrMXPersonalities personality, string selectorString) => Do(() =>
         {
-            EnsureOpen();
-            lock (_sync)
+            var signal = FindSignal(personality, selectorString, false);
+            if (signal?.State == RFmxInstrMXSignalConfigurationState.Initiated)
             {
-                var signal = RequireSignal(personality, selectorString, true);
-                if (signal.State == RFmxInstrMXSignalConfigurationState.Initiated)
-                {
-                    signal.State = RFmxInstrMXSignalConfigurationState.Committed;
-                }
-                if (_acquisitionStart != null && (DateTime.UtcNow - _acquisitionStart.Value).TotalSeconds < AcquisitionTime)
-                {
-                    _acquisitionAborted = true;
-                }
-                _acquisitionStart = null;
+                signal.State = RFmxInstrMXSignalConfigurationState.Committed;
             }
-        }
+            _acquisitionAborted = _acquisitionStart != null && (DateTime.UtcNow - _acquisitionStart.Value).TotalSeconds < AcquisitionTime;
+            _acquisitionStart = null;
+        });
 
         /// <summary>Waits for the running acquisition; timeout in seconds, -1 waits without limit. Throws -380401 on timeout.</summary>
         public int WaitForAcquisitionComplete(double timeout)
         {
-            EnsureOpen();
-            double remaining;
-            lock (_sync)
+            double remaining = Read(() =>
             {
                 if (_acquisitionAborted)
                 {
                     _acquisitionAborted = false;
                     throw new RFmxInstrMXException(RFmxInstrMXException.MeasurementAborted, "The measurement was aborted.");
                 }
-                remaining = _acquisitionStart == null ? 0 : AcquisitionTime - (DateTime.UtcNow - _acquisitionStart.Value).TotalSeconds;
-            }
-
-            if (remaining <= 0)
-            {
-                return 0;
-            }
-            if (timeout >= 0 && timeout < remaining)
+                return _acquisitionStart == null ? 0 : AcquisitionTime - (DateTime.UtcNow - _acquisitionStart.Value).TotalSeconds;
+            });
+            if (remaining > 0 && timeout >= 0 && timeout < remaining)
             {
                 Thread.Sleep(TimeSpan.FromSeconds(timeout));
                 throw new RFmxInstrMXException(RFmxInstrMXException.Timeout, "The acquisition did not complete within the timeout.");
             }
-            Thread.Sleep(TimeSpan.FromSeconds(remaining));
+            Thread.Sleep(TimeSpan.FromSeconds(Math.Max(remaining, 0)));
             return 0;
         }
 
-        public int GetSignalConfigurationNames(string selectorString, RFmxInstrMXPersonalities personality, ref string[] signalNames, ref RFmxInstrMXPersonalities[] personalities)
-        {
-            return GetConfigurationNames(personality, false, out signalNames, out personalities);
-        }
+        public int GetSignalConfigurationNames(string selectorString, RFmxInstrMXPersonalities personality, ref string[] signalNames, ref RFmxInstrMXPersonalities[] personalities) =>
+            GetConfigurationNames(personality, false, out signalNames, out personalities);
 
-        public int GetListNames(string selectorString, RFmxInstrMXPersonalities personality, ref string[] listNames, ref RFmxInstrMXPersonalities[] personalities)
-        {
-            return GetConfigurationNames(personality, true, out listNames, out personalities);
-        }
+        public int GetListNames(string selectorString, RFmxInstrMXPersonalities personality, ref string[] listNames, ref RFmxInstrMXPersonalities[] personalities) =>
+            GetConfigurationNames(personality, true, out listNames, out personalities);
 
         /// <summary>selectorString is "signal::name", "list::name", or "" for the personality's default signal.</summary>
         public int GetSignalConfigurationState(string selectorString, RFmxInstrMXPersonalities personality, out RFmxInstrMXSignalConfigurationState state, out ulong timeStamp)
         {
-            EnsureOpen();
-            lock (_sync)
-            {
-                var signal = RequireSignal(personality, selectorString, false);
-                state = signal.State;
-                timeStamp = signal.TimeStamp;
-            }
+            var signal = Read(() => RequireSignal(personality, selectorString, false));
+            (state, timeStamp) = (signal.State, signal.TimeStamp);
             return 0;
         }
 
-        /// <summary>Initiated snapshots, oldest first, as parallel arrays and comma-separated name lists.</summary>
+        /// <summary>Snapshots taken at Initiate, oldest first: parallel arrays and comma-separated lists (qualified signal, result, snapshot id).</summary>
         public int GetInitiaitedSnapshotStrings(ref int[] personalities, out string signalNames, out string resultNames, out string clonedResultNames, ref ulong[] timeStamps)
         {
-            EnsureOpen();
-            lock (_sync)
-            {
-                var initiated = _snapshots.Where(s => !s.IsConfiguration).ToList();
-                personalities = initiated.Select(s => (int)s.Signal.Personality).ToArray();
-                signalNames = string.Join(",", initiated.Select(s => s.SignalSelector));
-                resultNames = string.Join(",", initiated.Select(s => s.ResultName));
-                clonedResultNames = string.Join(",", initiated.Select(s => s.Identifier));
-                timeStamps = initiated.Select(s => s.TimeStamp).ToArray();
-            }
+            var initiated = Read(() => _snapshots.Where(s => !s.IsConfiguration).ToList());
+            personalities = initiated.Select(s => s.Personality).ToArray();
+            signalNames = string.Join(",", initiated.Select(s => s.SignalSelector));
+            resultNames = string.Join(",", initiated.Select(s => s.ResultName));
+            clonedResultNames = string.Join(",", initiated.Select(s => s.Identifier));
+            timeStamps = initiated.Select(s => s.TimeStamp).ToArray();
             return 0;
         }
 
-        /// <summary>The newest snapshot taken at a commit; all empty/0 when there is none.</summary>
+        /// <summary>The newest snapshot taken at a Commit; 0 and empty strings when there is none.</summary>
         public int GetLatestConfigurationSnapshot(out int personality, out string signalName, out string snapshotIdentifier, out int signalState, out ulong timeStamp)
         {
-            EnsureOpen();
-            lock (_sync)
-            {
-                var latest = _snapshots.LastOrDefault(s => s.IsConfiguration);
-                personality = latest == null ? 0 : (int)latest.Signal.Personality;
-                signalName = latest?.SignalSelector ?? string.Empty;
-                snapshotIdentifier = latest?.Identifier ?? string.Empty;
-                signalState = latest == null ? 0 : (int)latest.State;
-                timeStamp = latest?.TimeStamp ?? 0;
-            }
+            var latest = Read(() => _snapshots.LastOrDefault(s => s.IsConfiguration)) ?? new Snapshot();
+            (personality, signalName, snapshotIdentifier, signalState, timeStamp) = (latest.Personality, latest.SignalSelector, latest.Identifier, (int)latest.State, latest.TimeStamp);
             return 0;
         }
 
         /// <summary>selectorString is "signal::name/result::snapshotId"; an unknown snapshot reads as Invalid.</summary>
-        public int GetSnapshotState(RFmxInstrMXPersonalities personality, string selectorString, out RFmxInstrMXSignalConfigurationState state)
-        {
-            EnsureOpen();
-            lock (_sync)
-            {
-                state = FindSnapshot((int)personality, selectorString)?.State ?? RFmxInstrMXSignalConfigurationState.Invalid;
-            }
-            return 0;
-        }
+        public int GetSnapshotState(RFmxInstrMXPersonalities personality, string selectorString, out RFmxInstrMXSignalConfigurationState state) =>
+            Out(out state, () => FindSnapshot((int)personality, selectorString)?.State ?? RFmxInstrMXSignalConfigurationState.Invalid);
 
-        public int DeleteSnapshot(int personality, string selectorString)
+        public int DeleteSnapshot(int personality, string selectorString) => Do(() =>
         {
-            EnsureOpen();
-            lock (_sync)
+            var snapshot = FindSnapshot(personality, selectorString);
+            if (snapshot != null)
             {
-                var snapshot = FindSnapshot(personality, selectorString);
-                if (snapshot != null)
-                {
-                    _snapshots.Remove(snapshot);
-                    foreach (var key in _attributes.Keys.Where(k => k.Selector == snapshot.ResultSelector).ToList())
-                    {
-                        _attributes.Remove(key);
-                    }
-                }
+                _snapshots.Remove(snapshot);
+                _attributes.Keys.Where(k => k.Selector == snapshot.ResultSelector).ToList().ForEach(k => _attributes.Remove(k));
             }
-            return 0;
-        }
+        });
 
         /// <summary>Whether all traces were forced on when the snapshot was taken.</summary>
-        public int GetTracesInfoForMonitorSnapshot(string selectorString, out bool allTracesEnabled)
-        {
-            EnsureOpen();
-            lock (_sync)
-            {
-                allTracesEnabled = _snapshots.FirstOrDefault(s => s.ResultSelector == selectorString)?.AllTracesEnabled ?? false;
-            }
-            return 0;
-        }
+        public int GetTracesInfoForMonitorSnapshot(string selectorString, out bool allTracesEnabled) =>
+            Out(out allTracesEnabled, () => _snapshots.FirstOrDefault(s => s.ResultSelector == selectorString)?.AllTracesEnabled ?? false);
 
-        public int SendSoftwareEdgeStartTrigger()
-        {
-            EnsureOpen();
-            SoftwareEdgeStartTriggerCount++;
-            return 0;
-        }
+        public int SendSoftwareEdgeStartTrigger() => Do(() => SoftwareEdgeStartTriggerCount++);
+        public int SendSoftwareEdgeAdvanceTrigger() => Do(() => SoftwareEdgeAdvanceTriggerCount++);
 
-        public int SendSoftwareEdgeAdvanceTrigger()
-        {
-            EnsureOpen();
-            SoftwareEdgeAdvanceTriggerCount++;
-            return 0;
-        }
-
-        /// <summary>Returns samples [offset, offset+count) of RawIQData (count -1: to the end) after waiting for the acquisition.</summary>
+        /// <summary>Waits for the acquisition, then returns samples [offset, offset+count) of RawIQData (count -1: to the end).</summary>
         public int FetchRawIQData(string selectorString, double timeout, long offset, long count, ref ComplexWaveform<ComplexSingle> waveform)
         {
             WaitForAcquisitionComplete(timeout);
-            var data = RawIQData;
-            if (data == null)
-            {
-                throw new RFmxInstrMXException(RFmxInstrMXException.UnavailableTrace, "No IQ data has been acquired.");
-            }
+            var data = RawIQData ?? throw new RFmxInstrMXException(RFmxInstrMXException.UnavailableTrace, "No IQ data has been acquired.");
             if (offset < 0 || offset > data.Length || !(RawIQSampleRate > 0))
             {
                 throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"Invalid IQ fetch: offset {offset} of {data.Length} samples at {RawIQSampleRate} S/s.");
             }
 
-            long available = data.Length - offset;
-            var samples = new ComplexSingle[count < 0 ? available : Math.Min(count, available)];
+            var samples = new ComplexSingle[count < 0 ? data.Length - offset : Math.Min(count, data.Length - offset)];
             Array.Copy(data, offset, samples, 0, samples.Length);
-            double interval = 1 / RawIQSampleRate;
-            waveform = new ComplexWaveform<ComplexSingle>(samples, new PrecisionWaveformTiming(new PrecisionTimeSpan(interval), (_acquisitionStart ?? DateTime.UtcNow).ToLocalTime(), new PrecisionTimeSpan(offset * interval)));
+            var timing = new PrecisionWaveformTiming(new PrecisionTimeSpan(1 / RawIQSampleRate), (_acquisitionStart ?? DateTime.UtcNow).ToLocalTime(), new PrecisionTimeSpan(offset / RawIQSampleRate));
+            waveform = new ComplexWaveform<ComplexSingle>(samples, timing);
             return 0;
         }
 
         private int GetConfigurationNames(RFmxInstrMXPersonalities personality, bool lists, out string[] names, out RFmxInstrMXPersonalities[] personalities)
         {
-            EnsureOpen();
-            lock (_sync)
-            {
-                var matches = _signals.Where(s => s.IsList == lists && (personality == RFmxInstrMXPersonalities.All || s.Personality == personality)).ToList();
-                names = matches.Select(s => s.Name).ToArray();
-                personalities = matches.Select(s => s.Personality).ToArray();
-            }
+            var matches = Read(() => _signals.Where(s => s.IsList == lists && (personality == RFmxInstrMXPersonalities.All || s.Personality == personality)).ToList());
+            names = matches.Select(s => s.Name).ToArray();
+            personalities = matches.Select(s => s.Personality).ToArray();
             return 0;
         }
 
-        private SignalConfiguration FindSignal(RFmxInstrMXPersonalities personality, string selectorString)
-        {
-            string list = Specifier(selectorString, "list::");
-            string name = list ?? Specifier(selectorString, "signal::");
-            if (string.IsNullOrEmpty(name))
-            {
-                name = DefaultSignalName(personality);
-                list = null;
-            }
-            return _signals.FirstOrDefault(s => s.Personality == personality && s.IsList == (list != null) && s.Name == name);
-        }
-
-        private SignalConfiguration RequireSignal(RFmxInstrMXPersonalities personality, string selectorString, bool createDefault)
+        /// <summary>The signal a selector names ("signal::x", "list::x", or none for the personality's default signal), created if asked to, else null when missing.</summary>
+        private SignalConfiguration FindSignal(RFmxInstrMXPersonalities personality, string selectorString, bool create)
         {
             if ((int)personality <= 0)
             {
                 throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"Invalid personality {(int)personality}.");
             }
 
-            var signal = FindSignal(personality, selectorString);
-            if (signal == null && createDefault && SignalNameOf(selectorString) == null)
+            bool isList = Specifier(selectorString, "list::") != null;
+            string name = SignalNameOf(selectorString);
+            name = string.IsNullOrEmpty(name) ? "default@" + ((int)personality).ToString(CultureInfo.InvariantCulture) : name;
+            var signal = _signals.FirstOrDefault(s => s.Personality == personality && s.IsList == isList && s.Name == name);
+            if (signal == null && create)
             {
-                signal = AddSignal(personality, DefaultSignalName(personality), false);
+                signal = new SignalConfiguration { Personality = personality, Name = name, IsList = isList, TimeStamp = NextTime() };
+                _signals.Add(signal);
             }
-            return signal ?? throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"No signal configuration '{selectorString}' for personality {(int)personality}.");
-        }
-
-        private SignalConfiguration AddSignal(RFmxInstrMXPersonalities personality, string name, bool isList)
-        {
-            var signal = new SignalConfiguration { Personality = personality, Name = name, IsList = isList, TimeStamp = NextTime() };
-            _signals.Add(signal);
             return signal;
         }
+
+        private SignalConfiguration RequireSignal(RFmxInstrMXPersonalities personality, string selectorString, bool create) =>
+            FindSignal(personality, selectorString, create)
+            ?? throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"No signal configuration '{selectorString}' for personality {(int)personality}.");
 
         /// <summary>A write to a signal uncommits that signal; a write to an instrument attribute uncommits every signal.</summary>
         private void MarkUncommitted(string selectorString)
         {
-            if (Specifier(selectorString, "result::") != null)
-            {
-                return;
-            }
-
             string name = SignalNameOf(selectorString);
-            foreach (var signal in _signals.Where(s => name == null || s.Name == name))
+            foreach (var signal in _signals.Where(s => Specifier(selectorString, "result::") == null && (name == null || s.Name == name)))
             {
                 signal.State = RFmxInstrMXSignalConfigurationState.Uncommitted;
             }
         }
 
-        /// <summary>Copies the instrument attributes and the signal's attributes under "&lt;signal&gt;/result::&lt;id&gt;".</summary>
-        private void TakeSnapshot(SignalConfiguration signal, string resultName, bool isConfiguration)
+        /// <summary>Keeps a copy of the instrument and signal attributes under "&lt;signal&gt;/result::&lt;snapshot id&gt;".</summary>
+        private void TakeSnapshotIfWanted(SignalConfiguration signal, string resultName, bool isConfiguration)
         {
+            if (!_snapshotInterest.ContainsKey(GrpcChannelId + "|" + DeviceOf(ResourceName)))
+            {
+                return;
+            }
+
+            string signalSelector = (signal.IsList ? "list::" : "signal::") + signal.Name;
+            string identifier = "snapshot" + signal.TimeStamp.ToString(CultureInfo.InvariantCulture);
             var snapshot = new Snapshot
             {
-                Signal = signal,
-                SignalSelector = (signal.IsList ? "list::" : "signal::") + signal.Name,
-                ResultName = resultName,
-                TimeStamp = signal.TimeStamp,
-                State = signal.State,
-                IsConfiguration = isConfiguration,
-                AllTracesEnabled = _forceAllTracesEnabled,
+                Personality = (int)signal.Personality, SignalSelector = signalSelector, ResultName = resultName, Identifier = identifier,
+                ResultSelector = signalSelector + "/result::" + identifier, TimeStamp = signal.TimeStamp, State = signal.State,
+                IsConfiguration = isConfiguration, AllTracesEnabled = _forceAllTracesEnabled,
             };
-            snapshot.Identifier = "snapshot" + snapshot.TimeStamp.ToString(CultureInfo.InvariantCulture);
-            snapshot.ResultSelector = snapshot.SignalSelector + "/result::" + snapshot.Identifier;
-            foreach (var source in new[] { string.Empty, snapshot.SignalSelector })
+            foreach (var pair in _attributes.Where(p => p.Key.Selector.Length == 0).Concat(_attributes.Where(p => p.Key.Selector == signalSelector)).ToList())
             {
-                foreach (var pair in _attributes.Where(p => p.Key.Selector == source).ToList())
-                {
-                    _attributes[(snapshot.ResultSelector, pair.Key.Id)] = pair.Value;
-                }
+                _attributes[(snapshot.ResultSelector, pair.Key.Id)] = pair.Value;
             }
             _snapshots.Add(snapshot);
         }
 
-        private Snapshot FindSnapshot(int personality, string selectorString)
-        {
-            string identifier = Specifier(selectorString, "result::");
-            string name = Specifier(selectorString, "list::") ?? Specifier(selectorString, "signal::");
-            return _snapshots.FirstOrDefault(s => (int)s.Signal.Personality == personality && s.Identifier == identifier && SignalNameOf(s.SignalSelector) == name);
-        }
-
-        private bool HasSnapshotInterest() => _snapshotInterest.ContainsKey(GrpcChannelId + "|" + ResourceName.Split('/')[0]);
-
-        private static string DefaultSignalName(RFmxInstrMXPersonalities personality) => "default@" + ((int)personality).ToString(CultureInfo.InvariantCulture);
+        private Snapshot FindSnapshot(int personality, string selectorString) =>
+            _snapshots.FirstOrDefault(s => s.Personality == personality && s.Identifier == Specifier(selectorString, "result::") && SignalNameOf(s.SignalSelector) == SignalNameOf(selectorString));
 
         private static ulong NextTime() => (ulong)Interlocked.Increment(ref _clock);
 
-        #endregion
-
-        #region Configuration files
+        // ---- Configuration files and JSON: {generatedBy{name, version}, signals[{personality, name, isList}], attributes[{selector, id, type, value}]} ----
 
         public int SaveAllConfigurations(string filePath) => WriteFile(filePath, ToJson(null));
+        public int SaveAllForRevert(string filePath) => SaveAllConfigurations(filePath);
+        public int LoadAllForRevert(string filePath) => LoadAllConfigurations(filePath, true);
 
         /// <summary>Loads a file written by SaveAllConfigurations; replaceExisting clears signals and attributes first.</summary>
         public int LoadAllConfigurations(string filePath, bool replaceExisting) => LoadJson(ReadFile(filePath), replaceExisting);
 
-        public int SaveAllForRevert(string filePath) => SaveAllConfigurations(filePath);
-
-        public int LoadAllForRevert(string filePath) => LoadAllConfigurations(filePath, true);
-
-        /// <summary>JSON of the instrument attributes and of the named signals (generatedBy.version holds the driver version).</summary>
+        /// <summary>The instrument attributes and the named signals with their attributes, as JSON.</summary>
         public int SaveConfigurationsToJson(string[] signalNames, out string json)
         {
             json = ToJson(signalNames ?? new string[0]);
@@ -808,105 +539,66 @@ namespace NationalInstruments.RFmx.InstrMX
 
         private string ToJson(string[] signalNames)
         {
-            EnsureOpen();
-            lock (_sync)
+            bool Included(string name) => signalNames == null || name == null || signalNames.Contains(name);
+            return Read(() => new JObject
             {
-                bool Included(string name) => signalNames == null || name == null || signalNames.Contains(name);
-                var attributes = new JArray();
-                foreach (var pair in _attributes.Where(p => Specifier(p.Key.Selector, "result::") == null && Included(SignalNameOf(p.Key.Selector))))
-                {
-                    attributes.Add(new JObject { ["selector"] = pair.Key.Selector, ["id"] = pair.Key.Id, ["type"] = pair.Value.GetType().Name, ["value"] = JToken.FromObject(pair.Value) });
-                }
-
-                var signals = new JArray(_signals.Where(s => Included(s.Name))
-                    .Select(s => new JObject { ["personality"] = (int)s.Personality, ["name"] = s.Name, ["isList"] = s.IsList }));
-                return new JObject
-                {
-                    ["generatedBy"] = new JObject { ["name"] = nameof(RFmxInstrMX), ["version"] = DriverVersion },
-                    ["signals"] = signals,
-                    ["attributes"] = attributes,
-                }.ToString(Formatting.Indented);
-            }
+                ["generatedBy"] = new JObject { ["name"] = nameof(RFmxInstrMX), ["version"] = DriverVersion },
+                ["signals"] = new JArray(_signals.Where(s => Included(s.Name)).Select(s => new JObject { ["personality"] = (int)s.Personality, ["name"] = s.Name, ["isList"] = s.IsList })),
+                ["attributes"] = new JArray(_attributes.Where(p => Specifier(p.Key.Selector, "result::") == null && Included(SignalNameOf(p.Key.Selector)))
+                    .Select(p => new JObject { ["selector"] = p.Key.Selector, ["id"] = p.Key.Id, ["type"] = p.Value.GetType().Name, ["value"] = JToken.FromObject(p.Value) })),
+            }.ToString(Formatting.Indented));
         }
 
         private int LoadJson(string json, bool replaceExisting)
         {
-            EnsureOpen();
+            List<(RFmxInstrMXPersonalities Personality, string Name, bool IsList)> signals;
+            List<((string, int) Key, object Value)> values;
             try
             {
                 var root = JObject.Parse(json ?? string.Empty);
-                var signals = (root["signals"] as JArray ?? new JArray()).Select(s => ((RFmxInstrMXPersonalities)(int)s["personality"], (string)s["name"], (bool)s["isList"])).ToList();
-                var values = new List<((string, int), object)>();
-                foreach (var item in root["attributes"] as JArray ?? new JArray())
-                {
-                    var type = _valueTypes.First(t => t.Name == (string)item["type"]);
-                    values.Add((((string)item["selector"] ?? string.Empty, (int)item["id"]), item["value"].ToObject(type)));
-                }
-
-                lock (_sync)
-                {
-                    if (replaceExisting)
-                    {
-                        _attributes.Clear();
-                        _signals.Clear();
-                    }
-                    foreach (var (personality, name, isList) in signals.Where(s => FindSignal(s.Item1, (s.Item3 ? "list::" : "signal::") + s.Item2) == null))
-                    {
-                        AddSignal(personality, name, isList);
-                    }
-                    foreach (var (key, value) in values)
-                    {
-                        _attributes[key] = value;
-                    }
-                    MarkUncommitted(string.Empty);
-                }
+                signals = (root["signals"] ?? new JArray()).Select(s => ((RFmxInstrMXPersonalities)(int)s["personality"], (string)s["name"], (bool)s["isList"])).ToList();
+                values = (root["attributes"] ?? new JArray())
+                    .Select(a => (((string)a["selector"] ?? string.Empty, (int)a["id"]), a["value"].ToObject(_valueTypes.First(t => t.Name == (string)a["type"])))).ToList();
             }
             catch (Exception e) when (e is JsonException || e is InvalidOperationException || e is ArgumentException || e is NullReferenceException || e is FormatException)
             {
                 throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"The configuration is not valid: {e.Message}");
             }
-            return 0;
+
+            return Do(() =>
+            {
+                if (replaceExisting)
+                {
+                    _attributes.Clear();
+                    _signals.Clear();
+                }
+                signals.ForEach(s => RequireSignal(s.Personality, (s.IsList ? "list::" : "signal::") + s.Name, true));
+                values.ForEach(v => _attributes[v.Key] = v.Value);
+                MarkUncommitted(string.Empty);
+            });
         }
 
-        private static string ReadFile(string filePath)
+        private static string ReadFile(string filePath) => FileAction(filePath, () => File.ReadAllText(filePath));
+        private static int WriteFile(string filePath, string text) => FileAction(filePath, () => { File.WriteAllText(filePath, text); return 0; });
+
+        private static T FileAction<T>(string filePath, Func<T> action)
         {
             try
             {
-                return File.ReadAllText(filePath);
+                return action();
             }
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException || e is NotSupportedException)
             {
-                throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"Cannot read '{filePath}': {e.Message}");
+                throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"Cannot access '{filePath}': {e.Message}");
             }
         }
 
-        private static int WriteFile(string filePath, string text)
-        {
-            try
-            {
-                File.WriteAllText(filePath, text);
-            }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException || e is NotSupportedException)
-            {
-                throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"Cannot write '{filePath}': {e.Message}");
-            }
-            return 0;
-        }
+        // ---- Calibration, ports and units ----
 
-        #endregion
-
-        #region Calibration, ports, units
-
-        public int SelfCalibrate(string selectorString, RFmxInstrMXSelfCalibrateSteps stepsToOmit)
-        {
-            EnsureOpen();
-            RecordSelfCalibration(stepsToOmit, null);
-            return 0;
-        }
+        public int SelfCalibrate(string selectorString, RFmxInstrMXSelfCalibrateSteps stepsToOmit) => RecordSelfCalibration(stepsToOmit, null);
 
         public int SelfCalibrateRange(string selectorString, RFmxInstrMXSelfCalibrateSteps stepsToOmit, double minimumFrequency, double maximumFrequency, double minimumReferenceLevel, double maximumReferenceLevel)
         {
-            EnsureOpen();
             if (!(minimumFrequency >= 0 && minimumFrequency <= maximumFrequency))
             {
                 throw new RFmxInstrMXException(RFmxInstrMXException.InvalidFrequencyRange, $"Invalid frequency range {minimumFrequency} Hz to {maximumFrequency} Hz.");
@@ -915,224 +607,117 @@ namespace NationalInstruments.RFmx.InstrMX
             {
                 throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"Invalid reference level range {minimumReferenceLevel} to {maximumReferenceLevel}.");
             }
-
-            RecordSelfCalibration(stepsToOmit, (minimumFrequency, maximumFrequency, minimumReferenceLevel, maximumReferenceLevel));
-            return 0;
+            return RecordSelfCalibration(stepsToOmit, (minimumFrequency, maximumFrequency, minimumReferenceLevel, maximumReferenceLevel));
         }
 
-        public int GetAvailablePorts(string selectorString, ref string[] availablePorts)
+        public int GetAvailablePorts(string selectorString, ref string[] availablePorts) => Out(out availablePorts, () => AvailablePorts.ToArray());
+        public int GetAvailablePaths(string selectorString, ref string[] availablePaths) => Out(out availablePaths, () => AvailablePaths.ToArray());
+
+        /// <summary>Converts between power units through watts, with P = V²/referenceImpedance (RMS volts).</summary>
+        public int ConvertForPowerUnitsUtility(double valueIn, RFmxInstrMXPowerUnits unitsIn, RFmxInstrMXPowerUnits unitsOut, RFmxInstrMXTerminalConfiguration terminalConfiguration, double referenceImpedance, out double valueOut) =>
+            Out(out valueOut, () => PowerUnitConverter.Convert(valueIn, unitsIn, unitsOut, referenceImpedance));
+
+        private int RecordSelfCalibration(RFmxInstrMXSelfCalibrateSteps stepsToOmit, (double, double, double, double)? range) => Do(() =>
         {
-            EnsureOpen();
-            availablePorts = AvailablePorts.ToArray();
-            return 0;
-        }
+            (LastSelfCalibrateStepsOmitted, LastSelfCalibrateRange) = (stepsToOmit, range);
+            SelfCalibrationCount++;
+            _lastSelfCalibration = DateTime.UtcNow;
+        });
 
-        public int GetAvailablePaths(string selectorString, ref string[] availablePaths)
-        {
-            EnsureOpen();
-            availablePaths = AvailablePaths.ToArray();
-            return 0;
-        }
+        // ---- De-embedding: tables per (calibration plane, port) from "calplane::A/port::B"; planes are enabled unless disabled ----
 
-        /// <summary>Converts between power units through watts, with P = V²/referenceImpedance.</summary>
-        public int ConvertForPowerUnitsUtility(double valueIn, RFmxInstrMXPowerUnits unitsIn, RFmxInstrMXPowerUnits unitsOut, RFmxInstrMXTerminalConfiguration terminalConfiguration, double referenceImpedance, out double valueOut)
-        {
-            EnsureOpen();
-            valueOut = PowerUnitConverter.Convert(valueIn, unitsIn, unitsOut, referenceImpedance);
-            return 0;
-        }
-
-        private void RecordSelfCalibration(RFmxInstrMXSelfCalibrateSteps stepsToOmit, (double, double, double, double)? range)
-        {
-            lock (_sync)
-            {
-                LastSelfCalibrateStepsOmitted = stepsToOmit;
-                LastSelfCalibrateRange = range;
-                SelfCalibrationCount++;
-                _lastSelfCalibration = DateTime.UtcNow;
-            }
-        }
-
-        #endregion
-
-        #region De-embedding
-
-        /// <summary>Reads a .s2p file into a table of the calibration plane and port named by the selector ("calplane::A/port::B").</summary>
         public int LoadSParameterExternalAttenuationTableFromS2pFile(string selectorString, string tableName, string s2pFilePath, RFmxInstrMXSParameterOrientation orientation)
         {
             EnsureOpen();
             var table = RFmxInstrMXExternalAttenuationTable.FromS2pFile(tableName, s2pFilePath, orientation);
-            lock (_sync)
+            return Do(() =>
             {
-                var port = Deembedding(selectorString);
+                var port = Deembedding(selectorString, true);
                 port.Tables.RemoveAll(t => string.Equals(t.Name, tableName, StringComparison.OrdinalIgnoreCase));
                 port.Tables.Add(table);
                 MarkUncommitted(string.Empty);
-            }
-            return 0;
+            });
         }
 
         public int ConfigureExternalAttenuationInterpolationNearest(string selectorString, string tableName) => SetInterpolation(selectorString, tableName, "Nearest", default);
-
         public int ConfigureExternalAttenuationInterpolationSpline(string selectorString, string tableName) => SetInterpolation(selectorString, tableName, "Spline", default);
+        public int ConfigureExternalAttenuationInterpolationLinear(string selectorString, string tableName, RFmxInstrMXLinearInterpolationFormat format) =>
+            SetInterpolation(selectorString, tableName, "Linear", format);
 
-        public int ConfigureExternalAttenuationInterpolationLinear(string selectorString, string tableName, RFmxInstrMXLinearInterpolationFormat format) => SetInterpolation(selectorString, tableName, "Linear", format);
-
-        public int SelectActiveExternalAttenuationTable(string selectorString, string tableName)
+        public int SelectActiveExternalAttenuationTable(string selectorString, string tableName) => Do(() =>
         {
-            EnsureOpen();
-            lock (_sync)
-            {
-                Deembedding(selectorString).Active = RequireTable(selectorString, tableName).Name;
-                MarkUncommitted(string.Empty);
-            }
-            return 0;
-        }
+            Deembedding(selectorString, true).Active = RequireTable(selectorString, tableName).Name;
+            MarkUncommitted(string.Empty);
+        });
 
-        public int GetExternalAttenuationTableNames(string selectorString, ref string[] tableNames)
-        {
-            EnsureOpen();
-            lock (_sync)
-            {
-                tableNames = _deembedding.TryGetValue(DeembeddingKey(selectorString), out var port) ? port.Tables.Select(t => t.Name).ToArray() : new string[0];
-            }
-            return 0;
-        }
+        public int GetExternalAttenuationTableNames(string selectorString, ref string[] tableNames) =>
+            Out(out tableNames, () => Deembedding(selectorString, false)?.Tables.Select(t => t.Name).ToArray() ?? new string[0]);
 
-        public int GetActiveTableName(string selectorString, out string activeTableName)
-        {
-            EnsureOpen();
-            lock (_sync)
-            {
-                activeTableName = _deembedding.TryGetValue(DeembeddingKey(selectorString), out var port) ? port.Active : string.Empty;
-            }
-            return 0;
-        }
+        public int GetActiveTableName(string selectorString, out string activeTableName) => Out(out activeTableName, () => Deembedding(selectorString, false)?.Active ?? string.Empty);
 
         /// <summary>Read access to a loaded table, for hosts and tests.</summary>
-        public RFmxInstrMXExternalAttenuationTable GetExternalAttenuationTable(string selectorString, string tableName)
-        {
-            EnsureOpen();
-            lock (_sync)
-            {
-                return RequireTable(selectorString, tableName);
-            }
-        }
+        public RFmxInstrMXExternalAttenuationTable GetExternalAttenuationTable(string selectorString, string tableName) => Read(() => RequireTable(selectorString, tableName));
 
-        public int GetCalibrationPlaneNames(string selectorString, ref string[] calibrationPlaneNames)
-        {
-            EnsureOpen();
-            lock (_sync)
-            {
-                calibrationPlaneNames = _calibrationPlanes.ToArray();
-            }
-            return 0;
-        }
+        public int GetCalibrationPlaneNames(string selectorString, ref string[] calibrationPlaneNames) => Out(out calibrationPlaneNames, () => _calibrationPlanes.ToArray());
 
-        /// <summary>Calibration planes are enabled unless disabled.</summary>
-        public int GetCalibrationPlaneEnabled(string selectorString, out RFmxInstrMXCalibrationPlaneEnabled enabled)
-        {
-            EnsureOpen();
-            lock (_sync)
-            {
-                enabled = _disabledCalibrationPlanes.Contains(DeembeddingKey(selectorString).Plane) ? RFmxInstrMXCalibrationPlaneEnabled.False : RFmxInstrMXCalibrationPlaneEnabled.True;
-            }
-            return 0;
-        }
+        public int GetCalibrationPlaneEnabled(string selectorString, out RFmxInstrMXCalibrationPlaneEnabled enabled) =>
+            Out(out enabled, () => _disabledCalibrationPlanes.Contains(Specifier(selectorString, "calplane::") ?? string.Empty) ? RFmxInstrMXCalibrationPlaneEnabled.False : RFmxInstrMXCalibrationPlaneEnabled.True);
 
         public int EnableCalibrationPlane(string selectorString) => SetCalibrationPlaneEnabled(selectorString, true);
-
         public int DisableCalibrationPlane(string selectorString) => SetCalibrationPlaneEnabled(selectorString, false);
 
         public int ConfigureSParameterExternalAttenuationType(string selectorString, RFmxInstrMXSParameterType sParameterType)
         {
-            EnsureOpen();
             if (!Enum.IsDefined(typeof(RFmxInstrMXSParameterType), sParameterType))
             {
                 throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"Invalid S-parameter type {(int)sParameterType}.");
             }
-            lock (_sync)
-            {
-                Deembedding(selectorString).SParameterType = sParameterType;
-            }
-            return 0;
+            return Do(() => Deembedding(selectorString, true).SParameterType = sParameterType);
         }
 
-        public int GetSParameterExternalAttenuationType(string selectorString, out RFmxInstrMXSParameterType sParameterType)
-        {
-            EnsureOpen();
-            lock (_sync)
-            {
-                sParameterType = _deembedding.TryGetValue(DeembeddingKey(selectorString), out var port) ? port.SParameterType : RFmxInstrMXSParameterType.Scalar;
-            }
-            return 0;
-        }
+        public int GetSParameterExternalAttenuationType(string selectorString, out RFmxInstrMXSParameterType sParameterType) =>
+            Out(out sParameterType, () => Deembedding(selectorString, false)?.SParameterType ?? RFmxInstrMXSParameterType.Scalar);
 
-        private int SetInterpolation(string selectorString, string tableName, string interpolation, RFmxInstrMXLinearInterpolationFormat format)
+        private int SetInterpolation(string selectorString, string tableName, string interpolation, RFmxInstrMXLinearInterpolationFormat format) => Do(() =>
         {
-            EnsureOpen();
-            lock (_sync)
-            {
-                var table = RequireTable(selectorString, tableName);
-                table.Interpolation = interpolation;
-                table.LinearInterpolationFormat = format;
-            }
-            return 0;
-        }
+            var table = RequireTable(selectorString, tableName);
+            (table.Interpolation, table.LinearInterpolationFormat) = (interpolation, format);
+        });
 
-        private int SetCalibrationPlaneEnabled(string selectorString, bool enabled)
+        private int SetCalibrationPlaneEnabled(string selectorString, bool enabled) => Do(() =>
         {
-            EnsureOpen();
-            lock (_sync)
+            string plane = Specifier(selectorString, "calplane::") ?? string.Empty;
+            AddCalibrationPlane(plane);
+            if (enabled ? _disabledCalibrationPlanes.Remove(plane) : _disabledCalibrationPlanes.Add(plane))
             {
-                string plane = DeembeddingKey(selectorString).Plane;
-                if (!_calibrationPlanes.Contains(plane))
-                {
-                    _calibrationPlanes.Add(plane);
-                }
-                if (enabled)
-                {
-                    _disabledCalibrationPlanes.Remove(plane);
-                }
-                else
-                {
-                    _disabledCalibrationPlanes.Add(plane);
-                }
                 MarkUncommitted(string.Empty);
             }
-            return 0;
-        }
+        });
 
-        private PortDeembedding Deembedding(string selectorString)
+        private PortDeembedding Deembedding(string selectorString, bool create)
         {
-            var key = DeembeddingKey(selectorString);
-            if (!_calibrationPlanes.Contains(key.Plane))
+            var key = (Specifier(selectorString, "calplane::") ?? string.Empty, Specifier(selectorString, "port::") ?? string.Empty);
+            if (!_deembedding.TryGetValue(key, out var port) && create)
             {
-                _calibrationPlanes.Add(key.Plane);
-            }
-            if (!_deembedding.TryGetValue(key, out var port))
-            {
+                AddCalibrationPlane(key.Item1);
                 _deembedding[key] = port = new PortDeembedding();
             }
             return port;
         }
 
-        private RFmxInstrMXExternalAttenuationTable RequireTable(string selectorString, string tableName)
+        private void AddCalibrationPlane(string plane)
         {
-            var table = _deembedding.TryGetValue(DeembeddingKey(selectorString), out var port)
-                ? port.Tables.FirstOrDefault(t => string.Equals(t.Name, tableName, StringComparison.OrdinalIgnoreCase))
-                : null;
-            return table ?? throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"No external attenuation table '{tableName}' for '{selectorString}'.");
+            if (!_calibrationPlanes.Contains(plane))
+            {
+                _calibrationPlanes.Add(plane);
+            }
         }
 
-        private static (string Plane, string Port) DeembeddingKey(string selectorString)
-        {
-            return (Specifier(selectorString, "calplane::") ?? string.Empty, Specifier(selectorString, "port::") ?? string.Empty);
-        }
+        private RFmxInstrMXExternalAttenuationTable RequireTable(string selectorString, string tableName) =>
+            Deembedding(selectorString, false)?.Tables.FirstOrDefault(t => string.Equals(t.Name, tableName, StringComparison.OrdinalIgnoreCase))
+            ?? throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"No external attenuation table '{tableName}' for '{selectorString}'.");
 
-        #endregion
-
-        #region Helpers
+        // ---- Helpers ----
 
         private void EnsureOpen()
         {
@@ -1142,19 +727,33 @@ namespace NationalInstruments.RFmx.InstrMX
             }
         }
 
+        private T Read<T>(Func<T> read)
+        {
+            EnsureOpen();
+            lock (_sync)
+            {
+                return read();
+            }
+        }
+
+        private int Do(Action action) => Read(() => { action(); return 0; });
+
+        private int Out<T>(out T value, Func<T> read)
+        {
+            value = Read(read);
+            return 0;
+        }
+
         private string Option(string name) => _options.TryGetValue(name, out var value) ? value : null;
 
-        /// <summary>Reads "Key=Value" parts split by ',' and the "Key:Value" parts of RFmxSetup split by ';'.</summary>
+        /// <summary>Reads the "Key=Value" parts split by ',' and the "Key:Value" parts of RFmxSetup split by ';'.</summary>
         private static Dictionary<string, string> ParseOptions(string optionString)
         {
             var options = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             foreach (var rawPart in optionString.Split(',', ';'))
             {
                 var part = rawPart.Trim();
-                if (part.StartsWith("RFmxSetup=", StringComparison.OrdinalIgnoreCase))
-                {
-                    part = part.Substring("RFmxSetup=".Length);
-                }
+                part = part.StartsWith("RFmxSetup=", StringComparison.OrdinalIgnoreCase) ? part.Substring("RFmxSetup=".Length) : part;
                 int separator = part.IndexOfAny(new[] { '=', ':' });
                 if (separator > 0)
                 {
@@ -1164,33 +763,19 @@ namespace NationalInstruments.RFmx.InstrMX
             return options;
         }
 
-        /// <summary>The value of the "prefix::value" part of a '/'-separated selector string, or null.</summary>
+        /// <summary>The name in the "prefix::name" part of a selector string, or null.</summary>
         private static string Specifier(string selectorString, string prefix)
         {
-            foreach (var token in (selectorString ?? string.Empty).Split('/'))
-            {
-                int index = token.IndexOf(prefix, StringComparison.OrdinalIgnoreCase);
-                if (index >= 0)
-                {
-                    return token.Substring(index + prefix.Length);
-                }
-            }
-            return null;
+            var token = (selectorString ?? string.Empty).Split('/').FirstOrDefault(t => t.IndexOf(prefix, StringComparison.OrdinalIgnoreCase) >= 0);
+            return token?.Substring(token.IndexOf(prefix, StringComparison.OrdinalIgnoreCase) + prefix.Length);
         }
 
         private static string SignalNameOf(string selectorString) => Specifier(selectorString, "list::") ?? Specifier(selectorString, "signal::");
 
         private static string Append(string first, string second) => string.IsNullOrEmpty(first) ? second : first + "/" + second;
 
-        private static string ReplaceFirst(string text, string oldValue, string newValue)
-        {
-            int index = text.IndexOf(oldValue, StringComparison.Ordinal);
-            return index < 0 ? text : text.Substring(0, index) + newValue + text.Substring(index + oldValue.Length);
-        }
-
-        /// <summary>"Dev1" and "Dev1/0" (a channel of Dev1) name the same device.</summary>
-        private static bool SameDevice(string first, string second) =>
-            string.Equals(first.Split('/')[0], (second ?? string.Empty).Split('/')[0], StringComparison.OrdinalIgnoreCase);
+        /// <summary>"Dev1" and "Dev1/0" (channel 0 of Dev1) name the same device.</summary>
+        private static string DeviceOf(string resourceName) => (resourceName ?? string.Empty).Split('/')[0].ToUpperInvariant();
 
         private sealed class SignalConfiguration
         {
@@ -1203,11 +788,11 @@ namespace NationalInstruments.RFmx.InstrMX
 
         private sealed class Snapshot
         {
-            public SignalConfiguration Signal;
-            public string SignalSelector;
-            public string ResultName;
-            public string Identifier;
-            public string ResultSelector;
+            public int Personality;
+            public string SignalSelector = string.Empty;
+            public string ResultName = string.Empty;
+            public string Identifier = string.Empty;
+            public string ResultSelector = string.Empty;
             public ulong TimeStamp;
             public RFmxInstrMXSignalConfigurationState State;
             public bool IsConfiguration;
@@ -1220,7 +805,5 @@ namespace NationalInstruments.RFmx.InstrMX
             public string Active = string.Empty;
             public RFmxInstrMXSParameterType SParameterType = RFmxInstrMXSParameterType.Scalar;
         }
-
-        #endregion
     }
 }

@@ -50,48 +50,32 @@ namespace NationalInstruments.RFmx.InstrMX
                 throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"S-parameter file not found: '{path}'.");
             }
 
+            var units = new Dictionary<string, double> { ["HZ"] = 1, ["KHZ"] = 1e3, ["MHZ"] = 1e6, ["GHZ"] = 1e9 };
             double frequencyScale = 1e9;
             string format = "MA";
             var numbers = new List<double>();
-            foreach (var rawLine in File.ReadAllLines(path))
+            foreach (var line in File.ReadAllLines(path).Select(l => l.Split('!')[0].Trim()).Where(l => l.Length > 0))
             {
-                var line = rawLine.Split('!')[0].Trim();
-                if (line.Length == 0)
-                {
-                    continue;
-                }
-
-                var tokens = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                if (line.StartsWith("#", StringComparison.Ordinal))
-                {
-                    foreach (var token in tokens.Select(t => t.TrimStart('#').ToUpperInvariant()).Where(t => t.Length > 0))
-                    {
-                        switch (token)
-                        {
-                            case "HZ": frequencyScale = 1; break;
-                            case "KHZ": frequencyScale = 1e3; break;
-                            case "MHZ": frequencyScale = 1e6; break;
-                            case "GHZ": frequencyScale = 1e9; break;
-                            case "MA": case "DB": case "RI": format = token; break;
-                            case "S": case "R": break;
-                            default:
-                                if (!double.TryParse(token, NumberStyles.Float, CultureInfo.InvariantCulture, out _))
-                                {
-                                    throw Malformed(path, $"unsupported option '{token}'");
-                                }
-                                break;
-                        }
-                    }
-                    continue;
-                }
-
+                var tokens = line.TrimStart('#').Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 foreach (var token in tokens)
                 {
-                    if (!double.TryParse(token, NumberStyles.Float, CultureInfo.InvariantCulture, out double value))
+                    string option = token.ToUpperInvariant();
+                    if (!line.StartsWith("#", StringComparison.Ordinal))
                     {
-                        throw Malformed(path, $"'{token}' is not a number");
+                        numbers.Add(double.TryParse(token, NumberStyles.Float, CultureInfo.InvariantCulture, out double value) ? value : throw Malformed(path, $"'{token}' is not a number"));
                     }
-                    numbers.Add(value);
+                    else if (units.ContainsKey(option))
+                    {
+                        frequencyScale = units[option];
+                    }
+                    else if (option == "MA" || option == "DB" || option == "RI")
+                    {
+                        format = option;
+                    }
+                    else if (option != "S" && option != "R" && !double.TryParse(token, NumberStyles.Float, CultureInfo.InvariantCulture, out _))
+                    {
+                        throw Malformed(path, $"unsupported option '{token}'");
+                    }
                 }
             }
 
@@ -100,45 +84,23 @@ namespace NationalInstruments.RFmx.InstrMX
                 throw Malformed(path, "a two-port file needs 9 numbers per frequency point");
             }
 
-            int points = numbers.Count / 9;
-            // Two-port data order is S11, S21, S12, S22; the transmission term is S21 or S12.
-            int pairIndex = orientation == RFmxInstrMXSParameterOrientation.Port2TowardsDut ? 2 : 1;
-            var table = new RFmxInstrMXExternalAttenuationTable
+            // Two-port data order is S11, S21, S12, S22; the transmission term is S21, or S12 when port 2 faces the DUT.
+            int column = orientation == RFmxInstrMXSParameterOrientation.Port2TowardsDut ? 5 : 3;
+            var points = Enumerable.Range(0, numbers.Count / 9).Select(i => numbers.Skip(i * 9).Take(9).ToArray()).ToArray();
+            if (points.Zip(points.Skip(1), (previous, next) => next[0] <= previous[0]).Any(decreasing => decreasing))
+            {
+                throw Malformed(path, "frequencies must increase");
+            }
+
+            return new RFmxInstrMXExternalAttenuationTable
             {
                 Name = tableName,
                 Orientation = orientation,
-                Frequencies = new double[points],
-                TransmissionMagnitudes = new double[points],
-                TransmissionPhasesDegrees = new double[points],
+                Frequencies = points.Select(p => p[0] * frequencyScale).ToArray(),
+                TransmissionMagnitudes = points.Select(p => format == "RI" ? Math.Sqrt(p[column] * p[column] + p[column + 1] * p[column + 1])
+                    : format == "DB" ? Math.Pow(10, p[column] / 20) : p[column]).ToArray(),
+                TransmissionPhasesDegrees = points.Select(p => format == "RI" ? Math.Atan2(p[column + 1], p[column]) * 180 / Math.PI : p[column + 1]).ToArray(),
             };
-            for (int i = 0; i < points; i++)
-            {
-                table.Frequencies[i] = numbers[i * 9] * frequencyScale;
-                if (i > 0 && table.Frequencies[i] <= table.Frequencies[i - 1])
-                {
-                    throw Malformed(path, "frequencies must increase");
-                }
-
-                double a = numbers[i * 9 + 1 + pairIndex * 2];
-                double b = numbers[i * 9 + 2 + pairIndex * 2];
-                switch (format)
-                {
-                    case "RI":
-                        table.TransmissionMagnitudes[i] = Math.Sqrt(a * a + b * b);
-                        table.TransmissionPhasesDegrees[i] = Math.Atan2(b, a) * 180 / Math.PI;
-                        break;
-                    case "DB":
-                        table.TransmissionMagnitudes[i] = Math.Pow(10, a / 20);
-                        table.TransmissionPhasesDegrees[i] = b;
-                        break;
-                    default:
-                        table.TransmissionMagnitudes[i] = a;
-                        table.TransmissionPhasesDegrees[i] = b;
-                        break;
-                }
-            }
-
-            return table;
         }
 
         private static RFmxInstrMXException Malformed(string path, string reason)
@@ -149,46 +111,39 @@ namespace NationalInstruments.RFmx.InstrMX
 
     internal static class PowerUnitConverter
     {
+        private static readonly RFmxInstrMXPowerUnits[] _logarithmicUnits =
+            { RFmxInstrMXPowerUnits.DBm, RFmxInstrMXPowerUnits.DBW, RFmxInstrMXPowerUnits.DBV, RFmxInstrMXPowerUnits.DBmV, RFmxInstrMXPowerUnits.DBuV };
+
         /// <summary>Converts through watts: P = V²/R for RMS volts, and Vpp = 2·√2·Vrms for a sine.</summary>
-        public static double Convert(double value, RFmxInstrMXPowerUnits unitsIn, RFmxInstrMXPowerUnits unitsOut, double referenceImpedance)
+        public static double Convert(double value, RFmxInstrMXPowerUnits unitsIn, RFmxInstrMXPowerUnits unitsOut, double r)
         {
-            if (!(referenceImpedance > 0))
+            if (!(r > 0))
             {
-                throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"Reference impedance must be positive, was {referenceImpedance}.");
+                throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"Reference impedance must be positive, was {r}.");
             }
 
-            double watts = ToWatts(value, unitsIn, referenceImpedance);
-            return FromWatts(watts, unitsOut, referenceImpedance);
-        }
-
-        private static double ToWatts(double value, RFmxInstrMXPowerUnits units, double r)
-        {
-            switch (units)
+            double watts;
+            switch (unitsIn)
             {
-                case RFmxInstrMXPowerUnits.DBm: return Math.Pow(10, (value - 30) / 10);
-                case RFmxInstrMXPowerUnits.DBW: return Math.Pow(10, value / 10);
-                case RFmxInstrMXPowerUnits.Watts: return value;
-                case RFmxInstrMXPowerUnits.VoltsSquared: return value / r;
-                case RFmxInstrMXPowerUnits.Volts: return value * value / r;
-                case RFmxInstrMXPowerUnits.VoltsPeakToPeak: return value * value / (8 * r);
-                case RFmxInstrMXPowerUnits.DBV: return Square(Math.Pow(10, value / 20)) / r;
-                case RFmxInstrMXPowerUnits.DBmV: return Square(Math.Pow(10, value / 20) * 1e-3) / r;
-                case RFmxInstrMXPowerUnits.DBuV: return Square(Math.Pow(10, value / 20) * 1e-6) / r;
-                default: throw UnknownUnit(units);
+                case RFmxInstrMXPowerUnits.DBm: watts = Math.Pow(10, (value - 30) / 10); break;
+                case RFmxInstrMXPowerUnits.DBW: watts = Math.Pow(10, value / 10); break;
+                case RFmxInstrMXPowerUnits.Watts: watts = value; break;
+                case RFmxInstrMXPowerUnits.VoltsSquared: watts = value / r; break;
+                case RFmxInstrMXPowerUnits.Volts: watts = value * value / r; break;
+                case RFmxInstrMXPowerUnits.VoltsPeakToPeak: watts = value * value / (8 * r); break;
+                case RFmxInstrMXPowerUnits.DBV: watts = Math.Pow(10, value / 10) / r; break;
+                case RFmxInstrMXPowerUnits.DBmV: watts = Math.Pow(10, value / 10) * 1e-6 / r; break;
+                case RFmxInstrMXPowerUnits.DBuV: watts = Math.Pow(10, value / 10) * 1e-12 / r; break;
+                default: throw UnknownUnit(unitsIn);
             }
-        }
 
-        private static double FromWatts(double watts, RFmxInstrMXPowerUnits units, double r)
-        {
-            bool logarithmic = units == RFmxInstrMXPowerUnits.DBm || units == RFmxInstrMXPowerUnits.DBW || units == RFmxInstrMXPowerUnits.DBV
-                || units == RFmxInstrMXPowerUnits.DBmV || units == RFmxInstrMXPowerUnits.DBuV;
-            if (watts < 0 || (logarithmic && watts == 0))
+            if (watts < 0 || (watts == 0 && _logarithmicUnits.Contains(unitsOut)))
             {
-                throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"Power {watts} W cannot be expressed in {units}.");
+                throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"Power {watts} W cannot be expressed in {unitsOut}.");
             }
 
             double vrms = Math.Sqrt(watts * r);
-            switch (units)
+            switch (unitsOut)
             {
                 case RFmxInstrMXPowerUnits.DBm: return 10 * Math.Log10(watts) + 30;
                 case RFmxInstrMXPowerUnits.DBW: return 10 * Math.Log10(watts);
@@ -199,11 +154,9 @@ namespace NationalInstruments.RFmx.InstrMX
                 case RFmxInstrMXPowerUnits.DBV: return 20 * Math.Log10(vrms);
                 case RFmxInstrMXPowerUnits.DBmV: return 20 * Math.Log10(vrms * 1e3);
                 case RFmxInstrMXPowerUnits.DBuV: return 20 * Math.Log10(vrms * 1e6);
-                default: throw UnknownUnit(units);
+                default: throw UnknownUnit(unitsOut);
             }
         }
-
-        private static double Square(double x) => x * x;
 
         private static RFmxInstrMXException UnknownUnit(RFmxInstrMXPowerUnits units)
         {

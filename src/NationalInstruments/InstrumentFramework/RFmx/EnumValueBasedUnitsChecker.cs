@@ -17,7 +17,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx
         /// This field is not readonly because it is filled lazily on the first CheckUnits call and
         /// reused after that.
         /// </summary>
-        private EnumAttribute<TEnumType> _enumAttribute;
+        private NationalInstruments.InstrumentFramework.RFSigAn.EnumAttribute<TEnumType> _enumAttribute;
         private readonly string _enumAttributeTag;
         private readonly Dictionary<TEnumType, Units> _unitsBasedOnEnumValue;
 
@@ -49,7 +49,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx
             // The attribute is looked up once and then cached. Later calls ignore the attributes
             // passed in and keep reading the instance they found first. The cast throws if the tag
             // refers to an attribute of a different enum type.
-            _enumAttribute = _enumAttribute ?? (EnumAttribute<TEnumType>)AttributeUtility.GetAttributeFromTag(attributes, _enumAttributeTag);
+            _enumAttribute = _enumAttribute ?? (NationalInstruments.InstrumentFramework.RFSigAn.EnumAttribute<TEnumType>)AttributeUtility.GetAttributeFromTag(attributes, _enumAttributeTag);
 
             // Every enum value the attribute can take needs an entry in the dictionary. A missing
             // value throws KeyNotFoundException.

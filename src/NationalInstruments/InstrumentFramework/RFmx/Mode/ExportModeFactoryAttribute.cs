@@ -76,7 +76,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Mode
         {
             // This is the same for every mode, because it always comes from BaseDriverFactory and
             // not from a constructor argument.
-            get { return BaseDriverFactory.MinimumDriverVersion; }
+            get { return RFmx.Internal.BaseDriverFactory.MinimumDriverVersion; }
         }
 
         /// <summary>

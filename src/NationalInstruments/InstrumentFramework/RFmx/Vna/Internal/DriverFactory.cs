@@ -27,7 +27,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Vna.Internal
     /// </summary>
     [ExportDriverFactory("NationalInstruments.InstrumentFramework.Vna", "RFmx", true)]
     [PartMetadata("RequiredFeatureToggle", "InstrumentFramework.Vna.FeatureToggle.VnaInstrument")]
-    internal sealed class DriverFactory : BaseDriverFactory
+    internal sealed class DriverFactory : RFmx.Internal.BaseDriverFactory
     {
         /// <summary>
         /// The utility is built lazily because it needs Host, which may not be set yet while the
