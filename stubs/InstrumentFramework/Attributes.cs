@@ -207,8 +207,7 @@ namespace NationalInstruments.InstrumentFramework
             var text = FormatMode == DoubleFormattingMode.SignificantDigits ? number.ToString("G" + Digits, CultureInfo.InvariantCulture)
                 : FormatMode == DoubleFormattingMode.DigitsAfterDecimal ? number.ToString("F" + Math.Max(0, Digits), CultureInfo.InvariantCulture)
                 : number.ToString("G", CultureInfo.InvariantCulture);
-            var label = Units?.UnitsLabel;
-            return string.IsNullOrEmpty(label) ? text : text + " " + label;
+            return text;
         }
     }
 
@@ -258,6 +257,8 @@ namespace NationalInstruments.InstrumentFramework
         string Label { get; }
 
         bool Available { get; }
+
+        bool Enabled { get; }
 
         bool Viewable { get; set; }
 
@@ -451,7 +452,9 @@ namespace NationalInstruments.InstrumentFramework
             set => base.CurrentValue = Coerce(value);
         }
 
-        public override string CurrentValueAsString => ValueFormatter?.Format(CurrentValue) ?? base.CurrentValueAsString;
+        /// <summary>The value as its formatter shows it, followed by the attribute's units.</summary>
+        public override string CurrentValueAsString =>
+            ((ValueFormatter?.Format(CurrentValue) ?? base.CurrentValueAsString) + " " + Units?.UnitsLabel).TrimEnd();
 
         public void UpdateRangeAndValue(T value, T minimum, T maximum, IUnits units)
         {

@@ -1,6 +1,7 @@
 // Stand-in for the host framework's core contracts (units, formatting, capabilities, errors and
 // notifications): the members that the plug-in calls or implements.
 using System;
+using System.Collections.Generic;
 
 namespace NationalInstruments.InstrumentFramework
 {
@@ -8,9 +9,9 @@ namespace NationalInstruments.InstrumentFramework
     public enum DoubleFormattingMode
     {
         SignificantDigits = 0,
+        FixedDigits = SignificantDigits,
         DigitsAfterDecimal = 1,
         NumberOfDigits = DigitsAfterDecimal,
-        FixedDigits = DigitsAfterDecimal,
         UseDecimalPlaces = DigitsAfterDecimal,
         Decimal = DigitsAfterDecimal,
         SmartDigits = 2,
@@ -109,6 +110,8 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
         string SimulationSetup { get; }
 
         RF.Calibration.ISelfCalCapabilities SelfCalCapabilities { get; }
+
+        IEnumerable<SourceIdentificationInformation> SourceIdentificationInformations { get; }
 
         IModeManager CreateModeManager();
     }

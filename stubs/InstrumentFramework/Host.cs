@@ -659,12 +659,8 @@ namespace NationalInstruments.InstrumentFramework.Debug
             }
         }
 
-        /// <summary>
-        /// Whether a higher-priority session is on the owner's device. The owner answers this with
-        /// DoesHighPrioritySessionExist() once IDebugStateOperations declares it (the project's
-        /// DriverOperations implements it); until then no debug session is seen.
-        /// </summary>
-        private bool DoesDebugSessionExist() => false;
+        /// <summary>Whether a higher-priority session is on the owner's device.</summary>
+        private bool DoesDebugSessionExist() => _owner.DoesHighPrioritySessionExist();
     }
 
     public interface IRemoteDebugAttributeAccessor

@@ -24,6 +24,18 @@ namespace NationalInstruments.InstrumentFramework
 
         IEnumerable<IConnection> Connections { get; }
     }
+
+    /// <summary>The host's pin map service with no pin map loaded.</summary>
+    public sealed class PinMapService : IPinMapService
+    {
+        public bool FileIsValid => false;
+
+        public bool IsActive => false;
+
+        public string FilePath => string.Empty;
+
+        public IEnumerable<IConnection> Connections => Enumerable.Empty<IConnection>();
+    }
 }
 
 namespace NationalInstruments.Semiconductor.Specifications

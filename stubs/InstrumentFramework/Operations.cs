@@ -14,6 +14,24 @@ namespace NationalInstruments.InstrumentFramework
         void GetModelNamesForSource(string source, out string deviceModelName, out string accessoryModelName);
     }
 
+    /// <summary>The host's plain device manager: the devices it created, by name.</summary>
+    public sealed class DeviceManager : IDeviceManager
+    {
+        private readonly Dictionary<string, IDeviceCapabilities> _devices = new Dictionary<string, IDeviceCapabilities>();
+
+        public void Add(string deviceName, IDeviceCapabilities deviceCapabilities) => _devices[deviceName] = deviceCapabilities;
+
+        public IDeviceCapabilities GetDeviceCapabilities(string deviceName) => _devices[deviceName];
+
+        public IDeviceCapabilities GetDeviceCapabilitiesForSource(SourceIdentificationInformation source) => GetDeviceCapabilities(source.Source.GetDeviceNameFromChannelSource());
+
+        public void GetModelNamesForSource(string source, out string deviceModelName, out string accessoryModelName)
+        {
+            deviceModelName = (GetDeviceCapabilities(source.GetDeviceNameFromChannelSource()) as RFSigAn.IDeviceCapabilities)?.ProductName ?? string.Empty;
+            accessoryModelName = string.Empty;
+        }
+    }
+
     /// <summary>What the host asks of a driver's operations for one task.</summary>
     public interface IDriverOperations
     {
@@ -84,8 +102,22 @@ namespace NationalInstruments.InstrumentFramework
 
 namespace NationalInstruments.InstrumentFramework.RFSigAn
 {
+    /// <summary>What the host asks of a signal analyzer's operations.</summary>
     public interface IDriverOperations : InstrumentFramework.IDriverOperations
     {
+        void InitializeSessionIfNecessaryForStandaloneMode(GrpcDeviceServerIdentifier serverIdentifier, IEnumerable<SourceIdentificationInformation> sourceIdentificationInformations, MICapabilities.Common.Internal.SessionType preferredSessionType, DataSource dataSource);
+
+        void EnableModeWithDefaultSignal(string mode);
+
+        void UpdateMode(string currentMode);
+
+        void Initiate();
+
+        void CheckMeasurementStatus(out MeasurementStatus measurementStatus);
+
+        void WaitForAcquisitionComplete(double timeout, out bool completed);
+
+        void ResetSession();
     }
 }
 
@@ -95,8 +127,10 @@ namespace NationalInstruments.InstrumentFramework.Debug
     {
     }
 
+    /// <summary>What the debug state machine asks of its owner.</summary>
     public interface IDebugStateOperations
     {
+        bool DoesHighPrioritySessionExist();
     }
 }
 

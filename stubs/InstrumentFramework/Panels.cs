@@ -3,6 +3,7 @@
 // they return (plain records of what they show).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace NationalInstruments.InstrumentFramework
 {
@@ -95,5 +96,54 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
     public interface IModeSettingsPanel
     {
         string ModeName { get; }
+    }
+
+    /// <summary>
+    /// The host's panel builder, as a plain recorder: it makes a view-model attribute for each
+    /// attribute it is given, and a group for each group, and keeps every group it made.
+    /// </summary>
+    public sealed class SettingsPanelBuilder : ITierOneSettingsPanelBuilder, ITierTwoSettingsPanelBuilder
+    {
+        public List<IViewModelAttribute> Groups { get; } = new List<IViewModelAttribute>();
+
+        public List<string> Popups { get; } = new List<string>();
+
+        public IAttributeUpdateStrategy UpdateStrategy => null;
+
+        public void CreateDeembeddingPopup(EnumAttribute<RF.Port> selectedPortAttribute, EnumAttribute<string> activeTableNameAttribute, bool isInterpolationTypeSupported)
+            => Popups.Add($"{selectedPortAttribute.CurrentValueAsString}:{activeTableNameAttribute.CurrentValueAsString}");
+
+        public IEnumerable<IViewModelAttribute> CreateViewModelAttributesFromTags(IEnumerable<IEnumerable<string>> tags, Dictionary<string, IDriverAttribute> attributeDictionary)
+            => CreateViewModelAttributesFromTags(tags.SelectMany(row => row), attributeDictionary);
+
+        public IViewModelAttribute CreateHeaderViewModelAttributeFromTag(string tag, Dictionary<string, IDriverAttribute> attributeDictionary)
+            => CreateViewModelAttributesFromTags(new[] { tag }, attributeDictionary).FirstOrDefault();
+
+        public IEnumerable<IViewModelAttribute> CreateViewModelAttributesFromTags(IEnumerable<string> tags, Dictionary<string, IDriverAttribute> attributeDictionary)
+            => tags.Where(attributeDictionary.ContainsKey).Select(tag => (IViewModelAttribute)new ViewModelAttribute(attributeDictionary[tag], null)).ToList();
+
+        public IEnumerable<IViewModelAttribute> CreateGroupWithAttributes(string groupName, IEnumerable<IViewModelAttribute> attributes)
+        {
+            var group = new ViewModelAttribute(groupName, attributes.ToList());
+            Groups.Add(group);
+            return new[] { group };
+        }
+
+        public IEnumerable<IViewModelAttribute> CreateGroupViewModelAttributes(Dictionary<string, IDriverAttribute> attributeDictionary, Dictionary<string, IList<string>> tagsByGroup)
+            => tagsByGroup.SelectMany(group => CreateGroupWithAttributes(group.Key, CreateViewModelAttributesFromTags(group.Value, attributeDictionary))).ToList();
+
+        public IEnumerable<IViewModelAttribute> CreateAutoCompositeViewModelAttributes(Dictionary<string, IDriverAttribute> attributeDictionary, IEnumerable<(string, string)> autoAndValueTags)
+            => autoAndValueTags.SelectMany(pair => CreateViewModelAttributesFromTags(new[] { pair.Item1, pair.Item2 }, attributeDictionary)).ToList();
+
+        public IEnumerable<IViewModelAttribute> CreateViewModelAttributesFromCollection(string indexTag, Dictionary<string, IRepeatedAttributesCollection> attributeCollectionDictionary, IEnumerable<string> tags)
+            => CollectionAttributes(attributeCollectionDictionary[indexTag], tags.ToList());
+
+        public IEnumerable<IViewModelAttribute> CreateAutoCompositeViewModelAttributesFromCollection(Dictionary<string, IRepeatedAttributesCollection> attributeCollectionDictionary, string indexTag, IEnumerable<(string, string)> autoAndValueTags)
+            => CollectionAttributes(attributeCollectionDictionary[indexTag], autoAndValueTags.SelectMany(pair => new[] { pair.Item1, pair.Item2 }).ToList());
+
+        /// <summary>The attributes of every group of the collection whose tags are named, in the order of the tags.</summary>
+        private static IEnumerable<IViewModelAttribute> CollectionAttributes(IRepeatedAttributesCollection collection, IList<string> tags)
+            => collection.Groups.SelectMany(group => tags.SelectMany(tag => group.Attributes.Where(attribute => attribute.Tag == tag)))
+                .Select(attribute => (IViewModelAttribute)new ViewModelAttribute(attribute, null)).ToList();
     }
 }

@@ -379,8 +379,8 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
     /// <summary>A trace attribute: data that is fetched, never configured.</summary>
     public abstract class TraceAttribute<T> : Attribute<T>
     {
-        protected TraceAttribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, bool availableInMonitorMode)
-            : base(accessBehavior, updateBehavior, helpSource, default, availableInMonitorMode)
+        protected TraceAttribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, bool availableInMonitorMode, T empty = default)
+            : base(accessBehavior, updateBehavior, helpSource, empty, availableInMonitorMode)
         {
         }
     }
@@ -388,7 +388,7 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
     public class FloatSpectrumAttribute : TraceAttribute<Spectrum<float>>
     {
         public FloatSpectrumAttribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, float minimum, float maximum, IUnits units, bool availableInMonitorMode = true)
-            : base(accessBehavior, updateBehavior, helpSource, availableInMonitorMode)
+            : base(accessBehavior, updateBehavior, helpSource, availableInMonitorMode, new Spectrum<float>(0))
         {
             Minimum = minimum;
             Maximum = maximum;
