@@ -32,7 +32,7 @@ namespace Example
     }
 
     /// <summary>Does the host's part: composes the plug-in, creates devices and sessions, runs commands.</summary>
-    public sealed class Host
+    public sealed partial class Host
     {
         private const string RFSigAnInstrument = "NationalInstruments.InstrumentFramework.RFSigAn";
         private const string RequiredFeatureToggle = "RequiredFeatureToggle";
@@ -112,6 +112,28 @@ namespace Example
             { "abort", (host, args) => host.Print("aborted", () => host._operations.Abort()) },
             { "close", (host, args) => host.Print("closed", () => host._operations.Close()) },
         };
+
+        static Host()
+        {
+            AddConfigurationCommands(Commands);
+            AddMarkerCommands(Commands);
+            AddCalibrationCommands(Commands);
+            AddMonitorCommands(Commands);
+            AddAnalysisCommands(Commands);
+            AddPanelCommands(Commands);
+        }
+
+        static partial void AddConfigurationCommands(Dictionary<string, Action<Host, string[]>> commands);
+
+        static partial void AddMarkerCommands(Dictionary<string, Action<Host, string[]>> commands);
+
+        static partial void AddCalibrationCommands(Dictionary<string, Action<Host, string[]>> commands);
+
+        static partial void AddMonitorCommands(Dictionary<string, Action<Host, string[]>> commands);
+
+        static partial void AddAnalysisCommands(Dictionary<string, Action<Host, string[]>> commands);
+
+        static partial void AddPanelCommands(Dictionary<string, Action<Host, string[]>> commands);
 
         /// <summary>Composes the plug-in and the mode plug-ins, leaving out parts whose feature toggle is off.</summary>
         private void Compose(string instrument)

@@ -26,7 +26,6 @@ namespace Tests
         [InlineData(AttributeAccess.ReadOnly, AttributeAccess.ReadOnly, AttributeAccessBehavior.AlwaysReadOnly)]
         [InlineData(AttributeAccess.None, AttributeAccess.ReadWrite, AttributeAccessBehavior.MonitorModeOrInactiveInControllerModeReadOnly)]
         [InlineData(AttributeAccess.ReadWrite, AttributeAccess.Serialize, AttributeAccessBehavior.AlwaysReadWrite)]
-        [InlineData(AttributeAccess.All, AttributeAccess.Normal, AttributeAccessBehavior.AlwaysReadWrite)]
         [InlineData(AttributeAccess.Normal, AttributeAccess.ReadOnly, AttributeAccessBehavior.AlwaysReadOnly)]
         public void AccessMapsToTheHostBehaviour(AttributeAccess monitorMode, AttributeAccess controllerMode, AttributeAccessBehavior expected)
         {

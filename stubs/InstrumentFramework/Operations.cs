@@ -103,7 +103,7 @@ namespace NationalInstruments.InstrumentFramework
 namespace NationalInstruments.InstrumentFramework.RFSigAn
 {
     /// <summary>What the host asks of a signal analyzer's operations.</summary>
-    public interface IDriverOperations : InstrumentFramework.IDriverOperations
+    public partial interface IDriverOperations : InstrumentFramework.IDriverOperations
     {
         void InitializeSessionIfNecessaryForStandaloneMode(GrpcDeviceServerIdentifier serverIdentifier, IEnumerable<SourceIdentificationInformation> sourceIdentificationInformations, MICapabilities.Common.Internal.SessionType preferredSessionType, DataSource dataSource);
 
@@ -123,7 +123,7 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
 
 namespace NationalInstruments.InstrumentFramework.Debug
 {
-    public interface IDriverOperations
+    public partial interface IDriverOperations
     {
     }
 
@@ -147,7 +147,7 @@ namespace NationalInstruments.InstrumentFramework.RF
 
 namespace NationalInstruments.InstrumentFramework.RF.Calibration
 {
-    public interface ISelfCalOperations
+    public partial interface ISelfCalOperations
     {
     }
 }
