@@ -47,6 +47,8 @@ namespace Example
         private NationalInstruments.InstrumentFramework.RFSigAn.IDeviceCapabilities _device;
         private NationalInstruments.InstrumentFramework.RFSigAn.IDriverOperations _operations;
         private List<IDriverAttribute> _attributes = new List<IDriverAttribute>();
+        private List<IRepeatedAttributesCollection> _collections = new List<IRepeatedAttributesCollection>();
+        private string _mode;
 
         public Host(TextWriter output)
         {
@@ -218,6 +220,7 @@ namespace Example
             var attributes = modeManager.CreateModeAttributes(mode, new AttributeCreationInfo(new PinMapService())).ToList();
             var collections = modeManager.CreateModeRepeatedAttributesCollections(mode, attributes).ToList();
             _attributes = attributes.Concat(collections.SelectMany(collection => collection.Groups.SelectMany(group => group.Attributes))).ToList();
+            (_mode, _collections) = (mode, collections);
             CheckState();
             var byTag = attributes.ToDictionary(attribute => attribute.Tag);
             foreach (var attribute in modeManager.GetAttributesThatOverrideDriverDefault(mode, byTag, collections.ToDictionary(collection => collection.IndexAttribute.Tag)))

@@ -50,8 +50,12 @@ namespace NationalInstruments.InstrumentFramework
 
 namespace NationalInstruments.InstrumentFramework.RFSigAn
 {
+    /// <summary>An entry of the tier-2 list: its title and what it shows when opened.</summary>
     public interface IInstrumentPanelsTierTwoListItem
     {
+        string Title { get; }
+
+        ViewModelAttributeListCreatorDelegate CreateViewModelAttributes { get; }
     }
 
     public interface ISettingsPanelViewModelAttributeBuilder
@@ -93,9 +97,24 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
         IEnumerable<IViewModelAttribute> CreateAutoCompositeViewModelAttributesFromCollection(Dictionary<string, IRepeatedAttributesCollection> attributeCollectionDictionary, string indexTag, IEnumerable<(string, string)> autoAndValueTags);
     }
 
+    /// <summary>A mode's settings panel, laid out through the host's panel builders.</summary>
     public interface IModeSettingsPanel
     {
         string ModeName { get; }
+
+        IEnumerable<IViewModelAttribute> CreateInstrumentTier1ViewModelAttributes(ITierOneSettingsPanelBuilder tierOneSettingsPanelBuilder, Dictionary<string, IDriverAttribute> attributeDictionary);
+
+        ViewModelAttributeListCreatorDelegate CreateInstrumentTier2ViewModelAttributeListCreatorDelegate(ITierTwoSettingsPanelBuilder tierTwoSettingsPanelBuilder, Dictionary<string, IDriverAttribute> attributeDictionary, Dictionary<string, IRepeatedAttributesCollection> attributeCollectionDictionary);
+
+        IEnumerable<IViewModelAttribute> CreateDeembeddingViewModelAttributeList(ITierTwoSettingsPanelBuilder tierTwoSettingsPanelBuilder, Dictionary<string, IDriverAttribute> attributeDictionary);
+
+        (IViewModelAttribute tier1Header, IEnumerable<IViewModelAttribute> tier1Attributes) CreateSignalTier1ViewModelAttributes(ITierOneSettingsPanelBuilder tierOneSettingsPanelBuilder, Dictionary<string, IDriverAttribute> attributeDictionary);
+
+        ViewModelAttributeListCreatorDelegate CreateTriggerTier2ViewModelAttributeListCreatorDelegate(ITierTwoSettingsPanelBuilder tierTwoSettingsPanelBuilder, Dictionary<string, IDriverAttribute> attributeDictionary);
+
+        IEnumerable<IInstrumentPanelsTierTwoListItem> CreateAdditionalModeTierTwoListItems(ITierTwoSettingsPanelBuilder tierTwoSettingsPanelBuilder, Dictionary<string, IDriverAttribute> attributeDictionary, Dictionary<string, IRepeatedAttributesCollection> attributeCollectionDictionary);
+
+        IEnumerable<IViewModelAttribute> CreateLimitedConfigurationChangeViewModelAttribute(ITierOneSettingsPanelBuilder tierOneSettingsPanelBuilder, Dictionary<string, IDriverAttribute> attributeDictionary);
     }
 
     /// <summary>

@@ -87,8 +87,23 @@ namespace StandInMode
             return 0;
         }
 
-        /// <summary>Commits the active signal; returns 1 when the driver raised a warning, else 0.</summary>
-        public int Commit(string selectorString) => _session.Commit(PersonalityID, SignalSelector) != 0 ? 1 : 0;
+        /// <summary>
+        /// Checks the settings as the instrument does, then commits the active signal; returns 1 when
+        /// the driver raised a warning, else 0.
+        /// </summary>
+        public int Commit(string selectorString)
+        {
+            var (center, span, rbw) = (Value(SignalSelector, SpectrumMode.CenterFrequencyId), Value(SignalSelector, SpectrumMode.SpanId), Value(SignalSelector, SpectrumMode.RbwId));
+            if (center - span / 2 < 0)
+            {
+                throw new RFmxInstrMXException(RFmxInstrMXException.InvalidFrequencyRange, $"The span {span} Hz around {center} Hz starts below 0 Hz.");
+            }
+            if (span > 0 && rbw > span)
+            {
+                throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"The RBW {rbw} Hz is wider than the span {span} Hz.");
+            }
+            return _session.Commit(PersonalityID, SignalSelector) != 0 ? 1 : 0;
+        }
 
         public void Dispose()
         {
