@@ -136,7 +136,7 @@ namespace StandInMode
 
         public void AnalyzeIQWaveform(ComplexWaveform<ComplexSingle> waveform)
         {
-            var data = waveform.GetRawData().Take(MaximumIQSamples).ToArray();
+            var data = (waveform ?? throw new ArgumentNullException(nameof(waveform), "No IQ waveform was read.")).GetRawData().Take(MaximumIQSamples).ToArray();
             int count = data.Length;
             double binWidth = 1 / waveform.PrecisionTiming.SampleInterval.TotalSeconds / count;
             var samples = new float[count];
