@@ -100,6 +100,7 @@ namespace Example
         private static readonly Dictionary<string, Action<Host, string[]>> Commands = new Dictionary<string, Action<Host, string[]>>
         {
             { "instrument", (host, args) => host.Compose(args[0] == "vna" ? "NationalInstruments.InstrumentFramework.Vna" : RFSigAnInstrument) },
+            { "toggle", (host, args) => host.Print($"feature toggle {args[0]} {args[1]}", () => FeatureToggleSupport.SetFeatureEnabled(args[0], args[1] == "on")) },
             { "modes", (host, args) => host.ListModes() },
             { "device", (host, args) => host.CreateDevice(args[0], args.Length > 1 ? args[1] : null) },
             { "open", (host, args) => host.Open(args[0]) },

@@ -16,6 +16,7 @@ namespace StandInMode
         public const string Name = "Spectrum";
         public const string PackageName = "StandInMode";
         public const string InstrumentName = "NationalInstruments.InstrumentFramework.RFSigAn";
+        public const string VnaInstrumentName = "NationalInstruments.InstrumentFramework.Vna";
         public const RFmxInstrMXPersonalities Personality = (RFmxInstrMXPersonalities)1;
 
         /// <summary>Selector dictionary key of the mode's own attributes (the active signal) and of the marker index.</summary>
@@ -49,7 +50,8 @@ namespace StandInMode
         public static Dictionary<string, int> MarkerSelector => new Dictionary<string, int> { { SignalKey, 0 }, { MarkerKey, 0 } };
     }
 
-    [ExportModeFactory(SpectrumMode.Name, SpectrumMode.Personality, "Stand-in Spectrum", "Spectrum", SpectrumMode.PackageName, "StandInMode", SpectrumMode.InstrumentName, 1.0, true)]
+    [ExportModeFactory(SpectrumMode.Name, SpectrumMode.Personality, "Stand-in Spectrum", "Spectrum", SpectrumMode.PackageName, new[] { "StandInMode" },
+        new[] { SpectrumMode.InstrumentName, SpectrumMode.VnaInstrumentName }, 1.0, true)]
     public sealed class SpectrumModeFactory : IModeFactory
     {
         private static readonly string[] _configurationTags =
