@@ -76,6 +76,9 @@ namespace NationalInstruments.RFmx.InstrMX
             {
                 _openSessions.Add(this);
             }
+
+            GetInstrumentModel(string.Empty, out var model);
+            AvailablePorts.AddRange(ModelPorts.TryGetValue(model, out var ports) ? ports : new string[0]);
         }
 
         public string GrpcChannelId { get; }
@@ -86,12 +89,15 @@ namespace NationalInstruments.RFmx.InstrMX
         /// <summary>Models reported for resources whose option string names no model (a registry-like setting for hosts and tests).</summary>
         public static ConcurrentDictionary<string, string> DeviceModels { get; } = new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
+        /// <summary>Ports that a device of each model reports; a new session of that model lists them (a registry-like setting for hosts and tests).</summary>
+        public static ConcurrentDictionary<string, string[]> ModelPorts { get; } = new ConcurrentDictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
+
         public static IReadOnlyList<RFmxInstrMX> OpenSessions
         {
             get { lock (_tableLock) { return _openSessions.ToArray(); } }
         }
 
-        /// <summary>Ports and self-calibration paths the device reports; empty unless a host or test fills them.</summary>
+        /// <summary>Ports (at first those of the model in ModelPorts) and self-calibration paths the device reports.</summary>
         public List<string> AvailablePorts { get; } = new List<string>();
         public List<string> AvailablePaths { get; } = new List<string>();
 
