@@ -25,7 +25,8 @@ namespace Tests
 
             Assert.Contains("tier 1: FrequencyReference_Source", output);
             Assert.Contains("group Frequency Reference: FrequencyReference_Source, FrequencyReference_Frequency, ExportingSignals_FrequencyReferenceExportedTerminal", output);
-            Assert.Contains("group De-embedding: DeembeddingCalibrationPlane, DeembeddingEnabled, DeembeddingAttenuationType, DeembeddingActiveTableName, DeembeddingStatus, DeembeddingLoadS2PFileActionButton", output);
+            Assert.Contains("group De-embedding: DeembeddingCalibrationPlane, DeembeddingEnabled\n", output);
+            Assert.Contains("group De-embedding For : DeembeddingAttenuationType, DeembeddingActiveTableName, DeembeddingStatus, DeembeddingLoadS2PFileActionButton", output);
             Assert.Contains("group Frequency: Spectrum_CenterFrequency, Spectrum_Span, Spectrum_RBW", output);
             Assert.Contains("de-embedding popup ", output);
         }
