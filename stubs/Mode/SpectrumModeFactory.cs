@@ -119,7 +119,7 @@ namespace StandInMode
 
         /// <summary>The settings the driver does not know defaults for: written with the attributes' values when a session starts.</summary>
         public IEnumerable<Host.IDriverAttribute> GetAttributesThatOverrideDriverDefault(IDictionary<string, Host.IDriverAttribute> modeAttributesByTag, IDictionary<string, Host.IRepeatedAttributesCollection> modeRepeatedAttributesCollectionsByIndexTag)
-            => _configurationTags.Concat(new[] { SpectrumMode.ToneFrequencyTag, SpectrumMode.ToneLevelTag, SpectrumMode.MeasurementEnabledTag }).Select(tag => modeAttributesByTag[tag]);
+            => _configurationTags.Concat(new[] { SpectrumMode.ToneFrequencyTag, SpectrumMode.ToneLevelTag, SpectrumMode.PeakThresholdTag, SpectrumMode.MeasurementEnabledTag }).Select(tag => modeAttributesByTag[tag]);
 
         /// <summary>Auto level changes the reference level on the driver, so it is read back after an error too.</summary>
         public IEnumerable<Host.IDriverAttribute> GetAttributesThatNeedToBeQueriedInErroredState(IDictionary<string, Host.IDriverAttribute> modeAttributesByTag, IEnumerable<Host.IDriverAttribute> attributes)

@@ -34,6 +34,7 @@ namespace StandInMode
         private Spectrum<float> _pendingTrace;
         private bool _pendingOverload;
         private int _unreportedWarnings;
+        private int _startTriggersBeforeInitiate;
         private volatile bool _waitingForTrigger;
 
         public SpectrumModeOperations(RFmxAttributeInfo limitedConfigurationChangeAttributeInfo)
@@ -131,6 +132,7 @@ namespace StandInMode
             _pendingTrace = settings.Enabled ? ComputeSpectrum(settings) : new Spectrum<float>(0);
             _pendingOverload = settings.Enabled && settings.ToneLevel > settings.ReferenceLevel;
             _waitingForTrigger = Value(SignalSelector, SpectrumMode.TriggerTypeId) == (int)RFmxInstrMXTriggerType.Software;
+            _startTriggersBeforeInitiate = _session.SoftwareEdgeStartTriggerCount;
             return 0;
         }
 
@@ -312,7 +314,8 @@ namespace StandInMode
                 throw new RFmxInstrMXException(RFmxInstrMXException.UnavailableTrace, "No measurement has been initiated on this signal.");
             }
             var deadline = timeout < 0 ? DateTime.MaxValue : DateTime.UtcNow.AddSeconds(timeout);
-            while (_waitingForTrigger)
+            // A software start trigger sent to the driver after Initiate (by this mode or by the host) ends the wait.
+            while (_waitingForTrigger && _session.SoftwareEdgeStartTriggerCount == _startTriggersBeforeInitiate)
             {
                 if (DateTime.UtcNow >= deadline)
                 {

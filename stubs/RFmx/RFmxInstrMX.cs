@@ -480,11 +480,12 @@ namespace NationalInstruments.RFmx.InstrMX
             FindSignal(personality, selectorString, create)
             ?? throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"No signal configuration '{selectorString}' for personality {(int)personality}.");
 
-        /// <summary>A write to a signal uncommits that signal; a write to an instrument attribute uncommits every signal.</summary>
+        /// <summary>A write to a signal uncommits that signal; a write to an instrument attribute uncommits every signal; result and marker writes uncommit nothing.</summary>
         private void MarkUncommitted(string selectorString)
         {
             string name = SignalNameOf(selectorString);
-            foreach (var signal in _signals.Where(s => Specifier(selectorString, "result::") == null && (name == null || s.Name == name)))
+            bool marker = (selectorString ?? string.Empty).Split('/').Any(t => t.StartsWith("marker", StringComparison.OrdinalIgnoreCase));
+            foreach (var signal in _signals.Where(s => Specifier(selectorString, "result::") == null && !marker && (name == null || s.Name == name)))
             {
                 signal.State = RFmxInstrMXSignalConfigurationState.Uncommitted;
             }
