@@ -28,7 +28,6 @@ namespace StandInMode
         private const double NoiseFloorBelowReferenceLevel = 80, AutoLevelMargin = 10;
         private const int MaximumPoints = 100001, MaximumIQSamples = 4096;
 
-        private readonly List<Result> _results = new List<Result>();
         private RFmxInstrMX _session;
         private Spectrum<float> _trace;
         private Spectrum<float> _pendingTrace;
@@ -73,12 +72,16 @@ namespace StandInMode
             (_session, ActiveSignalName) = (instrSession, newSignalName ?? string.Empty);
             _session.CreateSignalConfiguration(PersonalityID, SelectorStringUtility.GetUnqualifiedSignalName(ActiveSignalName));
             (_trace, _pendingTrace, _waitingForTrigger) = (null, null, false);
-            _results.Clear();
         }
 
         public void ChangeResult(Result result) => CurrentResult = result;
 
-        public IEnumerable<Result> GetAllResults() => _results.Append(CurrentResult).Distinct().ToList();
+        /// <summary>The results the driver keeps for the active signal, and the current one.</summary>
+        public IEnumerable<Result> GetAllResults()
+        {
+            _session.GetResultNames(PersonalityID, SignalSelector, out var names);
+            return names.Select(name => new Result(name, ResultType.ActiveResult)).Append(CurrentResult).Distinct().ToList();
+        }
 
         public int AbortMeasurements(string selectorString)
         {
@@ -124,10 +127,6 @@ namespace StandInMode
         {
             var settings = ReadSettings(SignalSelector);
             _session.Initiate(PersonalityID, SignalSelector, CurrentResult.ResultName);
-            if (!_results.Contains(CurrentResult))
-            {
-                _results.Add(CurrentResult);
-            }
             _pendingTrace = settings.Enabled ? ComputeSpectrum(settings) : new Spectrum<float>(0);
             _pendingOverload = settings.Enabled && settings.ToneLevel > settings.ReferenceLevel;
             _waitingForTrigger = Value(SignalSelector, SpectrumMode.TriggerTypeId) == (int)RFmxInstrMXTriggerType.Software;

@@ -260,11 +260,11 @@ namespace NationalInstruments.RFmx.InstrMX
 
         /// <summary>Signal (same value as User) when a Set call wrote the attribute, Default (same as RFmx) otherwise.</summary>
         public int GetAttributeAuthor(string selectorString, int attributeId, out RFmxInstrMXAttributeAuthor author) =>
-            Out(out author, () => _attributes.ContainsKey((selectorString ?? string.Empty, attributeId)) ? RFmxInstrMXAttributeAuthor.Signal : RFmxInstrMXAttributeAuthor.Default);
+            Out(out author, () => _attributes.ContainsKey(Key(selectorString, attributeId)) ? RFmxInstrMXAttributeAuthor.Signal : RFmxInstrMXAttributeAuthor.Default);
 
         public int ResetAttribute(string selectorString, RFmxInstrMXPropertyId attributeId) => Do(() =>
         {
-            _attributes.Remove((selectorString ?? string.Empty, (int)attributeId));
+            _attributes.Remove(Key(selectorString, (int)attributeId));
             MarkUncommitted(selectorString);
         });
 
@@ -277,13 +277,13 @@ namespace NationalInstruments.RFmx.InstrMX
 
         private int Set(string selectorString, int attributeId, object value) => Do(() =>
         {
-            _attributes[(selectorString ?? string.Empty, attributeId)] = value;
+            _attributes[Key(selectorString, attributeId)] = value;
             MarkUncommitted(selectorString);
         });
 
         private int Get<T>(string selectorString, int attributeId, out T value)
         {
-            object stored = Read(() => _attributes.TryGetValue((selectorString ?? string.Empty, attributeId), out var v) ? v : null);
+            object stored = Read(() => _attributes.TryGetValue(Key(selectorString, attributeId), out var v) ? v : null);
             try
             {
                 value = stored == null ? (typeof(T) == typeof(string) ? (T)(object)string.Empty : default)
@@ -298,7 +298,7 @@ namespace NationalInstruments.RFmx.InstrMX
 
         private int GetArray<T>(string selectorString, int attributeId, out T[] value)
         {
-            object stored = Read(() => _attributes.TryGetValue((selectorString ?? string.Empty, attributeId), out var v) ? v : null);
+            object stored = Read(() => _attributes.TryGetValue(Key(selectorString, attributeId), out var v) ? v : null);
             if (stored != null && !(stored is Array))
             {
                 throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"Attribute {attributeId} is not an array.");
@@ -341,7 +341,15 @@ namespace NationalInstruments.RFmx.InstrMX
             signal.TimeStamp = NextTime();
             (_acquisitionStart, _acquisitionAborted) = (DateTime.UtcNow, false);
             TakeSnapshotIfWanted(signal, string.IsNullOrEmpty(resultName) ? "**Result" : resultName, false);
+            if (!signal.Results.Contains(resultName ?? string.Empty))
+            {
+                signal.Results.Add(resultName ?? string.Empty);
+            }
         });
+
+        /// <summary>The results that acquisitions of a signal have filled, in the order they were first initiated ("" is the default result).</summary>
+        public int GetResultNames(RFmxInstrMXPersonalities personality, string selectorString, out string[] resultNames) =>
+            Out(out resultNames, () => FindSignal(personality, selectorString, false)?.Results.ToArray() ?? new string[0]);
 
         /// <summary>Stops a running acquisition; the next wait then fails with -380432.</summary>
         public int AbortMeasurements(RFmxInstrMXPersonalities personality, string selectorString) => Do(() =>
@@ -420,7 +428,7 @@ namespace NationalInstruments.RFmx.InstrMX
             if (snapshot != null)
             {
                 _snapshots.Remove(snapshot);
-                _attributes.Keys.Where(k => k.Selector == snapshot.ResultSelector).ToList().ForEach(k => _attributes.Remove(k));
+                _attributes.Keys.Where(k => k == Key(snapshot.ResultSelector, k.Id)).ToList().ForEach(k => _attributes.Remove(k));
             }
         });
 
@@ -508,7 +516,7 @@ namespace NationalInstruments.RFmx.InstrMX
             };
             foreach (var pair in _attributes.Where(p => p.Key.Selector.Length == 0).Concat(_attributes.Where(p => p.Key.Selector == signalSelector)).ToList())
             {
-                _attributes[(snapshot.ResultSelector, pair.Key.Id)] = pair.Value;
+                _attributes[Key(snapshot.ResultSelector, pair.Key.Id)] = pair.Value;
             }
             _snapshots.Add(snapshot);
         }
@@ -525,7 +533,7 @@ namespace NationalInstruments.RFmx.InstrMX
         public int LoadAllForRevert(string filePath) => LoadAllConfigurations(filePath, true);
 
         /// <summary>Loads a file written by SaveAllConfigurations; replaceExisting clears signals and attributes first.</summary>
-        public int LoadAllConfigurations(string filePath, bool replaceExisting) => LoadJson(ReadFile(filePath), replaceExisting);
+        public int LoadAllConfigurations(string filePath, bool replaceExisting) => LoadJson(ReadConfigurationFile(filePath), replaceExisting);
 
         /// <summary>The instrument attributes and the named signals with their attributes, as JSON.</summary>
         public int SaveConfigurationsToJson(string[] signalNames, out string json)
@@ -578,6 +586,16 @@ namespace NationalInstruments.RFmx.InstrMX
             });
         }
 
+        /// <summary>A .tdms configuration file keeps the driver's part as the JSON property "Configuration" of its group "RFmx"; other files are that JSON.</summary>
+        private static string ReadConfigurationFile(string filePath) =>
+            !string.Equals(Path.GetExtension(filePath), ".tdms", StringComparison.OrdinalIgnoreCase) ? ReadFile(filePath) : FileAction(filePath, () =>
+            {
+                using (var file = new Tdms.TdmsFile(filePath, null))
+                {
+                    return file.GetChannelGroup("RFmx").GetProperty("Configuration").GetValue<string>();
+                }
+            });
+
         private static string ReadFile(string filePath) => FileAction(filePath, () => File.ReadAllText(filePath));
         private static int WriteFile(string filePath, string text) => FileAction(filePath, () => { File.WriteAllText(filePath, text); return 0; });
 
@@ -587,7 +605,7 @@ namespace NationalInstruments.RFmx.InstrMX
             {
                 return action();
             }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException || e is NotSupportedException)
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException || e is NotSupportedException || e is KeyNotFoundException || e is InvalidDataException)
             {
                 throw new RFmxInstrMXException(RFmxInstrMXException.InvalidValue, $"Cannot access '{filePath}': {e.Message}");
             }
@@ -770,6 +788,10 @@ namespace NationalInstruments.RFmx.InstrMX
             return token?.Substring(token.IndexOf(prefix, StringComparison.OrdinalIgnoreCase) + prefix.Length);
         }
 
+        /// <summary>The default signal is named by no signal part or by "signal::default@&lt;id&gt;"; its values are kept under the selector without one.</summary>
+        private static (string, int) Key(string selectorString, int attributeId) =>
+            (string.Join("/", (selectorString ?? string.Empty).Split('/').Where(t => !t.StartsWith("signal::default@", StringComparison.OrdinalIgnoreCase))), attributeId);
+
         private static string SignalNameOf(string selectorString) => Specifier(selectorString, "list::") ?? Specifier(selectorString, "signal::");
 
         private static string Append(string first, string second) => string.IsNullOrEmpty(first) ? second : first + "/" + second;
@@ -784,6 +806,7 @@ namespace NationalInstruments.RFmx.InstrMX
             public bool IsList;
             public RFmxInstrMXSignalConfigurationState State;
             public ulong TimeStamp;
+            public readonly List<string> Results = new List<string>();
         }
 
         private sealed class Snapshot
