@@ -13,10 +13,11 @@ namespace Tests
         private const uint TypeString = 0x20;
 
         /// <summary>
-        /// Writes <paramref name="path"/> with "/'group'/'channel'" holding <paramref name="data"/>.
+        /// Writes <paramref name="path"/> (or a segment appended to it) with "/'group'/'channel'" holding <paramref name="data"/>.
         /// Property values must be string or double.
         /// </summary>
-        public static void Write(string path, string groupName, string channelName, IDictionary<string, object> channelProperties, float[] data)
+        public static void Write(string path, string groupName, string channelName, IDictionary<string, object> channelProperties, float[] data,
+            IDictionary<string, object> groupProperties = null, bool append = false)
         {
             var metaData = new MemoryStream();
             using (var writer = new BinaryWriter(metaData, Encoding.UTF8, true))
@@ -24,30 +25,16 @@ namespace Tests
                 writer.Write(2u);                           // objects: group and channel
                 WriteString(writer, $"/'{groupName}'");
                 writer.Write(0xFFFFFFFFu);                  // the group has no raw data
-                writer.Write(0u);                           // and no properties
+                WriteProperties(writer, groupProperties ?? new Dictionary<string, object>());
                 WriteString(writer, $"/'{groupName}'/'{channelName}'");
                 writer.Write(20u);                          // raw data index: type, dimension, count
                 writer.Write(TypeFloat);
                 writer.Write(1u);
                 writer.Write((ulong)data.Length);
-                writer.Write((uint)channelProperties.Count);
-                foreach (var property in channelProperties)
-                {
-                    WriteString(writer, property.Key);
-                    if (property.Value is string text)
-                    {
-                        writer.Write(TypeString);
-                        WriteString(writer, text);
-                    }
-                    else
-                    {
-                        writer.Write(TypeDouble);
-                        writer.Write(Convert.ToDouble(property.Value));
-                    }
-                }
+                WriteProperties(writer, channelProperties);
             }
 
-            using (var writer = new BinaryWriter(File.Create(path)))
+            using (var writer = new BinaryWriter(new FileStream(path, append ? FileMode.Append : FileMode.Create)))
             {
                 writer.Write(Encoding.ASCII.GetBytes("TDSm"));
                 writer.Write((1 << 1) | (1 << 2) | (1 << 3));  // metadata, new object list, raw data
@@ -58,6 +45,25 @@ namespace Tests
                 foreach (var value in data)
                 {
                     writer.Write(value);
+                }
+            }
+        }
+
+        private static void WriteProperties(BinaryWriter writer, IDictionary<string, object> properties)
+        {
+            writer.Write((uint)properties.Count);
+            foreach (var property in properties)
+            {
+                WriteString(writer, property.Key);
+                if (property.Value is string text)
+                {
+                    writer.Write(TypeString);
+                    WriteString(writer, text);
+                }
+                else
+                {
+                    writer.Write(TypeDouble);
+                    writer.Write(Convert.ToDouble(property.Value));
                 }
             }
         }
