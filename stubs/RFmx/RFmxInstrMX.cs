@@ -42,6 +42,7 @@ namespace NationalInstruments.RFmx.InstrMX
         private readonly List<string> _calibrationPlanes = new List<string>();
         private readonly HashSet<string> _disabledCalibrationPlanes = new HashSet<string>();
         private int _referenceCount = 1;
+        private int _programReferences;
         private RFmxInstrMXClientPrivilegeLevel _privilege;
         private bool _forceAllTracesEnabled;
         private int _warningCode;
@@ -144,13 +145,35 @@ namespace NationalInstruments.RFmx.InstrMX
 
         public static int GetOpenSessionsInformation(string resourceName, out string infoJson) => GetOpenSessionsInformation(string.Empty, resourceName, out infoJson);
 
-        /// <summary>JSON {formatVersion, oldestCompatibleFormatVersion, sessions[{resourceName, priority, privilege}]}; priority is 0 for special (SFP) clients, 1 for others.</summary>
+        /// <summary>JSON {formatVersion, oldestCompatibleFormatVersion, sessions[{resourceName, priority, privilege}]}, one entry per reference: priority 1 for a program's, else 0 for special (SFP) clients and 1 for others.</summary>
         public static int GetOpenSessionsInformation(string grpcChannelId, string resourceName, out string infoJson)
         {
             var sessions = OpenSessions.Where(s => s.GrpcChannelId == (grpcChannelId ?? string.Empty) && DeviceOf(s.ResourceName) == DeviceOf(resourceName))
-                .Select(s => new JObject { ["resourceName"] = s.ResourceName, ["priority"] = s.Option("SpecialClient") == "1" ? 0 : 1, ["privilege"] = s._privilege.ToString() });
+                .SelectMany(s => Enumerable.Repeat(s.Option("SpecialClient") == "1" ? 0 : 1, Math.Max(0, s._referenceCount - s._programReferences)).Concat(Enumerable.Repeat(1, s._programReferences))
+                    .Select(priority => new JObject { ["resourceName"] = s.ResourceName, ["priority"] = priority, ["privilege"] = s._privilege.ToString() }));
             infoJson = new JObject { ["formatVersion"] = 2, ["oldestCompatibleFormatVersion"] = 1, ["sessions"] = new JArray(sessions) }.ToString(Formatting.None);
             return 0;
+        }
+
+        /// <summary>Joins (or opens) the session on a resource as a user's program does: a high-priority client, listed with priority 1 until EndProgramSession.</summary>
+        public static RFmxInstrMX BeginProgramSession(string resourceName)
+        {
+            // The program is counted apart; the session's options stay those of the special clients that join it by name.
+            var session = GetSession(resourceName, "RFmxSetup=SpecialClient:1");
+            lock (_tableLock)
+            {
+                session._programReferences++;
+            }
+            return session;
+        }
+
+        public void EndProgramSession()
+        {
+            lock (_tableLock)
+            {
+                _programReferences = Math.Max(0, _programReferences - 1);
+            }
+            Close();
         }
 
         public static void RegisterGrpcChannel(string grpcChannelId, ChannelBase grpcChannel) => _grpcChannels[grpcChannelId] = grpcChannel;
