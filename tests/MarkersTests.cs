@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    public class J7J8Tests
+    public class MarkersTests
     {
         private static readonly string[] Measured = { "device demo", "open simulated", "mode Spectrum", "set Spectrum_ToneFrequency 1.0002e9", "commit", "start", "wait" };
 

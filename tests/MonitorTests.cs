@@ -8,12 +8,12 @@ using Xunit;
 namespace Tests
 {
     /// <summary>Monitor and debug mode from the host example: a standalone client measures, a program holds a debug session, a monitoring client watches.</summary>
-    public class J11Tests
+    public class MonitorTests
     {
         private readonly StringWriter _output = new StringWriter();
         private readonly Host _host;
 
-        public J11Tests()
+        public MonitorTests()
         {
             _host = new Host(_output);
         }

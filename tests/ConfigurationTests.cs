@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>Jobs J5 and J6 through the host example: configuration and revert files, signals and results.</summary>
-    public class J5J6Tests
+    public class ConfigurationTests
     {
         private static string Run(params string[] commands) =>
             HostTests.Run(new[] { "device demo", "open simulated", "mode Spectrum" }.Concat(commands).ToArray());

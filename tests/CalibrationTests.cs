@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>Self-calibration, de-embedding and ports, run through the host example.</summary>
-    public class J9j10Tests
+    public class CalibrationTests
     {
         private const string ValidityWarning = "notification Warning: SelfCalValidityCheckWarningTitle";
 
