@@ -208,9 +208,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             if (CurrentValue[0].Samples.Any())
             {
                 // The index is ceil(n/2), for example 51 of 0..100 for 101 samples; with a single
-                // sample it gives 1, which is past the end.
+                // sample it gives 1, past the end, so Math.Min clamps it to the last sample.
                 var sampleIndex = Math.Ceiling((double)CurrentValue[0].SampleCount / 2);
-                return CurrentValue[0].Samples[(int)sampleIndex];
+                return CurrentValue[0].Samples[Math.Min((int)sampleIndex, CurrentValue[0].SampleCount - 1)];
             }
             else
             {

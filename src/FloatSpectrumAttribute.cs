@@ -198,9 +198,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             if (CurrentValue.SampleCount > 0)
             {
                 // For an even count n, ceil(n/2) is the upper of the two middle samples; with n =
-                // 1 the index is 1.
+                // 1 it is 1, so Math.Min clamps it to the last sample.
                 var sampleIndex = Math.Ceiling((double)CurrentValue.SampleCount / 2);
-                return CurrentValue.Samples[(int)sampleIndex];
+                return CurrentValue.Samples[Math.Min((int)sampleIndex, CurrentValue.SampleCount - 1)];
             }
             else
             {

@@ -206,10 +206,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             // trace gives index 0, which is just the offset.
             var initialSampleIndex = Math.Ceiling((double)CurrentValue[0].SampleCount / 2);
             var valueForEachPoint = CurrentValue[0].PrecisionTiming.SampleInterval.TotalSeconds;
-            // Only the seconds component of the start time is added here, while the
-            // single-waveform attribute uses the timing's TimeOffset. Match whichever the plot's x
-            // axis expects before changing either.
-            var startTimeSecondOffsets = CurrentValue[0].PrecisionTiming.StartTime.Second;
+            // The timing's TimeOffset is added, as the single-waveform attribute does.
+            var startTimeSecondOffsets = CurrentValue[0].PrecisionTiming.TimeOffset.TotalSeconds;
 
             return (initialSampleIndex * valueForEachPoint) + startTimeSecondOffsets;
         }

@@ -435,6 +435,8 @@ namespace NationalInstruments.InstrumentFramework
             Minimum = minimum;
             Maximum = maximum;
             ValueFormatter = valueFormatter;
+            // Until a units checker sets other units, the attribute has its formatter's units.
+            Units = (valueFormatter as DoubleValueFormatter)?.Units;
             base.CurrentValue = Coerce(value);
         }
 

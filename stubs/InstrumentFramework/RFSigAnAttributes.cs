@@ -376,7 +376,7 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
         public abstract Action ToExecute { get; }
     }
 
-    /// <summary>A trace attribute: data that is fetched, never configured.</summary>
+    /// <summary>A trace attribute: data that is fetched, never configured; it starts with empty data.</summary>
     public abstract class TraceAttribute<T> : Attribute<T>
     {
         protected TraceAttribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, bool availableInMonitorMode, T empty = default)
@@ -417,7 +417,7 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
     public class FloatSpectrumArrayAttribute : TraceAttribute<Spectrum<float>[]>
     {
         public FloatSpectrumArrayAttribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, bool availableInMonitorMode = true)
-            : base(accessBehavior, updateBehavior, helpSource, availableInMonitorMode)
+            : base(accessBehavior, updateBehavior, helpSource, availableInMonitorMode, new[] { new Spectrum<float>(0) })
         {
         }
 
@@ -431,7 +431,7 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
     public class FloatWaveformAttribute : TraceAttribute<AnalogWaveform<float>>
     {
         public FloatWaveformAttribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, float minimum, float maximum, IUnits units, bool availableInMonitorMode = true)
-            : base(accessBehavior, updateBehavior, helpSource, availableInMonitorMode)
+            : base(accessBehavior, updateBehavior, helpSource, availableInMonitorMode, new AnalogWaveform<float>())
         {
             Minimum = minimum;
             Maximum = maximum;
@@ -457,7 +457,7 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
     public class FloatWaveformArrayAttribute : TraceAttribute<AnalogWaveform<float>[]>
     {
         public FloatWaveformArrayAttribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, IEnumerable<string> plotLegendLabels)
-            : base(accessBehavior, updateBehavior, helpSource, true)
+            : base(accessBehavior, updateBehavior, helpSource, true, new[] { new AnalogWaveform<float>() })
         {
             PlotLegendLabels = plotLegendLabels;
         }
@@ -474,7 +474,7 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
     public class ComplexSingleEnumerableArrayAttribute : TraceAttribute<GenericWaveform<ComplexSingle>[]>
     {
         public ComplexSingleEnumerableArrayAttribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, IEnumerable<string> plotLegendLabels)
-            : base(accessBehavior, updateBehavior, helpSource, true)
+            : base(accessBehavior, updateBehavior, helpSource, true, new GenericWaveform<ComplexSingle>[0])
         {
             PlotLegendLabels = plotLegendLabels;
         }
@@ -491,7 +491,7 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
     public class PointWaveformAttribute : TraceAttribute<PointWaveform>
     {
         public PointWaveformAttribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, bool availableInMonitorMode = true)
-            : base(accessBehavior, updateBehavior, helpSource, availableInMonitorMode)
+            : base(accessBehavior, updateBehavior, helpSource, availableInMonitorMode, new PointWaveform(new double[0], new double[0]))
         {
         }
 
@@ -505,7 +505,7 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
     public class PointWaveformArrayAttribute : TraceAttribute<PointWaveform[]>
     {
         public PointWaveformArrayAttribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, IEnumerable<string> plotLegendLabels)
-            : base(accessBehavior, updateBehavior, helpSource, true)
+            : base(accessBehavior, updateBehavior, helpSource, true, new PointWaveform[0])
         {
             PlotLegendLabels = plotLegendLabels;
         }
