@@ -247,7 +247,7 @@ namespace Example
             }
         }
 
-        /// <summary>Sets an attribute's value, configures it and lets the other attributes follow it.</summary>
+        /// <summary>Sets an attribute's value, configures it and lets every attribute follow the change.</summary>
         private void Set(string tag, string text)
         {
             var attribute = Find(tag);
@@ -261,9 +261,9 @@ namespace Example
             property.SetValue(attribute, Parse(attribute, property.PropertyType, text));
             attribute.Configure(_operations);
             CheckState();
-            foreach (var other in _attributes.Where(other => other != attribute))
+            foreach (var each in _attributes)
             {
-                other.CheckForConfigure(_attributes, new[] { attribute }, _device, _operations);
+                each.CheckForConfigure(_attributes, new[] { attribute }, _device, _operations);
             }
 
             _output.WriteLine($"{tag} = {attribute.CurrentValueAsString}");

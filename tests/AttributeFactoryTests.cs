@@ -78,7 +78,6 @@ namespace Tests
             var path = Add(AttributeFactory.CreateSelectedPathAttribute(0x200015, Signal, "J15_Path", "Path", _checker));
 
             Run("set J15_Enum High", "set J15_TriggerType Digital Edge");
-            FollowItself("J15_TriggerType");
             Assert.Equal((2, (int)RFmxInstrMXTriggerType.DigitalEdge, "PXI_Trig0"), (Driver<int>(0x200011), Driver<int>(0x200012), Driver<string>(0x200013)));
             _session.SetAttributeInt(string.Empty, 0x200011, 0);
             Assert.Contains("J15_Enum = Low", Run("get J15_Enum"));
@@ -87,7 +86,6 @@ namespace Tests
             var source = Find(InstrAttributeTag.Start_Trigger_DigitalEdge_Source.ToString());
             Assert.False(source.Viewable);
             Run("set Start_TriggerType Digital Edge", "set Advance_TriggerType Digital Edge", "set LO_CommonLOSource Onboard");
-            FollowItself(InstrAttributeTag.LO_CommonLOSource.ToString());
             Assert.True(source.Viewable);
             Assert.Equal((1, "PXI_Trig0", 1), (Driver<int>(98), Driver<string>((int)RFmxInstrMXPropertyId.TriggerDigEdgeSource), Driver<int>(103)));
             Assert.Equal(new[] { "Onboard", "Onboard" }, new[] { 1, 2 }.Select(lo => Driver<string>(59, RFmxInstrMX.BuildLOString(string.Empty, lo))));
@@ -230,9 +228,6 @@ namespace Tests
         }
 
         private IDriverAttribute Find(string tag) => _attributes.First(attribute => attribute.Tag == tag);
-
-        // The host lets a changed attribute follow its own change too; the example's set leaves it out.
-        private void FollowItself(string tag) => Find(tag).CheckForConfigure(_attributes, new[] { Find(tag) }, Field<HostSide.IDeviceCapabilities>("_device"), _operations);
 
         private string Run(params string[] lines)
         {
