@@ -41,6 +41,7 @@ namespace Example
         private readonly CompositionHost _compositionHost = new CompositionHost();
         private readonly DeviceManager _deviceManager = new DeviceManager();
         private readonly InstrumentNotificationCollection _notifications = new InstrumentNotificationCollection();
+        private static readonly HashSet<string> _registeredDevices = new HashSet<string>();
         private CompositionContainer _container;
         private NationalInstruments.InstrumentFramework.IDriverFactory _factory;
         private IExceptionTranslator _translator;
@@ -103,6 +104,7 @@ namespace Example
             { "toggle", (host, args) => host.Print($"feature toggle {args[0]} {args[1]}", () => FeatureToggleSupport.SetFeatureEnabled(args[0], args[1] == "on")) },
             { "modes", (host, args) => host.ListModes() },
             { "device", (host, args) => host.CreateDevice(args[0], args.Length > 1 ? args[1] : null) },
+            { "debug-settings", (host, args) => host.DebugSettings(args) },
             { "open", (host, args) => host.Open(args[0]) },
             { "mode", (host, args) => host.EnableMode(args[0]) },
             { "attrs", (host, args) => host.ListAttributes() },
@@ -175,7 +177,7 @@ namespace Example
             }
         }
 
-        /// <summary>Creates the demo device, or a local device that is first added to the hardware registry.</summary>
+        /// <summary>Creates the demo device, or a local device that is first added to the hardware registry once.</summary>
         private void CreateDevice(string name, string softFrontPanel)
         {
             var information = new DeviceCreationInformation { SupportedSoftFrontPanels = new[] { softFrontPanel ?? RFSigAnInstrument } };
@@ -187,13 +189,17 @@ namespace Example
             }
             else
             {
-                var bag = new PropertyBag();
-                bag.SetProperty(AttributeTag.DriverProgName0, new SysProperty("ni-vst"), true);
-                bag.SetProperty(AttributeTag.DriverUserAlias0, new SysProperty(name), true);
-                bag.SetProperty(AttributeTag.ModelName, new SysProperty("Demo-RFSA"), true);
-                bag.SetProperty(AttributeTag.ModelNumber, new SysProperty(31121u), true);
-                bag.SetProperty(AttributeTag.SerialNumber, new SysProperty("0001"), true);
-                HardwareManager.LocalInstance.AddItem(Guid.NewGuid(), bag);
+                if (_registeredDevices.Add(name))
+                {
+                    var bag = new PropertyBag();
+                    bag.SetProperty(AttributeTag.DriverProgName0, new SysProperty("ni-vst"), true);
+                    bag.SetProperty(AttributeTag.DriverUserAlias0, new SysProperty(name), true);
+                    bag.SetProperty(AttributeTag.ModelName, new SysProperty("Demo-RFSA"), true);
+                    bag.SetProperty(AttributeTag.ModelNumber, new SysProperty(31121u), true);
+                    bag.SetProperty(AttributeTag.SerialNumber, new SysProperty("0001"), true);
+                    HardwareManager.LocalInstance.AddItem(Guid.NewGuid(), bag);
+                }
+
                 information.DevicePresence = DevicePresence.Online;
                 information.DeviceName = name;
             }
@@ -203,6 +209,19 @@ namespace Example
             _output.WriteLine($"device {_device.DeviceName}: model {_device.ProductIdentifier}, {_device.ProductName}, simulated as {_device.ModelNameForSimulation}, " +
                 $"reference level in {_device.AmplitudeCapabilities.ReferenceLevelUnits}, mixer level {_device.AmplitudeCapabilities.MixerLevelSupported}, " +
                 $"frequency settling {_device.FrequencyCapabilities.FrequencySettlingSupported}");
+        }
+
+        /// <summary>Prints the device's debug-session settings, after setting one if asked.</summary>
+        private void DebugSettings(string[] args)
+        {
+            var settings = (NationalInstruments.InstrumentFramework.Debug.IRemoteDebugAttributeAccessor)_device;
+            if (args.Length == 2)
+            {
+                var set = args[0] == "enabled" ? settings.SetDebugSessionEnabledAsync(args[1] == "on") : settings.SetDebugSessionServerOutOfProcessAsync(args[1] == "on");
+                set.Wait();
+            }
+
+            _output.WriteLine($"debug session supported={settings.IsDebugSessionSupported()} enabled={settings.IsDebugSessionEnabled()} out-of-process={settings.IsDebugSessionServerOutOfProcess()}");
         }
 
         private void Open(string kind)

@@ -34,6 +34,14 @@ namespace Tests
         }
 
         [Fact]
+        public void LocalDeviceKeepsItsDebugSessionSettingsInTheRegistry()
+        {
+            var output = Run("device Local1", "debug-settings enabled on", "device Local1", "debug-settings");
+
+            Assert.EndsWith("debug session supported=False enabled=True out-of-process=False\n", output.Replace("\r", string.Empty));
+        }
+
+        [Fact]
         public void ExampleRunsTheAcquisitionCycle()
         {
             var output = Run("modes", "device demo", "device Other OtherInstrument", "open simulated", "mode Spectrum",
