@@ -120,15 +120,10 @@ namespace NationalInstruments.Core
         }
     }
 
-    /// <summary>The host's preferences: string values by name, empty until the host sets one.</summary>
+    /// <summary>The host's preferences; none is stored here, so each read gives its default.</summary>
     public static class PreferencesHelper
     {
-        private static readonly ConcurrentDictionary<string, string> _preferences = new ConcurrentDictionary<string, string>();
-
-        public static string GetPreference(object context, string name, string defaultValue)
-            => _preferences.TryGetValue(name, out var value) ? value : defaultValue;
-
-        public static void SetPreference(string name, string value) => _preferences[name] = value;
+        public static string GetPreference(object context, string name, string defaultValue) => defaultValue;
     }
 
     public interface IEventSourceProvider

@@ -78,23 +78,13 @@ namespace NationalInstruments.InstrumentFramework
         GrpcDeviceServerInfo GetAlreadyConnectedServerInfo(GrpcDeviceServerIdentifier server);
     }
 
-    /// <summary>The host's list of connected servers; the local server is always connected.</summary>
+    /// <summary>The host's servers: only the local server is connected; a remote one is unavailable.</summary>
     public sealed class GrpcDeviceServerManager : IGrpcDeviceServerManager
     {
-        private readonly ConcurrentDictionary<GrpcDeviceServerIdentifier, GrpcDeviceServerInfo> _servers = new ConcurrentDictionary<GrpcDeviceServerIdentifier, GrpcDeviceServerInfo>();
-
-        public void Connect(GrpcDeviceServerIdentifier server, ChannelBase channel) => _servers[server] = new GrpcDeviceServerInfo(server, channel);
-
-        public bool IsServerConnected(GrpcDeviceServerIdentifier server) => !server.IsRemote || _servers.ContainsKey(server);
+        public bool IsServerConnected(GrpcDeviceServerIdentifier server) => !server.IsRemote;
 
         public GrpcDeviceServerInfo GetAlreadyConnectedServerInfo(GrpcDeviceServerIdentifier server)
-        {
-            if (!server.IsRemote)
-            {
-                return new GrpcDeviceServerInfo(server, null);
-            }
-            return _servers.TryGetValue(server, out var info) ? info : GrpcDeviceServerInfo.CreateDisconnected(server, StatusCode.Unavailable);
-        }
+            => server.IsRemote ? GrpcDeviceServerInfo.CreateDisconnected(server, StatusCode.Unavailable) : new GrpcDeviceServerInfo(server, null);
     }
 
     /// <summary>One source (device or device channel) on a server, with the device's product id.</summary>
@@ -358,8 +348,6 @@ namespace NationalInstruments.InstrumentFramework
 
         public static void SetInstalledVersion(string packageName, string version, GrpcDeviceServerIdentifier server = null)
             => _installedVersions[((server ?? GrpcDeviceServerIdentifier.Default).UniqueId, packageName)] = version;
-
-        public static void Clear() => _installedVersions.Clear();
 
         /// <summary>True when the package is installed on the server with at least the minimum version (compared as dotted numbers).</summary>
         public static bool IsMinimumVersionInstalled(string packageName, string minimumVersion, GrpcDeviceServerIdentifier server = null)

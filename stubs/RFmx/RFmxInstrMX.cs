@@ -184,7 +184,6 @@ namespace NationalInstruments.RFmx.InstrMX
 
         public static void RegisterGrpcChannel(string grpcChannelId, ChannelBase grpcChannel) => _grpcChannels[grpcChannelId] = grpcChannel;
         public static void UnregisterGrpcChannel(string grpcChannelId) => _grpcChannels.TryRemove(grpcChannelId, out _);
-        public static ChannelBase GetGrpcChannel(string grpcChannelId) => _grpcChannels.TryGetValue(grpcChannelId, out var channel) ? channel : null;
 
         /// <summary>While a special client has snapshot interest in a resource, its sessions keep a snapshot at each Commit and Initiate.</summary>
         public static int RegisterSpecialClientSnapshotInterest(string resourceName) => RegisterSpecialClientSnapshotInterest(string.Empty, resourceName);
@@ -702,9 +701,6 @@ namespace NationalInstruments.RFmx.InstrMX
             Out(out tableNames, () => Deembedding(selectorString, false)?.Tables.Select(t => t.Name).ToArray() ?? new string[0]);
 
         public int GetActiveTableName(string selectorString, out string activeTableName) => Out(out activeTableName, () => Deembedding(selectorString, false)?.Active ?? string.Empty);
-
-        /// <summary>Read access to a loaded table, for hosts and tests.</summary>
-        public RFmxInstrMXExternalAttenuationTable GetExternalAttenuationTable(string selectorString, string tableName) => Read(() => RequireTable(selectorString, tableName));
 
         public int GetCalibrationPlaneNames(string selectorString, ref string[] calibrationPlaneNames) => Out(out calibrationPlaneNames, () => _calibrationPlanes.ToArray());
 
