@@ -56,14 +56,12 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
         private IStateChecker StateChecker { get; set; }
 
-        public void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameters = null)
+        public void Configure(InstrumentFramework.IDriverOperations driverOperations, IChannelParameters channelParameters = null)
         {
-            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
 
-        public void Query(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameters = null)
+        public void Query(InstrumentFramework.IDriverOperations driverOperations, IChannelParameters channelParameters = null)
         {
-            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
 
         public IDriverAttribute Duplicate()
@@ -71,9 +69,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             throw new NotImplementedException();
         }
 
-        public void QueryUnvalidated(InstrumentFramework.IDriverOperations hostDriverOperations)
+        public void QueryUnvalidated(InstrumentFramework.IDriverOperations driverOperations)
         {
-            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
 
         public void QueryAuthorship(InstrumentFramework.RFSigAn.IDriverOperations driverOperations)
@@ -85,9 +82,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             return StateChecker.GetAttributesCausingVisibilityChange(attributes);
         }
 
-        public void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, InstrumentFramework.IDriverOperations hostDriverOperations)
+        public void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, InstrumentFramework.IDriverOperations driverOperations)
         {
-            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
 
         /// <summary>

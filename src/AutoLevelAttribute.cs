@@ -42,19 +42,16 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// Nothing to read back, because the flag only triggers the action and is never stored in
         /// the driver.
         /// </summary>
-        public override void Query(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
+        public override void Query(InstrumentFramework.IDriverOperations driverOperations, IChannelParameters channelParameter = null)
         {
-            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
 
-        public override void QueryUnvalidated(InstrumentFramework.IDriverOperations hostDriverOperations)
+        public override void QueryUnvalidated(InstrumentFramework.IDriverOperations driverOperations)
         {
-            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
 
-        public override void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, InstrumentFramework.IDriverOperations hostDriverOperations)
+        public override void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, InstrumentFramework.IDriverOperations driverOperations)
         {
-            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
     }
 }

@@ -122,9 +122,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
         protected ISelectorStringBuilder SelectorStringBuilder { get; private set; }
 
-        public void QueryUnvalidated(InstrumentFramework.IDriverOperations hostDriverOperations)
+        public void QueryUnvalidated(InstrumentFramework.IDriverOperations driverOperations)
         {
-            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
 
         public void QueryAuthorship(InstrumentFramework.RFSigAn.IDriverOperations driverOperations)

@@ -43,9 +43,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// Intentionally empty: this status is derived from driver state and is never written to
         /// the instrument.
         /// </summary>
-        public override void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters? channelParameter = null)
+        public override void Configure(InstrumentFramework.IDriverOperations driverOperations, IChannelParameters? channelParameter = null)
         {
-            var driverOperations = (IDriverOperations)hostDriverOperations;
         }
 
         /// <summary>

@@ -111,9 +111,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         private IUnitsChecker UnitsChecker { get; set; }
 
         /// <inheritdoc />
-        public virtual void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameter = null)
+        public virtual void Configure(InstrumentFramework.IDriverOperations driverOperations, IChannelParameters channelParameter = null)
             {
-                var driverOperations = (IDriverOperations)hostDriverOperations;
             // This data cannot be configured
             }
 
@@ -150,9 +149,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
 
         /// <inheritdoc />
-        public virtual void QueryUnvalidated(InstrumentFramework.IDriverOperations hostDriverOperations)
+        public virtual void QueryUnvalidated(InstrumentFramework.IDriverOperations driverOperations)
             {
-                var driverOperations = (IDriverOperations)hostDriverOperations;
             // This data cannot be query unvalidated.
             }
 
@@ -195,9 +193,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// <param name="changedAttributes">Specifies the changed attributes.</param>
         /// <param name="deviceCapabilities">Specifies the deviceCapabilities.</param>
         /// <param name="driverOperations">Specifies the instrument driver operations.</param>
-        public void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, InstrumentFramework.IDriverOperations hostDriverOperations)
+        public void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, InstrumentFramework.IDriverOperations driverOperations)
             {
-                var driverOperations = (IDriverOperations)hostDriverOperations;
             // This data cannot be reconfigured
             }
 

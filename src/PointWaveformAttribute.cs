@@ -103,9 +103,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         private IUnitsChecker UnitsChecker { get; set; }
 
         /// <inheritdoc />
-        public virtual void Configure(InstrumentFramework.IDriverOperations hostDriverOperations, IChannelParameters channelParameters = null)
+        public virtual void Configure(InstrumentFramework.IDriverOperations driverOperations, IChannelParameters channelParameters = null)
             {
-                var driverOperations = (IDriverOperations)hostDriverOperations;
             // This data cannot be configured
             }
 
@@ -147,9 +146,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
 
         /// <inheritdoc />
-        public void QueryUnvalidated(InstrumentFramework.IDriverOperations hostDriverOperations)
+        public void QueryUnvalidated(InstrumentFramework.IDriverOperations driverOperations)
             {
-                var driverOperations = (IDriverOperations)hostDriverOperations;
             // This data cannot be query unvalidated.
             }
 
@@ -166,9 +164,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             }
 
         /// <inheritdoc />
-        public void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, InstrumentFramework.IDriverOperations hostDriverOperations)
+        public void CheckForConfigure(IEnumerable<IDriverAttribute> attributes, IEnumerable<IDriverAttribute> changedAttributes, IDeviceCapabilities deviceCapabilities, InstrumentFramework.IDriverOperations driverOperations)
             {
-                var driverOperations = (IDriverOperations)hostDriverOperations;
             // This data cannot be configured
             }
 

@@ -1,3 +1,5 @@
+using NationalInstruments.FeatureToggles;
+
 namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 {
     /// <summary>

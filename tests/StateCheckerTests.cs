@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using NationalInstruments.FeatureToggles;
 using NationalInstruments.InstrumentFramework;
 using NationalInstruments.InstrumentFramework.RFmx;
 using NationalInstruments.InstrumentFramework.RFmx.RFSigAn;
@@ -60,6 +61,57 @@ namespace Tests
                 new DefaultStateChecker(), new Dictionary<long, string> { { 0, "Peak" }, { 1, "RMS" } }, levelType);
             new LevelTypeUnitsChecker("Level_Type").CheckUnits(new List<IDriverAttribute> { levelTypeAttribute }, null, out var units);
             Assert.Equal(expectedUnits, units.UnitsLabel);
+        }
+
+        [Fact]
+        public void ModeSettingsFollowToggleMeasurementMethodMaskTypeAndLinkDirection()
+        {
+            IRFmxAttribute Enum(string tag, IStateChecker checker, long value)
+                => AttributeFactory.CreateEnumAttribute(AttributeAccessBehavior.AlwaysReadWrite, UpdateBehavior.Configure, 0, Selector, true, false, tag, tag, "",
+                    checker, new Dictionary<long, string> { { 0, "A" }, { 1, "B" } }, value);
+            var attributes = BaseAttributes(new Result("r", ResultType.ActiveResult), 0);
+            var method = Enum("OBW_Method", new DefaultStateChecker(), 1);
+            var maskType = Enum("SEM_Mask_Type", new DefaultStateChecker(), 1);
+            var linkDirection = Enum("Link_Direction", new DefaultStateChecker(), (long)RFmxLinkDirection.Downlink);
+            var path = Enum("Selected_Path", new SelectedPathStateChecker(), 0);
+            var fftSize = Enum("OBW_FFT_Size", new SequentialFFTSizeStateChecker("OBW_Method"), 0);
+            var offset = AttributeFactory.CreateBooleanAttribute(AttributeAccess.ReadWrite, UpdateBehavior.Configure, 0, Selector, true, false, "Offset", "SEM_Subblock_Offset", "",
+                new SEMSubblockOffsetSegmentStateChecker(new LinkDirectionStateChecker("Link_Direction", RFmxLinkDirection.Downlink), "SEM_Mask_Type"), false);
+            attributes.AddRange(new[] { method, maskType, linkDirection, path, fftSize, offset });
+            var analyzer = TestCapabilities.Create(31121);
+            void Check(NationalInstruments.InstrumentFramework.IDeviceCapabilities capabilities)
+            {
+                foreach (var attribute in new[] { path, fftSize, offset })
+                {
+                    attribute.CheckState(attributes, capabilities);
+                }
+            }
+
+            Check(analyzer);
+            Assert.False(path.Available);
+            Assert.False(fftSize.Viewable);
+            Assert.True(offset.Viewable);
+            Assert.False(offset.Enabled);
+
+            FeatureToggleSupport.SetFeatureEnabled(IFRFSigAnFeatureToggles.RFmxSM2Features, true);
+            try
+            {
+                ((IEnumAttribute<long>)method).CurrentValue = (long)OBWMeasurementMethod.Sequential;
+                ((IEnumAttribute<long>)maskType).CurrentValue = (long)StandardMaskType.ThirdGppUserDefinedWithinBsUpper;
+                Check(analyzer);
+                Assert.True(path.Available);
+                Assert.True(fftSize.Viewable);
+                Assert.True(offset.Enabled);
+
+                ((IEnumAttribute<long>)linkDirection).CurrentValue = (long)RFmxLinkDirection.Uplink;
+                Check(TestCapabilities.Create(31432));
+                Assert.False(path.Available);
+                Assert.False(offset.Viewable);
+            }
+            finally
+            {
+                FeatureToggleSupport.SetFeatureEnabled(IFRFSigAnFeatureToggles.RFmxSM2Features, false);
+            }
         }
     }
 }

@@ -367,6 +367,18 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
         List,
     }
 
+    /// <summary>A mode's spectral emission mask type (the member that a state checker names).</summary>
+    public enum StandardMaskType
+    {
+        ThirdGppUserDefinedWithinBsUpper,
+    }
+
+    /// <summary>A mode's occupied-bandwidth measurement method (the member that a state checker names).</summary>
+    public enum OBWMeasurementMethod
+    {
+        Sequential,
+    }
+
     /// <summary>What the open session holds: the active signal or list and the loaded modes.</summary>
     public interface ISessionConfiguration
     {
