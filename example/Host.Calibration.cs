@@ -32,8 +32,10 @@ namespace Example
 
         static partial void AddCalibrationCommands(Dictionary<string, Action<Host, string[]>> commands)
         {
-            // The demo device (Demo-RFSA, simulated as model RFSA) reports two RF ports, as a device of its model does.
+            // The demo devices (Demo-RFSA and Demo-VNA, simulated as models RFSA and VNA) report the ports and self-calibration paths of their models.
             RFmxInstrMX.ModelPorts["RFSA"] = new[] { "rf0", "rf1" };
+            RFmxInstrMX.ModelPaths["RFSA"] = new[] { "path0", "path1" };
+            RFmxInstrMX.ModelPorts["VNA"] = new[] { "port1", "port2" };
             commands.Add("selfcal", (host, args) => host.SelfCalibrate(args.FirstOrDefault(), null));
             commands.Add("selfcal-range", (host, args) => host.SelfCalibrate(args.ElementAtOrDefault(4),
                 new SelfCalRangeParameters(Number(args[0]), Number(args[1]), Number(args[2]), Number(args[3]))));

@@ -116,6 +116,8 @@ namespace Example
             { "status", (host, args) => host.Status() },
             { "abort", (host, args) => host.Print("aborted", () => host._operations.Abort()) },
             { "close", (host, args) => host.Print("closed", () => host._operations.Close()) },
+            { "reset", (host, args) => host.Reset() },
+            { "utility", (host, args) => host.Utility() },
         };
 
         static Host()
@@ -306,6 +308,33 @@ namespace Example
         {
             _operations.CheckMeasurementStatus(out var status);
             _output.WriteLine($"measurement {status}");
+        }
+
+        /// <summary>Resets the session to the driver's defaults; it holds no mode until `mode NAME` builds the list again.</summary>
+        private void Reset()
+        {
+            _operations.ResetSession();
+            (_mode, _attributes, _collections) = (null, new List<IDriverAttribute>(), new List<IRepeatedAttributesCollection>());
+            var configuration = _operations.GetSessionConfiguration();
+            _output.WriteLine($"session reset: {configuration.ActiveSignalConfigurationType}, modes {string.Join(", ", configuration.LoadedModeNames)}");
+        }
+
+        /// <summary>Asks the factory's driver utility about the current device and session, as the host does.</summary>
+        private void Utility()
+        {
+            var utility = _factory.DriverUtility;
+            var sessions = (ISessionOperations)utility;
+            var device = new DeviceDescriptor { DeviceName = _device.DeviceName };
+            _output.WriteLine($"can monitor {utility.CanMonitorDevice(device)}, debug mode {utility.DoesDriverSupportDebugMode(new[] { device })}, persistent {utility.IsDevicePersistent(device)}");
+            _output.WriteLine($"reserved by current task {sessions.IsSessionReservedByCurrentTask(_device.SourceIdentificationInformations.First().Source, _operations.SessionParameters)}, " +
+                $"monitorable {sessions.IsSessionMonitorable(_device.DeviceName)}, high-priority session {sessions.DoesHighPrioritySessionExistForSource(_device.DeviceName)}");
+        }
+
+        private sealed class DeviceDescriptor : IDeviceDescriptor
+        {
+            public GrpcDeviceServerIdentifier Server => GrpcDeviceServerIdentifier.Default;
+
+            public string DeviceName { get; set; }
         }
 
         private void Print(string done, Action action)

@@ -80,6 +80,7 @@ namespace NationalInstruments.RFmx.InstrMX
 
             GetInstrumentModel(string.Empty, out var model);
             AvailablePorts.AddRange(ModelPorts.TryGetValue(model, out var ports) ? ports : new string[0]);
+            AvailablePaths.AddRange(ModelPaths.TryGetValue(model, out var paths) ? paths : new string[0]);
         }
 
         public string GrpcChannelId { get; }
@@ -93,12 +94,15 @@ namespace NationalInstruments.RFmx.InstrMX
         /// <summary>Ports that a device of each model reports; a new session of that model lists them (a registry-like setting for hosts and tests).</summary>
         public static ConcurrentDictionary<string, string[]> ModelPorts { get; } = new ConcurrentDictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
 
+        /// <summary>Self-calibration paths that a device of each model reports, as ModelPorts gives its ports.</summary>
+        public static ConcurrentDictionary<string, string[]> ModelPaths { get; } = new ConcurrentDictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
+
         public static IReadOnlyList<RFmxInstrMX> OpenSessions
         {
             get { lock (_tableLock) { return _openSessions.ToArray(); } }
         }
 
-        /// <summary>Ports (at first those of the model in ModelPorts) and self-calibration paths the device reports.</summary>
+        /// <summary>Ports and self-calibration paths the device reports (at first those of its model in ModelPorts and ModelPaths).</summary>
         public List<string> AvailablePorts { get; } = new List<string>();
         public List<string> AvailablePaths { get; } = new List<string>();
 
