@@ -28,6 +28,9 @@ namespace Example
             commands.Add("read", (host, args) => host.StartMonitorModeRead());
             commands.Add("end-read", (host, args) => host.Print("read ended", () => host.Debugging.EndMonitorModeRead()));
             commands.Add("stop-monitoring", (host, args) => host.Print("monitoring stopped", () => host.Debugging.StopMonitoring()));
+            commands.Add("device-changed", (host, args) => host._output.WriteLine($"device state changed: {host.Debugging.DeviceStateChanged()}"));
+            commands.Add("unregister", (host, args) => host.UnregisterForMonitoringSnapshots());
+            commands.Add("filter", (host, args) => host.Filter(args[0], args[1]));
         }
 
         private static MonitorMode OnOff(string value) =>
@@ -66,6 +69,38 @@ namespace Example
         {
             Debugging.QueryMonitorMode(ref _monitorMode, out var debugStatus);
             _output.WriteLine($"monitor mode {_monitorMode}, debug status {debugStatus}, {MonitorModeUtility.GetInstrumentDebugState(_monitorMode, debugStatus)}");
+        }
+
+        /// <summary>What the host does when a monitoring client ends (after its close): the device's snapshot interest goes unless a session of the host is still on it.</summary>
+        private void UnregisterForMonitoringSnapshots()
+        {
+            Debugging.UnregisterForMonitoringSnapshots(GrpcDeviceServerIdentifier.Default, _device.DeviceName);
+            _output.WriteLine($"snapshot interest in {_device.DeviceName}: {RFmxInstrMX.HasSnapshotInterest(string.Empty, _device.DeviceName)}");
+        }
+
+        /// <summary>Switches one of the monitor filters on with a value, or off.</summary>
+        private void Filter(string kind, string value)
+        {
+            var on = value != "off";
+            var filter = _monitorModeFilter;
+            switch (kind)
+            {
+                case "port":
+                    (filter.PortFilterEnabled, filter.PortFilterValue) = (on, on ? value : filter.PortFilterValue);
+                    break;
+                case "mode":
+                    (filter.ModeFilterEnabled, filter.ModeFilterValue) = (on, on ? value : filter.ModeFilterValue);
+                    break;
+                case "measurement":
+                    (filter.MeasurementFilterEnabled, filter.MeasurementFilterValue) = (on, on ? value : filter.MeasurementFilterValue);
+                    break;
+                default:
+                    throw new ArgumentException($"'{kind}' is not port, mode or measurement");
+            }
+
+            string Show(bool enabled, string text) => enabled ? text : "off";
+            _output.WriteLine($"filter port {Show(filter.PortFilterEnabled, filter.PortFilterValue)}, mode {Show(filter.ModeFilterEnabled, filter.ModeFilterValue)}, " +
+                $"measurement {Show(filter.MeasurementFilterEnabled, filter.MeasurementFilterValue)}");
         }
 
         private void StartMonitorModeRead()

@@ -61,6 +61,19 @@ namespace Tests
             Assert.Contains("monitor mode Off, debug status Off, StandAlone", _output.ToString());
         }
 
+        /// <summary>A client that turned monitoring on with no debug session waits; the host's poll tells it when a program opens one, and it unregisters at its end.</summary>
+        [Fact]
+        public void WaitingMonitorSeesTheDeviceAppear()
+        {
+            Execute("instrument rfsigan", "device J11Wait", "open hardware", "monitor on", "monitor-status", "device-changed",
+                "debug-session open", "device-changed", "debug-session close", "unregister");
+
+            var output = _output.ToString();
+            Assert.Contains("debug status WaitingForSessions, WaitingForSessions", output);
+            Assert.Equal(new[] { "False", "True" }, output.Split('\n').Where(line => line.StartsWith("device state changed: ")).Select(line => line.Trim().Substring(22)));
+            Assert.Contains("snapshot interest in J11Wait: False", output);
+        }
+
         [Fact]
         public void InvalidSessionWhileMonitoringIsReported()
         {

@@ -20,5 +20,9 @@ namespace NationalInstruments.InstrumentFramework.Debug
         void EndMonitorModeRead();
 
         void StopMonitoring();
+
+        bool DeviceStateChanged();
+
+        void UnregisterForMonitoringSnapshots(GrpcDeviceServerIdentifier serverIdentifier, string resourceName);
     }
 }

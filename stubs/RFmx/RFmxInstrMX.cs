@@ -201,6 +201,9 @@ namespace NationalInstruments.RFmx.InstrMX
             return 0;
         }
 
+        /// <summary>Whether special clients have snapshot interest in the resource (a registry-like reading for hosts and tests).</summary>
+        public static bool HasSnapshotInterest(string grpcChannelId, string resourceName) => _snapshotInterest.ContainsKey(grpcChannelId + "|" + DeviceOf(resourceName));
+
         public static string BuildLOString(string selectorString, int loIndex) => Append(selectorString, "lo::" + loIndex.ToString(CultureInfo.InvariantCulture));
 
         public int GetInstrumentModel(string selectorString, out string instrumentModel) =>
