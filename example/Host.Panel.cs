@@ -28,7 +28,6 @@ namespace Example
             PrintRow("tier 1 limited configuration change", panel.CreateLimitedConfigurationChangeViewModelAttribute(builder, byTag));
             panel.CreateInstrumentTier2ViewModelAttributeListCreatorDelegate(builder, byTag, collections)();
             panel.CreateTriggerTier2ViewModelAttributeListCreatorDelegate(builder, byTag)();
-            panel.CreateDeembeddingViewModelAttributeList(builder, byTag);
             var loadS2PFileButton = byTag.GetValueOrDefault("DeembeddingLoadS2PFileActionButton") as ActionAttribute;
             (loadS2PFileButton?.CustomVisualStrategy as ActionAttributeCustomVisualStrategy)?.ToExecute?.Invoke();
             foreach (var item in panel.CreateAdditionalModeTierTwoListItems(builder, byTag, collections))

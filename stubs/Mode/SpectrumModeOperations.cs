@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using NationalInstruments;
 using NationalInstruments.InstrumentFramework;
 using NationalInstruments.InstrumentFramework.RFmx.Mode;
@@ -29,12 +28,8 @@ namespace StandInMode
         private const int MaximumPoints = 100001, MaximumIQSamples = 4096;
 
         private RFmxInstrMX _session;
-        private Spectrum<float> _trace;
-        private Spectrum<float> _pendingTrace;
-        private bool _pendingOverload;
+        private readonly Dictionary<string, SignalState> _signals = new Dictionary<string, SignalState>();
         private int _unreportedWarnings;
-        private int _startTriggersBeforeInitiate;
-        private volatile bool _waitingForTrigger;
 
         public SpectrumModeOperations(RFmxAttributeInfo limitedConfigurationChangeAttributeInfo)
         {
@@ -45,11 +40,15 @@ namespace StandInMode
 
         public string CurrentResultName => CurrentResult.ResultName;
 
-        public Result CurrentResult { get; private set; } = new Result(string.Empty, ResultType.ActiveResult);
+        public Result CurrentResult
+        {
+            get => Signal.Result;
+            private set => Signal.Result = value;
+        }
 
         public RFmxInstrMXPersonalities PersonalityID => SpectrumMode.Personality;
 
-        public bool CachedResultAvailable => _trace != null;
+        public bool CachedResultAvailable => Signal.Trace != null;
 
         public RFmxAttributeInfo LimitedConfigurationChangeAttributeInfo { get; }
 
@@ -64,15 +63,16 @@ namespace StandInMode
 
         public void InitializeForMonitorMode(string signalName, Result result, RFmxInstrMX instrSession)
         {
-            (_session, ActiveSignalName, CurrentResult) = (instrSession, signalName ?? string.Empty, result);
+            UseSession(instrSession);
+            (ActiveSignalName, CurrentResult) = (signalName ?? string.Empty, result);
         }
 
         /// <summary>Switches to another signal of this personality, creating it in the driver if it does not exist yet.</summary>
         public void ChangeSignalConfigurationName(string newSignalName, RFmxInstrMX instrSession)
         {
-            (_session, ActiveSignalName) = (instrSession, newSignalName ?? string.Empty);
+            UseSession(instrSession);
+            ActiveSignalName = newSignalName ?? string.Empty;
             _session.CreateSignalConfiguration(PersonalityID, SelectorStringUtility.GetUnqualifiedSignalName(ActiveSignalName));
-            (_trace, _pendingTrace, _waitingForTrigger) = (null, null, false);
         }
 
         public void ChangeResult(Result result) => CurrentResult = result;
@@ -87,7 +87,7 @@ namespace StandInMode
         public int AbortMeasurements(string selectorString)
         {
             _session.AbortMeasurements(PersonalityID, SignalSelector);
-            (_pendingTrace, _waitingForTrigger) = (null, false);
+            Signal.PendingTrace = null;
             return 0;
         }
 
@@ -109,10 +109,7 @@ namespace StandInMode
             return _session.Commit(PersonalityID, SignalSelector) != 0 ? 1 : 0;
         }
 
-        public void Dispose()
-        {
-            (_trace, _pendingTrace, _waitingForTrigger) = (null, null, false);
-        }
+        public void Dispose() => _signals.Clear();
 
         /// <summary>"signal::name" (nothing for the default signal or an instrument dictionary), then "marker0" and the like for the other keys.</summary>
         public int GetSelectorString(IDictionary<string, int> baseSelectorString, out string value, SelectorStringActionBuilder stringAppendActions = null)
@@ -142,11 +139,9 @@ namespace StandInMode
         public int Initiate()
         {
             var settings = ReadSettings(SignalSelector);
-            _session.Initiate(PersonalityID, SignalSelector, CurrentResult.ResultName);
-            _pendingTrace = settings.Enabled ? ComputeSpectrum(settings) : new Spectrum<float>(0);
-            _pendingOverload = settings.Enabled && settings.ToneLevel > settings.ReferenceLevel;
-            _waitingForTrigger = Value(SignalSelector, SpectrumMode.TriggerTypeId) == (int)RFmxInstrMXTriggerType.Software;
-            _startTriggersBeforeInitiate = _session.SoftwareEdgeStartTriggerCount;
+            _session.Initiate(PersonalityID, SignalSelector, CurrentResult.ResultName, Value(SignalSelector, SpectrumMode.TriggerTypeId) == (int)RFmxInstrMXTriggerType.Software);
+            Signal.PendingTrace = settings.Enabled ? ComputeSpectrum(settings) : new Spectrum<float>(0);
+            Signal.PendingOverload = settings.Enabled && settings.ToneLevel > settings.ReferenceLevel;
             return 0;
         }
 
@@ -179,7 +174,7 @@ namespace StandInMode
 
         public void AnalyzeSpectrumWaveform(Spectrum<float> spectrum)
         {
-            (_trace, _pendingTrace, _waitingForTrigger) = (spectrum, null, false);
+            (Signal.Trace, Signal.PendingTrace) = (spectrum, null);
         }
 
         /// <summary>Timeout in seconds: 0 polls, -1 waits without limit; a running measurement throws the driver's -380401.</summary>
@@ -240,11 +235,7 @@ namespace StandInMode
 
         public void GetSelectedPorts(out string selectedPorts) => _session.GetAttributeString(SignalSelector, SpectrumMode.SelectedPortsId, out selectedPorts);
 
-        public void SendSoftwareEdgeTrigger()
-        {
-            _session.SendSoftwareEdgeStartTrigger();
-            _waitingForTrigger = false;
-        }
+        public void SendSoftwareEdgeTrigger() => _session.SendSoftwareEdgeStartTrigger();
 
         /// <summary>The spectrum of the current result, after waiting for the measurement; a snapshot's spectrum is computed from its settings.</summary>
         public Spectrum<float> FetchSpectrum(double timeout)
@@ -319,34 +310,38 @@ namespace StandInMode
         /// <summary>Waits for the trigger and the driver's acquisition, then makes the computed spectrum the result.</summary>
         private void Complete(double timeout)
         {
-            if (CurrentResult.IsSnapshot() || (_pendingTrace == null && _trace != null))
+            if (CurrentResult.IsSnapshot() || (Signal.PendingTrace == null && Signal.Trace != null))
             {
                 return;
             }
-            if (_pendingTrace == null)
+            if (Signal.PendingTrace == null)
             {
                 throw new RFmxInstrMXException(RFmxInstrMXException.UnavailableTrace, "No measurement has been initiated on this signal.");
             }
-            var deadline = timeout < 0 ? DateTime.MaxValue : DateTime.UtcNow.AddSeconds(timeout);
-            // A software start trigger sent to the driver after Initiate (by this mode or by the host) ends the wait.
-            while (_waitingForTrigger && _session.SoftwareEdgeStartTriggerCount == _startTriggersBeforeInitiate)
-            {
-                if (DateTime.UtcNow >= deadline)
-                {
-                    throw new RFmxInstrMXException(RFmxInstrMXException.Timeout, "The measurement is waiting for a software trigger.");
-                }
-                Thread.Sleep(1);
-            }
-            _session.WaitForAcquisitionComplete(timeout < 0 ? -1 : Math.Max(0, (deadline - DateTime.UtcNow).TotalSeconds));
-            if (_pendingOverload)
+            // The driver's acquisition starts at the software start trigger when the trigger type asks for one.
+            _session.WaitForAcquisitionComplete(timeout);
+            if (Signal.PendingOverload)
             {
                 _session.SetWarning(OverloadWarningCode, "The tone is above the reference level; the signal analyzer is overloaded.");
                 _unreportedWarnings++;
             }
-            (_trace, _pendingTrace) = (_pendingTrace, null);
+            (Signal.Trace, Signal.PendingTrace) = (Signal.PendingTrace, null);
         }
 
-        private Spectrum<float> CurrentTrace() => CurrentResult.IsSnapshot() ? ComputeSpectrum(ReadSettings(ResultSelector)) : _trace;
+        /// <summary>The spectrum and results of the active signal: each signal keeps its own.</summary>
+        private SignalState Signal => _signals.TryGetValue(ActiveSignalName, out var state) ? state : _signals[ActiveSignalName] = new SignalState();
+
+        /// <summary>Another driver session holds none of the signals' spectra.</summary>
+        private void UseSession(RFmxInstrMX instrSession)
+        {
+            if (!ReferenceEquals(_session, instrSession))
+            {
+                _signals.Clear();
+            }
+            _session = instrSession;
+        }
+
+        private Spectrum<float> CurrentTrace() => CurrentResult.IsSnapshot() ? ComputeSpectrum(ReadSettings(ResultSelector)) : Signal.Trace;
 
         /// <summary>A value the signal holds in the driver, or the personality's default when nobody has set it.</summary>
         private double Value(string selector, int identifier)
@@ -409,6 +404,13 @@ namespace StandInMode
         private static int NearestIndex(Spectrum<float> trace, double frequency) => trace.FrequencyIncrement > 0
             ? (int)Math.Clamp(Math.Round((frequency - trace.StartFrequency) / trace.FrequencyIncrement), 0, trace.SampleCount - 1)
             : 0;
+
+        private sealed class SignalState
+        {
+            public Spectrum<float> Trace, PendingTrace;
+            public bool PendingOverload;
+            public Result Result = new Result(string.Empty, ResultType.ActiveResult);
+        }
 
         private sealed record Settings(double CenterFrequency, double Span, double ReferenceLevel, double Rbw, double ToneFrequency, double ToneLevel, double PeakThreshold, bool Enabled);
     }

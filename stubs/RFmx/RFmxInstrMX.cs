@@ -49,6 +49,7 @@ namespace NationalInstruments.RFmx.InstrMX
         private string _warningMessage = string.Empty;
         private DateTime? _acquisitionStart;
         private bool _acquisitionAborted;
+        private bool _awaitingStartTrigger;
         private DateTime? _lastSelfCalibration;
 
         /// <summary>
@@ -114,7 +115,6 @@ namespace NationalInstruments.RFmx.InstrMX
         public double RawIQSampleRate { get; set; } = 1e6;
 
         public bool IOTraceEnabled { get; private set; }
-        public int SoftwareEdgeStartTriggerCount { get; private set; }
         public int SoftwareEdgeAdvanceTriggerCount { get; private set; }
         public int SelfCalibrationCount { get; private set; }
         public RFmxInstrMXSelfCalibrateSteps? LastSelfCalibrateStepsOmitted { get; private set; }
@@ -368,13 +368,13 @@ namespace NationalInstruments.RFmx.InstrMX
             });
         }
 
-        /// <summary>Starts an acquisition of AcquisitionTime seconds on a signal.</summary>
-        public int Initiate(RFmxInstrMXPersonalities personality, string selectorString, string resultName) => Do(() =>
+        /// <summary>Starts an acquisition of AcquisitionTime seconds on a signal; with a software start trigger, it starts when the trigger comes.</summary>
+        public int Initiate(RFmxInstrMXPersonalities personality, string selectorString, string resultName, bool softwareStartTrigger = false) => Do(() =>
         {
             var signal = RequireSignal(personality, selectorString, SignalNameOf(selectorString) == null);
             signal.State = RFmxInstrMXSignalConfigurationState.Initiated;
             signal.TimeStamp = NextTime();
-            (_acquisitionStart, _acquisitionAborted) = (DateTime.UtcNow, false);
+            (_acquisitionStart, _acquisitionAborted, _awaitingStartTrigger) = (DateTime.UtcNow, false, softwareStartTrigger);
             TakeSnapshotIfWanted(signal, string.IsNullOrEmpty(resultName) ? "**Result" : resultName, false);
             if (!signal.Results.Contains(resultName ?? string.Empty))
             {
@@ -394,13 +394,23 @@ namespace NationalInstruments.RFmx.InstrMX
             {
                 signal.State = RFmxInstrMXSignalConfigurationState.Committed;
             }
-            _acquisitionAborted = _acquisitionStart != null && (DateTime.UtcNow - _acquisitionStart.Value).TotalSeconds < AcquisitionTime;
-            _acquisitionStart = null;
+            _acquisitionAborted = _acquisitionStart != null && (_awaitingStartTrigger || (DateTime.UtcNow - _acquisitionStart.Value).TotalSeconds < AcquisitionTime);
+            (_acquisitionStart, _awaitingStartTrigger) = (null, false);
         });
 
-        /// <summary>Waits for the running acquisition; timeout in seconds, -1 waits without limit. Throws -380401 on timeout.</summary>
+        /// <summary>Waits for the start trigger and the running acquisition; timeout in seconds, -1 waits without limit. Throws -380401 on timeout.</summary>
         public int WaitForAcquisitionComplete(double timeout)
         {
+            var deadline = timeout < 0 ? DateTime.MaxValue : DateTime.UtcNow.AddSeconds(timeout);
+            while (Read(() => _awaitingStartTrigger && !_acquisitionAborted))
+            {
+                if (DateTime.UtcNow >= deadline)
+                {
+                    throw new RFmxInstrMXException(RFmxInstrMXException.Timeout, "The measurement is waiting for a software trigger.");
+                }
+                Thread.Sleep(1);
+            }
+            timeout = timeout < 0 ? -1 : Math.Max(0, (deadline - DateTime.UtcNow).TotalSeconds);
             double remaining = Read(() =>
             {
                 if (_acquisitionAborted)
@@ -471,7 +481,8 @@ namespace NationalInstruments.RFmx.InstrMX
         public int GetTracesInfoForMonitorSnapshot(string selectorString, out bool allTracesEnabled) =>
             Out(out allTracesEnabled, () => _snapshots.FirstOrDefault(s => s.ResultSelector == selectorString)?.AllTracesEnabled ?? false);
 
-        public int SendSoftwareEdgeStartTrigger() => Do(() => SoftwareEdgeStartTriggerCount++);
+        /// <summary>Starts the acquisition that waits for a software start trigger.</summary>
+        public int SendSoftwareEdgeStartTrigger() => Do(() => (_acquisitionStart, _awaitingStartTrigger) = _awaitingStartTrigger ? (DateTime.UtcNow, false) : (_acquisitionStart, false));
         public int SendSoftwareEdgeAdvanceTrigger() => Do(() => SoftwareEdgeAdvanceTriggerCount++);
 
         /// <summary>Waits for the acquisition, then returns samples [offset, offset+count) of RawIQData (count -1: to the end).</summary>
