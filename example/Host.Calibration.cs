@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using NationalInstruments.InstrumentFramework;
 using NationalInstruments.InstrumentFramework.RF;
 using NationalInstruments.InstrumentFramework.RF.Calibration;
 using NationalInstruments.InstrumentFramework.RF.Deembedding;
@@ -45,7 +46,11 @@ namespace Example
             commands.Add("atten-type", (host, args) => host.SetAttenuationType(args[0], args[1], args[2]));
             commands.Add("ports", (host, args) => host.ListPorts());
             commands.Add("paths", (host, args) => host.ListPaths());
+            commands.Add("pin", (host, args) => host.AddPin(args[0], args[1], args[2], args.ElementAtOrDefault(3) ?? string.Empty));
         }
+
+        /// <summary>The host's pin map: the connections that the `pin` command gives it.</summary>
+        private readonly PinMapService _pinMap = new PinMapService();
 
         private static double Number(string text) => double.Parse(text, CultureInfo.InvariantCulture);
 
@@ -94,6 +99,13 @@ namespace Example
             _operations.LoadSParameterExternalAttenuationTableFromS2pFile(new DeembeddingParameters(Path.GetFullPath(file), port, plane,
                 Path.GetFileNameWithoutExtension(file), true, SParameterOrientation.Normal, InterpolationType.Linear, LinearInterpolationFormat.RectilinearCartesian));
             PrintDeembedding();
+        }
+
+        /// <summary>Adds a pin-map connection of the pin on the comma-separated sites to the current device's port, with its S2P file if given.</summary>
+        private void AddPin(string pin, string sites, string port, string s2pFile)
+        {
+            _pinMap.AddConnection(pin, sites.Split(',').Select(int.Parse).ToArray(), _device.DeviceForPinMapMatching, port, s2pFile);
+            _output.WriteLine($"pin {pin} on sites {sites}: {_device.DeviceForPinMapMatching}/{port}" + (s2pFile.Length > 0 ? ", de-embedding " + s2pFile : string.Empty));
         }
 
         private void ListPlanes()

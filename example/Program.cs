@@ -237,7 +237,7 @@ namespace Example
         {
             _operations.EnableModeWithDefaultSignal(mode);
             var modeManager = _device.CreateModeManager();
-            var attributes = modeManager.CreateModeAttributes(mode, new AttributeCreationInfo(new PinMapService())).ToList();
+            var attributes = modeManager.CreateModeAttributes(mode, new AttributeCreationInfo(_pinMap)).ToList();
             var collections = modeManager.CreateModeRepeatedAttributesCollections(mode, attributes).ToList();
             _attributes = attributes.Concat(collections.SelectMany(collection => collection.Groups.SelectMany(group => group.Attributes))).ToList();
             (_mode, _collections) = (mode, collections);

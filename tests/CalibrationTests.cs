@@ -27,6 +27,18 @@ namespace Tests
         }
 
         [Fact]
+        public void PinMapConnectionLoadsItsS2pFileIntoItsTableWhenItsPortIsCommitted()
+        {
+            var file = Path.Combine(Path.GetTempPath(), "pa.s2p");
+            File.WriteAllText(file, "# MHz S DB R 50\n100 -30 0 -0.5 -10 -0.5 -10 -30 0\n");
+
+            var output = HostTests.Run("device demo", "pin PA 0 rf1 " + file, "open simulated", "mode Spectrum", "plane PlaneA on",
+                "set Spectrum_SelectedPorts Site0/PA", "commit", "tables PlaneA rf1");
+
+            Assert.Contains("tables on PlaneA/rf1: PA_Site0 (active: PA_Site0)", output);
+        }
+
+        [Fact]
         public void SelfCalibrationPassesTheOmittedStepsAndEndsTheValidityWarning()
         {
             var output = HostTests.Run("device demo", "open simulated", "mode Spectrum",

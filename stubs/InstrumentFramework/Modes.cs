@@ -25,16 +25,27 @@ namespace NationalInstruments.InstrumentFramework
         IEnumerable<IConnection> Connections { get; }
     }
 
-    /// <summary>The host's pin map service with no pin map loaded.</summary>
+    /// <summary>The host's pin map service: it holds the connections the host gives it; with none, no pin map is loaded.</summary>
     public sealed class PinMapService : IPinMapService
     {
-        public bool FileIsValid => false;
+        private readonly List<IConnection> _connections = new List<IConnection>();
 
-        public bool IsActive => false;
+        public bool FileIsValid => _connections.Count > 0;
 
+        public bool IsActive => _connections.Count > 0;
+
+        /// <summary>No pin map file: a relative de-embedding path is relative to the current folder.</summary>
         public string FilePath => string.Empty;
 
-        public IEnumerable<IConnection> Connections => Enumerable.Empty<IConnection>();
+        public IEnumerable<IConnection> Connections => _connections;
+
+        public void AddConnection(string pinName, int[] siteNumbers, string instrumentName, string portName, string deembeddingFilePath)
+            => _connections.Add(new Connection(new Pin(pinName), siteNumbers, instrumentName, portName, deembeddingFilePath, string.Empty));
+
+        private sealed record Pin(string Name) : IPin;
+
+        private sealed record Connection(IPin Pin, int[] SiteNumbers, string InstrumentName, string PortName, string DeembeddingFilePath,
+            string DeembeddingOrientation) : IConnection;
     }
 }
 
