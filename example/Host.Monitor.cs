@@ -86,13 +86,13 @@ namespace Example
             switch (kind)
             {
                 case "port":
-                    (filter.PortFilterEnabled, filter.PortFilterValue) = (on, on ? value : filter.PortFilterValue);
+                    (filter.PortFilterEnabled, filter.PortFilterValue) = (on, value);
                     break;
                 case "mode":
-                    (filter.ModeFilterEnabled, filter.ModeFilterValue) = (on, on ? value : filter.ModeFilterValue);
+                    (filter.ModeFilterEnabled, filter.ModeFilterValue) = (on, value);
                     break;
                 case "measurement":
-                    (filter.MeasurementFilterEnabled, filter.MeasurementFilterValue) = (on, on ? value : filter.MeasurementFilterValue);
+                    (filter.MeasurementFilterEnabled, filter.MeasurementFilterValue) = (on, value);
                     break;
                 default:
                     throw new ArgumentException($"'{kind}' is not port, mode or measurement");

@@ -482,7 +482,13 @@ namespace NationalInstruments.RFmx.InstrMX
             Out(out allTracesEnabled, () => _snapshots.FirstOrDefault(s => s.ResultSelector == selectorString)?.AllTracesEnabled ?? false);
 
         /// <summary>Starts the acquisition that waits for a software start trigger.</summary>
-        public int SendSoftwareEdgeStartTrigger() => Do(() => (_acquisitionStart, _awaitingStartTrigger) = _awaitingStartTrigger ? (DateTime.UtcNow, false) : (_acquisitionStart, false));
+        public int SendSoftwareEdgeStartTrigger() => Do(() =>
+        {
+            if (_awaitingStartTrigger)
+            {
+                (_acquisitionStart, _awaitingStartTrigger) = (DateTime.UtcNow, false);
+            }
+        });
         public int SendSoftwareEdgeAdvanceTrigger() => Do(() => SoftwareEdgeAdvanceTriggerCount++);
 
         /// <summary>Waits for the acquisition, then returns samples [offset, offset+count) of RawIQData (count -1: to the end).</summary>
