@@ -51,6 +51,7 @@ namespace NationalInstruments.RFmx.InstrMX
         private bool _acquisitionAborted;
         private bool _awaitingStartTrigger;
         private DateTime? _lastSelfCalibration;
+        private SignalConfiguration _lastCommitted;
 
         /// <summary>
         /// Opens a new session. Options: "Simulate=1, RFmxSetup=Model:X[;…]", "AnalysisOnly=1",
@@ -189,7 +190,7 @@ namespace NationalInstruments.RFmx.InstrMX
         public static void RegisterGrpcChannel(string grpcChannelId, ChannelBase grpcChannel) => _grpcChannels[grpcChannelId] = grpcChannel;
         public static void UnregisterGrpcChannel(string grpcChannelId) => _grpcChannels.TryRemove(grpcChannelId, out _);
 
-        /// <summary>While a special client has snapshot interest in a resource, its sessions keep a snapshot at each Commit and Initiate.</summary>
+        /// <summary>While a special client has snapshot interest in a resource, its sessions keep a snapshot at each Initiate and take one of the configuration when asked.</summary>
         public static int RegisterSpecialClientSnapshotInterest(string resourceName) => RegisterSpecialClientSnapshotInterest(string.Empty, resourceName);
         public static int UnregisterSpecialClientSnapshotInterest(string resourceName) => UnregisterSpecialClientSnapshotInterest(string.Empty, resourceName);
 
@@ -356,7 +357,7 @@ namespace NationalInstruments.RFmx.InstrMX
                 var signal = RequireSignal(personality, selectorString, SignalNameOf(selectorString) == null);
                 signal.State = RFmxInstrMXSignalConfigurationState.Committed;
                 signal.TimeStamp = NextTime();
-                TakeSnapshotIfWanted(signal, string.Empty, true);
+                _lastCommitted = signal;
                 Get(string.Empty, (int)RFmxInstrMXPropertyId.AdvAcqSelfCalValidityCheck, out int validityCheck);
                 Get(string.Empty, (int)RFmxInstrMXPropertyId.AdvAcqSelfCalValidityCheckTimeInterval, out double interval);
                 if (validityCheck == 0 || (_lastSelfCalibration != null && (DateTime.UtcNow - _lastSelfCalibration.Value).TotalSeconds <= interval))
@@ -375,7 +376,7 @@ namespace NationalInstruments.RFmx.InstrMX
             signal.State = RFmxInstrMXSignalConfigurationState.Initiated;
             signal.TimeStamp = NextTime();
             (_acquisitionStart, _acquisitionAborted, _awaitingStartTrigger) = (DateTime.UtcNow, false, softwareStartTrigger);
-            TakeSnapshotIfWanted(signal, string.IsNullOrEmpty(resultName) ? "**Result" : resultName, false);
+            TakeSnapshotIfWanted(signal, string.IsNullOrEmpty(resultName) ? "**Result" : resultName, false, signal.TimeStamp);
             if (!signal.Results.Contains(resultName ?? string.Empty))
             {
                 signal.Results.Add(resultName ?? string.Empty);
@@ -455,10 +456,10 @@ namespace NationalInstruments.RFmx.InstrMX
             return 0;
         }
 
-        /// <summary>The newest snapshot taken at a Commit; 0 and empty strings when there is none.</summary>
+        /// <summary>Takes a configuration snapshot of the signal last committed, as its attributes stand now; 0 and empty strings when there is none.</summary>
         public int GetLatestConfigurationSnapshot(out int personality, out string signalName, out string snapshotIdentifier, out int signalState, out ulong timeStamp)
         {
-            var latest = Read(() => _snapshots.LastOrDefault(s => s.IsConfiguration)) ?? new Snapshot();
+            var latest = Read(() => _signals.Contains(_lastCommitted) ? TakeSnapshotIfWanted(_lastCommitted, string.Empty, true, NextTime()) : null) ?? new Snapshot();
             (personality, signalName, snapshotIdentifier, signalState, timeStamp) = (latest.Personality, latest.SignalSelector, latest.Identifier, (int)latest.State, latest.TimeStamp);
             return 0;
         }
@@ -552,19 +553,19 @@ namespace NationalInstruments.RFmx.InstrMX
         }
 
         /// <summary>Keeps a copy of the instrument and signal attributes under "&lt;signal&gt;/result::&lt;snapshot id&gt;".</summary>
-        private void TakeSnapshotIfWanted(SignalConfiguration signal, string resultName, bool isConfiguration)
+        private Snapshot TakeSnapshotIfWanted(SignalConfiguration signal, string resultName, bool isConfiguration, ulong timeStamp)
         {
             if (!_snapshotInterest.ContainsKey(GrpcChannelId + "|" + DeviceOf(ResourceName)))
             {
-                return;
+                return null;
             }
 
             string signalSelector = (signal.IsList ? "list::" : "signal::") + signal.Name;
-            string identifier = "snapshot" + signal.TimeStamp.ToString(CultureInfo.InvariantCulture);
+            string identifier = "snapshot" + timeStamp.ToString(CultureInfo.InvariantCulture);
             var snapshot = new Snapshot
             {
                 Personality = (int)signal.Personality, SignalSelector = signalSelector, ResultName = resultName, Identifier = identifier,
-                ResultSelector = signalSelector + "/result::" + identifier, TimeStamp = signal.TimeStamp, State = signal.State,
+                ResultSelector = signalSelector + "/result::" + identifier, TimeStamp = timeStamp, State = signal.State,
                 IsConfiguration = isConfiguration, AllTracesEnabled = _forceAllTracesEnabled,
             };
             foreach (var pair in _attributes.Where(p => p.Key.Selector.Length == 0).Concat(_attributes.Where(p => p.Key.Selector == signalSelector)).ToList())
@@ -572,6 +573,7 @@ namespace NationalInstruments.RFmx.InstrMX
                 _attributes[Key(snapshot.ResultSelector, pair.Key.Id)] = pair.Value;
             }
             _snapshots.Add(snapshot);
+            return snapshot;
         }
 
         private Snapshot FindSnapshot(int personality, string selectorString) =>
