@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using NationalInstruments;
 using NationalInstruments.SystemApi;
 using NationalInstruments.SystemApi.Hardware;
@@ -283,9 +284,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
         {
             HardwareManager manager = HardwareManager.LocalInstance;
 
-            // Waits at most 500 ms for the registry refresh. On timeout, every property keeps its
-            // default value and no exception is raised.
-            bool completed = manager.RefreshAllTask.Wait(500);
+            // Waits for the registry refresh to complete before reading any device properties.
+            bool completed = manager.RefreshAllTask.Wait(Timeout.Infinite);
 
             if (!completed)
             {
