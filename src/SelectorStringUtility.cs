@@ -195,8 +195,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// <returns>signal/result/calplane selector string.</returns>
         public static string AppendCalibrationPlaneToSelectorString(string selectorString, string calibrationPlaneName)
         {
-            // Concatenated without a "/" separator, unlike the other append methods.
-            selectorString = selectorString + _calibrationPlanePrefix + calibrationPlaneName;
+            // Joined with a "/" separator, like the other append methods.
+            selectorString = AppendSelectorString(selectorString, _calibrationPlanePrefix + calibrationPlaneName);
             return selectorString;
         }
 

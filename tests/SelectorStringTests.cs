@@ -21,5 +21,11 @@ namespace Tests
             Assert.Equal("result::R1/port::rf0", SelectorStringUtility.RemoveSignalSpecifierFromSelectorString(
                 SelectorStringUtility.AppendPortToSelectorString("signal::Sig0/result::R1", "rf0")));
         }
+
+        [Fact]
+        public void CalibrationPlaneIsJoinedToTheSelectorLikeTheOtherParts()
+        {
+            Assert.Equal("signal::Sig0/calplane::A", SelectorStringUtility.AppendCalibrationPlaneToSelectorString("signal::Sig0", "A"));
+        }
     }
 }
