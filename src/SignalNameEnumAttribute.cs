@@ -86,9 +86,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
             IEnumerable<string> signalNames = driverOperationsInternal.GetAllSignalConfigurationNamesForActiveMode();
 
-            // Every name starting with "default@" collapses to "", so several defaults would yield
-            // duplicate keys and ToDictionary would throw.
-            signalNames = signalNames.Select(signalName => GetSignalDisplayName(signalName));
+            // Every name starting with "default@" collapses to "", so duplicates are removed
+            // before the dictionary is built.
+            signalNames = signalNames.Select(signalName => GetSignalDisplayName(signalName)).Distinct();
 
             string activeSignalName = driverOperationsInternal.GetActiveSignalName();
 
