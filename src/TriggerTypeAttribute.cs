@@ -23,7 +23,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// <param name="digitalEdgeSourceAttributeID">Repesenting the ID of DigitalEdge attribute</param>
         /// <param name="iQPowerEdgeSourceAttributeID">Repesenting the ID of IQPowerEdge attribute</param>
         public TriggerTypeAttribute(int identifier, ISelectorStringBuilder selectorStringBuilder, string tag, string grouping, int value, int digitalEdgeSourceAttributeID, int iQPowerEdgeSourceAttributeID)
-            : base(AttributeAccess.ReadOnly, UpdateBehavior.Configure, identifier, selectorStringBuilder, true, false,
+            : base(AttributeAccess.ReadWrite, UpdateBehavior.Configure, identifier, selectorStringBuilder, true, false,
                    "Trigger Type", tag, grouping, new DefaultStateChecker(),
                    EnumAttribute<long>.ConvertEnumStringPairsToInformationPairs(
                  new Dictionary<long, string>
