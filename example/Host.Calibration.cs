@@ -12,7 +12,7 @@ using NationalInstruments.RFmx.InstrMX;
 
 namespace Example
 {
-    /// <summary>Self-calibration, de-embedding and port commands (jobs J9 and J10).</summary>
+    /// <summary>Self-calibration, de-embedding and port commands.</summary>
     public sealed partial class Host
     {
         /// <summary>The self-calibration steps by name: whether the device lets the step be omitted, and how the host marks it omitted.</summary>

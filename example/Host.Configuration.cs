@@ -10,7 +10,7 @@ using NationalInstruments.InstrumentFramework.RFSigAn;
 
 namespace Example
 {
-    /// <summary>Commands of jobs J5 and J6: configuration and revert files, signal configurations and results.</summary>
+    /// <summary>Configuration and revert files, signal configurations and results.</summary>
     public sealed partial class Host
     {
         static partial void AddConfigurationCommands(Dictionary<string, Action<Host, string[]>> commands)

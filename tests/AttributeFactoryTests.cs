@@ -48,39 +48,39 @@ namespace Tests
         [Fact]
         public void ScalarKindsWriteTheDriverAndReadItBack()
         {
-            Add(AttributeFactory.CreateDoubleAttribute(ReadWrite, Configure, 0x200001, Signal, true, false, "Double", "J15_Double", "", _checker, 5, new DefaultMetricUnitsChecker(Units.Hertz), new DefaultDoubleRangeChecker(0, 1e9), new FrequencyFormatter()));
-            Add(AttributeFactory.CreateIntegerAttribute(ReadWrite, Configure, 0x200002, Signal, true, false, "Integer", "J15_Integer", "", _checker, 3, new DefaultIntegerUnitsChecker(Units.None), new DefaultIntegerRangeChecker(0, 10)));
-            Add(AttributeFactory.CreateIntegerCoercibleAttribute(ReadWrite, Configure, 0x200003, Signal, true, false, "Coercible", "J15_Coercible", "", _checker, 1, new DefaultIntegerUnitsChecker(Units.None), new Range(1, 4)));
-            Add(AttributeFactory.CreateBooleanAttribute(ReadWrite, Configure, 0x200004, Signal, true, false, "Boolean", "J15_Boolean", "", _checker, false));
-            Add(AttributeFactory.CreateBooleanEnumAttribute(ReadWrite, Configure, 0x200005, Signal, true, false, "Boolean Enum", "J15_BooleanEnum", "", _checker, false));
-            Add(AttributeFactory.CreateStringAttribute(ReadWrite, Configure, 0x200006, Signal, true, false, "String", "J15_String", "", _checker, "x"));
-            Add(AttributeFactory.CreateMeasurementEnabledAttribute(ReadWrite, RequiresCommit, 0x200007, 0x200008, Signal, true, false, "Enabled", "J15_Enabled", "", _checker, false));
-            Add(AttributeFactory.CreateCumulativeIntegerAttribute(ReadOnly, Configure, new[] { 0x200002, 0x200003 }, Signal, true, "Sum", "J15_Sum", "", _checker, 0));
+            Add(AttributeFactory.CreateDoubleAttribute(ReadWrite, Configure, 0x200001, Signal, true, false, "Double", "Factory_Double", "", _checker, 5, new DefaultMetricUnitsChecker(Units.Hertz), new DefaultDoubleRangeChecker(0, 1e9), new FrequencyFormatter()));
+            Add(AttributeFactory.CreateIntegerAttribute(ReadWrite, Configure, 0x200002, Signal, true, false, "Integer", "Factory_Integer", "", _checker, 3, new DefaultIntegerUnitsChecker(Units.None), new DefaultIntegerRangeChecker(0, 10)));
+            Add(AttributeFactory.CreateIntegerCoercibleAttribute(ReadWrite, Configure, 0x200003, Signal, true, false, "Coercible", "Factory_Coercible", "", _checker, 1, new DefaultIntegerUnitsChecker(Units.None), new Range(1, 4)));
+            Add(AttributeFactory.CreateBooleanAttribute(ReadWrite, Configure, 0x200004, Signal, true, false, "Boolean", "Factory_Boolean", "", _checker, false));
+            Add(AttributeFactory.CreateBooleanEnumAttribute(ReadWrite, Configure, 0x200005, Signal, true, false, "Boolean Enum", "Factory_BooleanEnum", "", _checker, false));
+            Add(AttributeFactory.CreateStringAttribute(ReadWrite, Configure, 0x200006, Signal, true, false, "String", "Factory_String", "", _checker, "x"));
+            Add(AttributeFactory.CreateMeasurementEnabledAttribute(ReadWrite, RequiresCommit, 0x200007, 0x200008, Signal, true, false, "Enabled", "Factory_Enabled", "", _checker, false));
+            Add(AttributeFactory.CreateCumulativeIntegerAttribute(ReadOnly, Configure, new[] { 0x200002, 0x200003 }, Signal, true, "Sum", "Factory_Sum", "", _checker, 0));
 
-            Assert.Contains("J15_Double = 2500000 Hz", Run("set J15_Double 2.5e6"));
-            Assert.Contains("J15_Coercible = 4", Run("set J15_Coercible 9"));
-            Run("set J15_Integer 7", "set J15_Boolean True", "set J15_BooleanEnum True", "set J15_String hello", "set J15_Enabled True");
+            Assert.Contains("Factory_Double = 2500000 Hz", Run("set Factory_Double 2.5e6"));
+            Assert.Contains("Factory_Coercible = 4", Run("set Factory_Coercible 9"));
+            Run("set Factory_Integer 7", "set Factory_Boolean True", "set Factory_BooleanEnum True", "set Factory_String hello", "set Factory_Enabled True");
             Assert.Equal((2.5e6, 7, 4, true, 1, "hello"), (Driver<double>(0x200001), Driver<int>(0x200002), Driver<int>(0x200003), Driver<bool>(0x200004), Driver<int>(0x200005), Driver<string>(0x200006)));
             Assert.True(Driver<bool>(0x200007) && Driver<bool>(0x200008));
-            Assert.Contains("J15_Sum = 11", Run("get J15_Sum"));
+            Assert.Contains("Factory_Sum = 11", Run("get Factory_Sum"));
 
             _session.SetAttributeDouble(string.Empty, 0x200001, 1.25e6);
             _session.SetAttributeInt(string.Empty, 0x200005, 0);
             _session.SetAttributeString(string.Empty, 0x200006, "world");
-            Assert.Contains("J15_Double = 1250000 Hz\n> get J15_BooleanEnum\nJ15_BooleanEnum = False\n> get J15_String\nJ15_String = world", Run("get J15_Double", "get J15_BooleanEnum", "get J15_String"));
+            Assert.Contains("Factory_Double = 1250000 Hz\n> get Factory_BooleanEnum\nFactory_BooleanEnum = False\n> get Factory_String\nFactory_String = world", Run("get Factory_Double", "get Factory_BooleanEnum", "get Factory_String"));
         }
 
         [Fact]
         public void EnumKindsWriteTheirValueAndTheDefaultsTheyImply()
         {
-            Add(AttributeFactory.CreateEnumAttribute(ReadWrite, Configure, 0x200011, Signal, true, false, "Enum", "J15_Enum", "", _checker, new Dictionary<long, string> { { 0, "Low" }, { 2, "High" } }, 0L));
-            Add(AttributeFactory.CreateTriggerTypeAttribute(0x200012, Signal, "J15_TriggerType", "", (int)RFmxInstrMXTriggerType.None, 0x200013, 0x200014));
-            var path = Add(AttributeFactory.CreateSelectedPathAttribute(0x200015, Signal, "J15_Path", "Path", _checker));
+            Add(AttributeFactory.CreateEnumAttribute(ReadWrite, Configure, 0x200011, Signal, true, false, "Enum", "Factory_Enum", "", _checker, new Dictionary<long, string> { { 0, "Low" }, { 2, "High" } }, 0L));
+            Add(AttributeFactory.CreateTriggerTypeAttribute(0x200012, Signal, "Factory_TriggerType", "", (int)RFmxInstrMXTriggerType.None, 0x200013, 0x200014));
+            var path = Add(AttributeFactory.CreateSelectedPathAttribute(0x200015, Signal, "Factory_Path", "Path", _checker));
 
-            Run("set J15_Enum High", "set J15_TriggerType Digital Edge");
+            Run("set Factory_Enum High", "set Factory_TriggerType Digital Edge");
             Assert.Equal((2, (int)RFmxInstrMXTriggerType.DigitalEdge, "PXI_Trig0"), (Driver<int>(0x200011), Driver<int>(0x200012), Driver<string>(0x200013)));
             _session.SetAttributeInt(string.Empty, 0x200011, 0);
-            Assert.Contains("J15_Enum = Low", Run("get J15_Enum"));
+            Assert.Contains("Factory_Enum = Low", Run("get Factory_Enum"));
 
             // Start and advance trigger types write a default digital edge source, which the checker then shows; the LO source goes to both LOs.
             var source = Find(InstrAttributeTag.Start_Trigger_DigitalEdge_Source.ToString());
@@ -94,7 +94,7 @@ namespace Tests
             Assert.False(path.Available);
             FeatureToggleSupport.SetFeatureEnabled(IFRFSigAnFeatureToggles.RFmxSM2Features, true);
             _session.AvailablePaths.AddRange(new[] { "PathA", "PathB" });
-            Assert.Contains("J15_Path = PathB", Run("get J15_Path", "set J15_Path PathB"));
+            Assert.Contains("Factory_Path = PathB", Run("get Factory_Path", "set Factory_Path PathB"));
             Assert.True(path.Available && path.Viewable);
             Assert.Equal("PathB", Driver<string>(0x200015));
         }
@@ -112,30 +112,30 @@ namespace Tests
         [Fact]
         public void ArrayAndTraceKindsReadTheMeasuredData()
         {
-            var array = (DoubleArrayAttribute)Add(AttributeFactory.CreateDoubleArrayAttribute(ReadWrite, Configure, 0x200021, Signal, true, false, "Array", "J15_Array", "", _checker, new double[] { 1 }, 0,
+            var array = (DoubleArrayAttribute)Add(AttributeFactory.CreateDoubleArrayAttribute(ReadWrite, Configure, 0x200021, Signal, true, false, "Array", "Factory_Array", "", _checker, new double[] { 1 }, 0,
                 new NoCoercionStrategy(), new DefaultMetricUnitsChecker(Units.Hertz), new DefaultDoubleRangeChecker(0, 1e9), 1, DoubleFormattingMode.DigitsAfterDecimal));
             array.CurrentValue = new[] { 1e3, 2e3 };
             array.Configure(_operations);
             Assert.Equal(new[] { 1e3, 2e3 }, Driver<double[]>(0x200021));
             _session.SetAttributeDoubleArray(string.Empty, 0x200021, new[] { 5e3 });
-            Assert.Contains("J15_Array = 5000.0", Run("get J15_Array"));
+            Assert.Contains("Factory_Array = 5000.0", Run("get Factory_Array"));
 
             var (dBm, volts, one) = (new DefaultMetricUnitsChecker(Units.Dbm), new DefaultMetricUnitsChecker(Units.Volts), new SingleElementSelectorStringsBuilder(Signal));
             var traces = new[]
             {
-                AttributeFactory.CreateFloatSpectrumAttribute(ReadOnly, Manual, 0, Signal, true, "Spectrum", "J15_Spectrum", "", _checker,
+                AttributeFactory.CreateFloatSpectrumAttribute(ReadOnly, Manual, 0, Signal, true, "Spectrum", "Factory_Spectrum", "", _checker,
                     (IDriverOperations o, string s, double t, ref Spectrum<float> data) => { data = Measured(o, t); return 0; }, dBm),
-                AttributeFactory.CreateFloatSpectrumArrayAttribute(ReadOnly, Manual, 0, Signal, true, "Spectra", "J15_Spectra", "", _checker, one,
+                AttributeFactory.CreateFloatSpectrumArrayAttribute(ReadOnly, Manual, 0, Signal, true, "Spectra", "Factory_Spectra", "", _checker, one,
                     (IDriverOperations o, string[] s, double t, out Spectrum<float>[] data) => { data = new[] { Measured(o, t) }; return 0; }, dBm),
-                AttributeFactory.CreateFloatWaveformAttribute(ReadOnly, Manual, 0, Signal, true, "Waveform", "J15_Waveform", "", _checker,
+                AttributeFactory.CreateFloatWaveformAttribute(ReadOnly, Manual, 0, Signal, true, "Waveform", "Factory_Waveform", "", _checker,
                     (IDriverOperations o, string s, double t, ref AnalogWaveform<float> data) => { data = Waveform(Measured(o, t)); return 0; }, volts),
-                AttributeFactory.CreateFloatWaveformArrayAttribute(ReadOnly, Manual, 0, Signal, true, "Waveforms", "J15_Waveforms", "", _checker, one,
+                AttributeFactory.CreateFloatWaveformArrayAttribute(ReadOnly, Manual, 0, Signal, true, "Waveforms", "Factory_Waveforms", "", _checker, one,
                     (IDriverOperations o, string[] s, double t, out AnalogWaveform<float>[] data) => { data = new[] { Waveform(Measured(o, t)) }; return 0; }, volts),
-                AttributeFactory.CreateComplexSingleArrayAttribute(ReadOnly, Manual, 0, Signal, true, "IQ", "J15_IQ", "", _checker, one,
+                AttributeFactory.CreateComplexSingleArrayAttribute(ReadOnly, Manual, 0, Signal, true, "IQ", "Factory_IQ", "", _checker, one,
                     (IDriverOperations o, string[] s, double t, out IEnumerable<GenericWaveform<ComplexSingle>> data) => { data = new[] { IQ(Measured(o, t)) }; return 0; }, volts, new[] { "IQ" }),
-                AttributeFactory.CreatePointWaveformAttribute(ReadOnly, Manual, 0, Signal, true, "Points", "J15_Points", "", _checker,
+                AttributeFactory.CreatePointWaveformAttribute(ReadOnly, Manual, 0, Signal, true, "Points", "Factory_Points", "", _checker,
                     (IDriverOperations o, string s, double t, ref HostSide.PointWaveform data) => { data = Points(Measured(o, t)); return 0; }, Units.Hertz, dBm),
-                AttributeFactory.CreatePointWaveformArrayAttribute(ReadOnly, Manual, 0, Signal, true, "Point Sets", "J15_PointSets", "", _checker, one, Units.Hertz,
+                AttributeFactory.CreatePointWaveformArrayAttribute(ReadOnly, Manual, 0, Signal, true, "Point Sets", "Factory_PointSets", "", _checker, one, Units.Hertz,
                     (IDriverOperations o, string[] s, double t, out IEnumerable<HostSide.PointWaveform> data) => { data = new[] { Points(Measured(o, t)) }; return 0; }, dBm),
             }.Cast<IRFmxTraceAttribute>().ToList();
             traces.ForEach(trace => Add(trace).CheckState(_attributes, null));
@@ -176,39 +176,39 @@ namespace Tests
         public void StartAndStopFrequencyConfigureCenterAndSpanTogether()
         {
             var range = new DefaultDoubleRangeChecker(0, 26.5e9);
-            Add(AttributeFactory.CreateStartFrequencyAttribute(Signal, "Start", "J15_Start", "", "J15_Stop", SpectrumMode.CenterFrequencyId, SpectrumMode.SpanId, range, new FrequencyFormatter()));
-            Add(AttributeFactory.CreateStopFrequencyAttribute(Signal, "Stop", "J15_Stop", "", "J15_Start", SpectrumMode.CenterFrequencyId, SpectrumMode.SpanId, range, new FrequencyFormatter()));
+            Add(AttributeFactory.CreateStartFrequencyAttribute(Signal, "Start", "Factory_Start", "", "Factory_Stop", SpectrumMode.CenterFrequencyId, SpectrumMode.SpanId, range, new FrequencyFormatter()));
+            Add(AttributeFactory.CreateStopFrequencyAttribute(Signal, "Stop", "Factory_Stop", "", "Factory_Start", SpectrumMode.CenterFrequencyId, SpectrumMode.SpanId, range, new FrequencyFormatter()));
 
-            var shown = Run("attrs", "get J15_Start", "get J15_Stop", "attrs");
-            Assert.Contains("J15_Start | Start | 999500000 Hz | visible=True enabled=True", shown);
-            Assert.Contains("J15_Stop | Stop | 1000500000 Hz | visible=True enabled=True", shown);
-            Run("set J15_Stop 1.0025e9");
+            var shown = Run("attrs", "get Factory_Start", "get Factory_Stop", "attrs");
+            Assert.Contains("Factory_Start | Start | 999500000 Hz | visible=True enabled=True", shown);
+            Assert.Contains("Factory_Stop | Stop | 1000500000 Hz | visible=True enabled=True", shown);
+            Run("set Factory_Stop 1.0025e9");
             Assert.Equal((1.001e9, 3e6), (Driver<double>(SpectrumMode.CenterFrequencyId), Driver<double>(SpectrumMode.SpanId)));
         }
 
         [Fact]
         public void AutoLevelAndActionKindsChangeTheDriverOnlyWhenAsked()
         {
-            Add(AttributeFactory.CreateAutoAttribute(ReadWrite, Configure, Signal, "Auto RBW", "J15_AutoRbw", "", _checker, SpectrumMode.RbwId, true));
-            var rbw = Add(AttributeFactory.CreateDoubleAttribute(ReadWrite, Configure, SpectrumMode.RbwId, Signal, true, false, "RBW", "J15_Rbw", "", new AutoAttributeStateChecker("J15_AutoRbw"), 10e3,
+            Add(AttributeFactory.CreateAutoAttribute(ReadWrite, Configure, Signal, "Auto RBW", "Factory_AutoRbw", "", _checker, SpectrumMode.RbwId, true));
+            var rbw = Add(AttributeFactory.CreateDoubleAttribute(ReadWrite, Configure, SpectrumMode.RbwId, Signal, true, false, "RBW", "Factory_Rbw", "", new AutoAttributeStateChecker("Factory_AutoRbw"), 10e3,
                 new DefaultMetricUnitsChecker(Units.Hertz), new DefaultDoubleRangeChecker(1, 10e6), new FrequencyFormatter()));
             Run("attrs");
             Assert.False(rbw.Enabled);
-            Run("set J15_AutoRbw False", "set J15_Rbw 30e3");
+            Run("set Factory_AutoRbw False", "set Factory_Rbw 30e3");
             Assert.Equal((true, 30e3, RFmxInstrMXAttributeAuthor.User), (rbw.Enabled, Driver<double>(SpectrumMode.RbwId), Author(SpectrumMode.RbwId)));
-            Run("set J15_AutoRbw True");
+            Run("set Factory_AutoRbw True");
             Assert.Equal((false, RFmxInstrMXAttributeAuthor.Default), (rbw.Enabled, Author(SpectrumMode.RbwId)));
 
             // Auto level sets the reference level 10 dB above the tone (-20 dBm); both reference level kinds read it back.
             _session.SetAttributeInt(string.Empty, 0x200031, (int)RFmxInstrMXPowerUnits.DBW);
-            Add(AttributeFactory.CreateReferenceLevelInDbmUnitAttribute(Signal, "J15_RefDbm", "", SpectrumMode.ReferenceLevelId));
-            Add(AttributeFactory.CreateReferenceLevelInPowerUnitAttribute(Signal, "J15_RefPower", "", SpectrumMode.ReferenceLevelId, 0x200031));
+            Add(AttributeFactory.CreateReferenceLevelInDbmUnitAttribute(Signal, "Factory_RefDbm", "", SpectrumMode.ReferenceLevelId));
+            Add(AttributeFactory.CreateReferenceLevelInPowerUnitAttribute(Signal, "Factory_RefPower", "", SpectrumMode.ReferenceLevelId, 0x200031));
             Run("set Spectrum_AutoLevel True");
             Assert.Equal(-10, Driver<double>(SpectrumMode.ReferenceLevelId));
-            Assert.Contains("J15_RefDbm = -10.00\n> get J15_RefPower\nJ15_RefPower = -40.00", Run("attrs", "get J15_RefDbm", "get J15_RefPower"));
+            Assert.Contains("Factory_RefDbm = -10.00\n> get Factory_RefPower\nFactory_RefPower = -40.00", Run("attrs", "get Factory_RefDbm", "get Factory_RefPower"));
 
             // A driver action runs on the next configure once the host asks for it, and records a failure.
-            var commit = (NationalInstruments.InstrumentFramework.RFmx.RFSigAn.DriverActionAttribute)AttributeFactory.CreateDriverActionAttribute(ReadWrite, Configure, "Commit", "J15_Commit", "", _checker,
+            var commit = (NationalInstruments.InstrumentFramework.RFmx.RFSigAn.DriverActionAttribute)AttributeFactory.CreateDriverActionAttribute(ReadWrite, Configure, "Commit", "Factory_Commit", "", _checker,
                 operations => operations.ValidateConfiguration(), "Commit");
             _session.SetAttributeDouble(string.Empty, SpectrumMode.RbwId, 1e9);
             commit.Configure(_operations);

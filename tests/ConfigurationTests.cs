@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs J5 and J6 through the host example: configuration and revert files, signals and results.</summary>
+    /// <summary>Configuration and revert files, signals and results through the host example.</summary>
     public class ConfigurationTests
     {
         private static string Run(params string[] commands) =>
