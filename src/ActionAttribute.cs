@@ -87,20 +87,20 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         }
 
         /// <summary>
-        /// Visibility and availability come entirely from the state checker; used and viewable are
+        /// Visibility and availability come entirely from the state checker; visible and enabled are
         /// applied before availability.
         /// </summary>
         public void CheckState(IEnumerable<IDriverAttribute> attributes, IDeviceCapabilities deviceCapabilities)
         {
-            bool isUsed;
-            bool isViewable;
+            bool isVisible;
+            bool isEnabled;
             StateChecker.CheckState(
                             attributes,
                             deviceCapabilities,
-                            out isUsed,
-                            out isViewable);
+                            out isVisible,
+                            out isEnabled);
 
-            this.UpdateState(isUsed, isViewable);
+            this.UpdateState(isVisible, isEnabled);
 
             bool isAvailable;
             StateChecker.CheckAvailability(

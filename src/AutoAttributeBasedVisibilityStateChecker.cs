@@ -70,7 +70,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             {
                 // The base is consulted only when visible, and its visibility result is discarded;
                 // when hidden, enabled stays true.
-                base.CheckState(attributes, deviceCapabilities, out var jointAvailability, out enabled);
+                base.CheckState(attributes, deviceCapabilities, out var visibilityFromBase, out enabled);
             }
         }
 

@@ -166,11 +166,11 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             var loadS2PFileActionButtonAttribute = attributeDictionary[InstrAttributeTag.DeembeddingLoadS2PFileActionButton.ToString()] as NationalInstruments.InstrumentFramework.RFSigAn.ActionAttribute;
 
             // Get the IDriverActuator object associated with 'LoadS2PFileAt' action button.
-            var actionAttribute = loadS2PFileActionButtonAttribute?.CustomVisualStrategy as LoadS2PFileCustomVisualStrategy;
+            var loadS2PFileCustomVisualStrategy = loadS2PFileActionButtonAttribute?.CustomVisualStrategy as LoadS2PFileCustomVisualStrategy;
 
             // Does nothing if the button is missing as a ActionAttribute or its strategy is not a
             // LoadS2PFileCustomVisualStrategy; a missing key still throws.
-            actionAttribute?.Initialize(selectedPortAttribute, activeTableNameAttribute, tierTwoSettingsPanelBuilder, isInterpolationTypeSupported);
+            loadS2PFileCustomVisualStrategy?.Initialize(selectedPortAttribute, activeTableNameAttribute, tierTwoSettingsPanelBuilder, isInterpolationTypeSupported);
         }
     }
 }

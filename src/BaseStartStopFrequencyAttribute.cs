@@ -136,15 +136,15 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
         public void CheckState(IEnumerable<IDriverAttribute> attributes, IDeviceCapabilities deviceCapabilities)
         {
-            bool isUsed;
-            bool isViewable;
+            bool isVisible;
+            bool isEnabled;
             StateChecker.CheckState(
                             attributes,
                             deviceCapabilities,
-                            out isUsed,
-                            out isViewable);
+                            out isVisible,
+                            out isEnabled);
 
-            this.UpdateState(isUsed, isViewable);
+            this.UpdateState(isVisible, isEnabled);
 
             bool isAvailable;
             StateChecker.CheckAvailability(
@@ -155,9 +155,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             UnitsChecker.CheckUnits(attributes, deviceCapabilities, out _derivedUnits);
             Units = _derivedUnits;
 
-            // Ranges are refreshed only for used, viewable attributes, and only after validated
+            // Ranges are refreshed only for visible, enabled attributes, and only after validated
             // queries, because desired values may lie outside the actual range.
-            if (isUsed && isViewable)
+            if (isVisible && isEnabled)
             {
                 if (!_queryDesired)
                 {

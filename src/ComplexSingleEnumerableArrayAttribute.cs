@@ -176,10 +176,10 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// </summary>
         public void CheckState(IEnumerable<NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute> attributes, IDeviceCapabilities deviceCapabilities)
         {
-            bool isKnown;
-            bool isDirty;
-            StateChecker.CheckState(attributes, deviceCapabilities, out isKnown, out isDirty);
-            this.UpdateState(isKnown, isDirty);
+            bool isVisible;
+            bool isEnabled;
+            StateChecker.CheckState(attributes, deviceCapabilities, out isVisible, out isEnabled);
+            this.UpdateState(isVisible, isEnabled);
 
             bool isAvailable;
             StateChecker.CheckAvailability(deviceCapabilities, out isAvailable);

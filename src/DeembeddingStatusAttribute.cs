@@ -83,9 +83,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
                 var tableLoaded = false;
                 foreach (var name in calPlaneNames)
                 {
-                    var deembPlaneNames = new string[0];
-                    ((IDriverOperationsInternal)driverOperations).GetExternalAttenuationTableNames(name, selectedPort, ref deembPlaneNames);
-                    if (deembPlaneNames.Any())
+                    var tableNames = new string[0];
+                    ((IDriverOperationsInternal)driverOperations).GetExternalAttenuationTableNames(name, selectedPort, ref tableNames);
+                    if (tableNames.Any())
                     {
                         tableLoaded = true;
                         break;

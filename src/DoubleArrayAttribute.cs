@@ -305,8 +305,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
         public void CheckState(IEnumerable<IDriverAttribute> attributes, IDeviceCapabilities deviceCapabilities)
         {
-            StateChecker.CheckState(attributes, deviceCapabilities, out var valid, out var available);
-            this.UpdateState(valid, available);
+            StateChecker.CheckState(attributes, deviceCapabilities, out var visible, out var enabled);
+            this.UpdateState(visible, enabled);
 
             StateChecker.CheckAvailability(deviceCapabilities, out var isSupported);
             this.UpdateAvailability(isSupported);
@@ -321,7 +321,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
             // Range is refreshed only for valid, available attributes read back as validated
             // values.
-            if (valid && available && !_queryDesired)
+            if (visible && enabled && !_queryDesired)
             {
                 RangeChecker.CheckRange(attributes, deviceCapabilities, out var newMin, out var newMax);
                 if (Minimum != newMin || Maximum != newMax)
@@ -343,12 +343,12 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             InstrumentFramework.IDriverOperations hostDriverOperations)
         {
             var driverOperations = (IDriverOperations)hostDriverOperations;
-            StateChecker.CheckState(attributes, deviceCapabilities, out var valid, out var available);
+            StateChecker.CheckState(attributes, deviceCapabilities, out var visible, out var enabled);
             RangeChecker.CheckRange(attributes, deviceCapabilities, out var newMin, out var newMax);
 
             // Coerces the value when the allowed range moves; if coercion changed it, the new
             // value is written at once and the state checker is not consulted.
-            if (available && (Minimum != newMin || Maximum != newMax))
+            if (enabled && (Minimum != newMin || Maximum != newMax))
             {
                 AttributeUtility.CoerceValueFromRange(CurrentValue, newMin, newMax, out var newValue, out var changedValue);
                 UpdateRangeAndValue(newValue, newMin, newMax, Units);

@@ -243,8 +243,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
         public virtual void CheckState(IEnumerable<IDriverAttribute> attributes, IDeviceCapabilities deviceCapabilities)
         {
-            StateChecker.CheckState(attributes, deviceCapabilities, out var valid, out var available);
-            this.UpdateState(valid, available);
+            StateChecker.CheckState(attributes, deviceCapabilities, out var visible, out var enabled);
+            this.UpdateState(visible, enabled);
 
             StateChecker.CheckAvailability(deviceCapabilities, out var isSupported);
             this.UpdateAvailability(isSupported);
@@ -259,7 +259,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
             // Range updates are skipped after a desired-value query, since that value may lie
             // outside the validated limits.
-            if (valid && available && !_queryDesired)
+            if (visible && enabled && !_queryDesired)
             {
                 RangeChecker.CheckRange(attributes, deviceCapabilities, out var newMin, out var newMax);
                 if (Minimum != newMin || Maximum != newMax)
@@ -285,12 +285,12 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             InstrumentFramework.IDriverOperations hostDriverOperations)
         {
             var driverOperations = (IDriverOperations)hostDriverOperations;
-            StateChecker.CheckState(attributes, deviceCapabilities, out var valid, out var available);
+            StateChecker.CheckState(attributes, deviceCapabilities, out var visible, out var enabled);
             RangeChecker.CheckRange(attributes, deviceCapabilities, out var newMin, out var newMax);
 
             // A moved range coerces the current value; if it changed, it is written and the state
             // checker is not asked.
-            if (available && (Minimum != newMin || Maximum != newMax))
+            if (enabled && (Minimum != newMin || Maximum != newMax))
             {
                 AttributeUtility.CoerceValueFromRange(CurrentValue, newMin, newMax, out var newValue, out var changedValue);
                 UpdateRangeAndValue(newValue, newMin, newMax, Units);

@@ -137,8 +137,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         {
             // State is updated before availability, so state checks and availability checks stay
             // independent of each other.
-            StateChecker.CheckState(attributes, deviceCapabilities, out bool state, out bool forceRefresh);
-            RFmxAttributeExtensions.UpdateState(this, state, forceRefresh);
+            StateChecker.CheckState(attributes, deviceCapabilities, out bool visible, out bool enabled);
+            RFmxAttributeExtensions.UpdateState(this, visible, enabled);
             StateChecker.CheckAvailability(deviceCapabilities, out bool available);
             RFmxAttributeExtensions.UpdateAvailability(this, available);
         }

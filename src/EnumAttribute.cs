@@ -176,8 +176,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// <inheritdoc/>
         public virtual void CheckState(IEnumerable<NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute> attributes, IDeviceCapabilities deviceCapabilities)
         {
-            StateChecker.CheckState(attributes, deviceCapabilities, out bool state, out bool forceRefresh);
-            RFmxAttributeExtensions.UpdateState(this, state, forceRefresh);
+            StateChecker.CheckState(attributes, deviceCapabilities, out bool visible, out bool enabled);
+            RFmxAttributeExtensions.UpdateState(this, visible, enabled);
             StateChecker.CheckAvailability(deviceCapabilities, out bool available);
             RFmxAttributeExtensions.UpdateAvailability(this, available);
         }

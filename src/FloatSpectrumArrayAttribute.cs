@@ -154,8 +154,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// <inheritdoc/>
         public void CheckState(IEnumerable<NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute> attributes, IDeviceCapabilities deviceCapabilities)
         {
-            StateChecker.CheckState(attributes, deviceCapabilities, out bool state, out bool forceRefresh);
-            RFmxAttributeExtensions.UpdateState(this, state, forceRefresh);
+            StateChecker.CheckState(attributes, deviceCapabilities, out bool visible, out bool enabled);
+            RFmxAttributeExtensions.UpdateState(this, visible, enabled);
             StateChecker.CheckAvailability(deviceCapabilities, out bool available);
             RFmxAttributeExtensions.UpdateAvailability(this, available);
             // The selector strings depend on other attributes, so they are refreshed here before

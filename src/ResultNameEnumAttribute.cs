@@ -57,7 +57,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             IDriverOperationsInternal internalDriverOperations = (IDriverOperationsInternal)driverOperations;
             
             var allResultsForActiveSignal = internalDriverOperations.GetAllResultsForActiveSignal();
-            Result resultName = internalDriverOperations.GetCurrentResult();
+            Result currentResult = internalDriverOperations.GetCurrentResult();
             // With no results for the active signal, a single empty-named active result is offered
             // so the list and value stay consistent.
             if (!allResultsForActiveSignal.Any())
@@ -70,7 +70,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             // Each result maps to its ToString text as its display name; duplicate results would
             // make ToDictionary throw.
             UpdateSupportedEnumValuePairsAndValue((allResultsForActiveSignal.ToDictionary(resultName => resultName,
-                resultName => resultName.ToString())), resultName);
+                resultName => resultName.ToString())), currentResult);
 
         }
 

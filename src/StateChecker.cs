@@ -270,12 +270,12 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         {
             // The base visibility is kept separately so it can be combined with the link direction
             // test below.
-            base.CheckState(attributes, deviceCapabilities, out var timeDomainPeakEnabledVisibility, out enabled);
+            base.CheckState(attributes, deviceCapabilities, out var baseVisibility, out enabled);
             _linkDirectionAttribute = _linkDirectionAttribute ?? (IEnumAttribute<long>)AttributeUtility.GetAttributeFromTag(attributes, _linkDirectionTag);
             // The stored long is cast to the enum and matched against the list; a value missing
             // from the list, or an empty list, hides the control. For example, a list holding only
             // one direction hides the control for every other direction.
-            visible = timeDomainPeakEnabledVisibility && _linkDirectionsDeterminingVisibility.Contains((RFmxLinkDirection)_linkDirectionAttribute.CurrentValue);
+            visible = baseVisibility && _linkDirectionsDeterminingVisibility.Contains((RFmxLinkDirection)_linkDirectionAttribute.CurrentValue);
         }
 
         /// <inheritdoc/>

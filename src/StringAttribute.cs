@@ -182,14 +182,14 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             IEnumerable<NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute> attributes, 
             IDeviceCapabilities deviceCapabilities)
         {
-            bool stateIsValid;
-            bool stateNeedsReconcile;
+            bool visible;
+            bool enabled;
             // State validity is pushed before availability, and both come from the same
             // StateChecker for every call.
-            StateChecker.CheckState(attributes, deviceCapabilities, out stateIsValid, out stateNeedsReconcile);
+            StateChecker.CheckState(attributes, deviceCapabilities, out visible, out enabled);
             ((NationalInstruments.InstrumentFramework.RFmx.RFSigAn.IRFmxAttribute)this).UpdateState(
-                stateIsValid,
-                stateNeedsReconcile);
+                visible,
+                enabled);
 
             bool isAvailable;
             StateChecker.CheckAvailability(deviceCapabilities, out isAvailable);

@@ -30,9 +30,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
                 return 0;
             }
 
-            ulong handle;
+            ulong timeStamp;
             IModeOperations modeOperations = ((IDriverOperations)driverOperations).ModeOperations;
-            if (driverOperations.GetSignalState(modeOperations.PersonalityID, modeOperations.ActiveSignalName, out handle)
+            if (driverOperations.GetSignalState(modeOperations.PersonalityID, modeOperations.ActiveSignalName, out timeStamp)
                 .Equals(SignalState.Uncommitted))
             {
                 // With limited configuration changes enabled, an uncommitted signal is reported by

@@ -1367,13 +1367,13 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
         {
             // Only modes that implement ILegacyFrequencyOperations expose the legacy attribute
             // ids; for any other mode the question has no answer.
-            if (!(this.ModeOperations is ILegacyFrequencyOperations ILegacyFrequencyOperations))
+            if (!(this.ModeOperations is ILegacyFrequencyOperations legacyFrequencyOperations))
             {
                 throw new NotSupportedException();
             }
 
-            GetDesiredIntegerAttribute(String.Empty, ILegacyFrequencyOperations.NumberOfSubblockAttributeId, out long numberOfSubblocks);
-            foreach (var attributeId in ILegacyFrequencyOperations.LegacyPerSubblockAttributeIds)
+            GetDesiredIntegerAttribute(String.Empty, legacyFrequencyOperations.NumberOfSubblockAttributeId, out long numberOfSubblocks);
+            foreach (var attributeId in legacyFrequencyOperations.LegacyPerSubblockAttributeIds)
             {
                 // The loop starts at index 1, so subblock 0 is never checked, and when
                 // numberOfSubblocks is 1 or less it does not run at all.

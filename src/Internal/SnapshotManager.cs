@@ -128,13 +128,13 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
             {
                 int personalityasInt;
                 string signalName, resultName;
-                int selectedMeasurmenet;
+                int signalState;
                 ulong timestamp;
                 string signalNameWithList;
 
                 // Signal with list is sent in along with the signal name. For forced configuration, the refresh list will not trigger.
                 // So we get the signal name with list, remove the list part of it when creating snapshot information.
-                driverOperations.GetLatestConfigurationSnapshot(out personalityasInt, out signalNameWithList, out resultName, out selectedMeasurmenet, out timestamp);
+                driverOperations.GetLatestConfigurationSnapshot(out personalityasInt, out signalNameWithList, out resultName, out signalState, out timestamp);
 
                 // An empty result name means the driver has no configuration snapshot to force.
                 if (string.IsNullOrEmpty(resultName))
