@@ -80,7 +80,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
                 {
                     // The cast yields null when the operations object is not the RFmx type, and
                     // the action then receives null.
-                    CurrentValue((NationalInstruments.InstrumentFramework.RFSigAn.IDriverOperations)(driverOperations as NationalInstruments.InstrumentFramework.RFmx.RFSigAn.IDriverOperations));
+                    CurrentValue(driverOperations as NationalInstruments.InstrumentFramework.RFmx.RFSigAn.IDriverOperations);
                     ConfigurationSuccess = true;
                     ExceptionMessage = string.Empty;
                 }

@@ -123,7 +123,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 
             // The current spectrum is passed by reference so the fetch can fill it or replace it.
             Spectrum<float> spectrum = CurrentValue;
-            var calculatedSelectorString = SelectorStringBuilder.GetSelectorString((IDriverOperations)driverOperations, SelectorStringUtility.FetchActions);
+            var calculatedSelectorString = SelectorStringBuilder.GetSelectorString(driverOperations, SelectorStringUtility.FetchActions);
             // If the fetch fails, the method returns before the units or name are updated.
             if (!this.TryQueryTrace(() => FetchSpectrum(driverOperations, calculatedSelectorString, 2.0, ref spectrum)))
                 return;

@@ -343,7 +343,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             // The current waveform is passed by ref, so the fetch fills it in. On failure the
             // method returns before UpdateWaveform, and the displayed trace is not refreshed.
             var analogWaveform = CurrentValue;
-            var calculatedSelectorString = SelectorStringBuilder.GetSelectorString((IDriverOperations)driverOperations, SelectorStringUtility.FetchActions);
+            var calculatedSelectorString = SelectorStringBuilder.GetSelectorString(driverOperations, SelectorStringUtility.FetchActions);
             if (!this.TryQueryTrace(
                 () => FetchAnalogWaveform(driverOperations, calculatedSelectorString, 2.0, ref analogWaveform)))
             {

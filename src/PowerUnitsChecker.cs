@@ -27,8 +27,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         {
             // Looked up again on every call, so a change of attribute instance is picked up.
             IDriverAttribute PowerUnitsAttribute = AttributeUtility.GetAttributeFromTag(attributes, _powerUnitsTag);
-            var enumValueInformationPairs = ((EnumAttribute<long>)(EnumAttribute<long>)PowerUnitsAttribute).SupportedEnumValueInformationPairs;
-            var currentValue = ((EnumAttribute<long>)(EnumAttribute<long>)PowerUnitsAttribute).CurrentValue;
+            var enumValueInformationPairs = ((EnumAttribute<long>)PowerUnitsAttribute).SupportedEnumValueInformationPairs;
+            var currentValue = ((EnumAttribute<long>)PowerUnitsAttribute).CurrentValue;
             // The display text of the current enum value selects the units. A current value
             // missing from the supported pairs throws.
             var powerUnitsString = (enumValueInformationPairs[currentValue]).ToString();

@@ -70,8 +70,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         {
             // RFmx does not have a channel selector for the driver tags that use signals
             // So we no-select that channel from the driver session that we are configuring
-            string signalConfigurationName = CurrentValue;
-            ((IDriverOperationsInternal)driverOperations).ChangeSignalConfigurationName(signalConfigurationName);
+            ((IDriverOperationsInternal)driverOperations).ChangeSignalConfigurationName(CurrentValue);
         }
 
         /// <inheritdoc />

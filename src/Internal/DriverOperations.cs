@@ -1455,8 +1455,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
                 {
                     throwHigherVersionWarning = true;
                 }
-                var description = value.Description;
-                return description;
+                return value.Description;
             }
         }
         private void InitializeHardwareSession(GrpcDeviceServerIdentifier serverIdentifier, MonitorMode newMonitorMode, IEnumerable<string> activeSources)

@@ -59,7 +59,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
         {
             // Selector indices are one-based while the enum index is zero-based: index 0 gives
             // "LO" 1, matching the display name "LO1".
-            var indexSelectorString = AttributeUtility.AppendSelectorString(parentIndexAttribute, "LO", index + (int)1);
+            var indexSelectorString = AttributeUtility.AppendSelectorString(parentIndexAttribute, "LO", index + 1);
             var attributes = new System.Collections.Generic.List<NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute>();
             // LO Source is visible only while LO_LOSourceSpecification equals IndependentPerLO.
             attributes.Add(new LOSourceAttribute(indexSelectorString, InstrAttributeTag.LOSettings_LOSource.ToString(),

@@ -101,8 +101,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
 
         public IMarkerCollection CreateModeMarkerCollection(string mode)
         {
-            IMarkerCollection markerCollection = _modeFactories.GetModeFactory(mode).CreateModeMarkerCollection();
-            return markerCollection;
+            return _modeFactories.GetModeFactory(mode).CreateModeMarkerCollection();
         }
 
         public IModeSettingsPanel CreateModeSettingsPanel(string mode)

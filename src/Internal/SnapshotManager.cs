@@ -169,8 +169,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
 
                 // The configuration snapshot has no user result name, so an empty string is
                 // passed.
-                var snapshotInfo = new SnapshotInformation(signalName, resultName, string.Empty, (RFmxInstrMXPersonalities) personalityasInt, modeFactoryName, enabledMeasurements, selectedPort, false, false, false, 0);
-                return snapshotInfo;
+                return new SnapshotInformation(signalName, resultName, string.Empty, (RFmxInstrMXPersonalities) personalityasInt, modeFactoryName, enabledMeasurements, selectedPort, false, false, false, 0);
             }
             catch
             {
