@@ -27,7 +27,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// <param name="enabled">State of the enable of the attribute</param>
         public override void CheckState(IEnumerable<IDriverAttribute> attributes, IDeviceCapabilities deviceCapabilities, out bool visible, out bool enabled)
         {
-            // The base visibility is computed but then replaced on line 976, so only the enabled
+            // The base visibility is computed but then replaced below, so only the enabled
             // result from the base is kept.
             base.CheckState(attributes, deviceCapabilities, out visible, out enabled);
             _measurementMethodAttribute = _measurementMethodAttribute ?? (EnumAttribute<long>)AttributeUtility.GetAttributeFromTag(attributes, _measurementMethodTag);
