@@ -44,7 +44,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             base.Configure(driverOperations, channelParameter);
             // Digital Edge needs a source; one is supplied only if the user has not already
             // authored it.
-            if (CurrentValue == 1L)
+            if (CurrentValue == (long)RFmxTriggerType.DigitalEdge)
             {
                 // Authorship is refreshed first so a user-chosen source is never overwritten.
                 _digitalEdgeSourceAttribute.QueryAuthorship(driverOperations);

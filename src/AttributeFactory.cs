@@ -193,7 +193,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             return new DoubleAttribute(
                 AttributeAccess.ReadWrite,
                 UpdateBehavior.ConfigureOnSet,
-                0,
+                AttributeIdentifiers.None,
                 new DefaultSelectorStringBuilder(selectorString),
                 false,
                 false,
@@ -2665,7 +2665,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             // attribute off RFmx. The label is used for both the label and the site/pin label.
             var emptySelectorStringDictionary = new Dictionary<string, int>();
             return new SelectedPortAttribute(
-                0,
+                AttributeIdentifiers.None,
                 new DefaultSelectorStringBuilder(emptySelectorStringDictionary),
                 tag,
                 false,
@@ -2693,7 +2693,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             // are passed through.
             var emptySelectorStringDictionary = new Dictionary<string, int>();
             return new SelectedPortAttribute(
-                0,
+                AttributeIdentifiers.None,
                 new DefaultSelectorStringBuilder(emptySelectorStringDictionary),
                 tag,
                 false,
@@ -2716,7 +2716,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             // that is hidden from the UI, with identifier 0 and no selector.
             var emptySelectorStringDictionary = new Dictionary<string, int>();
             return new SelectedPortAttribute(
-                0,
+                AttributeIdentifiers.None,
                 new DefaultSelectorStringBuilder(emptySelectorStringDictionary),
                 tag,
                 false,
@@ -2816,7 +2816,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         {
             var emptySelectorStringDictionary = new Dictionary<string, int>();
 
-            return new LimitedConfigurationChangeAttribute(0, new DefaultSelectorStringBuilder(emptySelectorStringDictionary), false, supportedEnumValuePairs, new NotAvailableStateChecker());
+            return new LimitedConfigurationChangeAttribute(AttributeIdentifiers.None, new DefaultSelectorStringBuilder(emptySelectorStringDictionary), false, supportedEnumValuePairs, new NotAvailableStateChecker());
         }
 
         /// <summary>Creates the float repeated to double array attribute.</summary>

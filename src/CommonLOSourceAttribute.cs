@@ -62,7 +62,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
       : base(
         AttributeAccess.ReadWrite,
         UpdateBehavior.ReorderValuesOnColdModify | UpdateBehavior.RevalidateValueOnWarmModify,
-        0, // identifier
+        AttributeIdentifiers.None,
         new EmptySelectorStringBuilder(),
         false, // configureToRFmx
         false,

@@ -149,7 +149,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             // A false result means the fetch failed and was handled, so the cached value, units
             // and plot data stay as they were.
             if (!this.TryQueryTrace(() => { FetchDataDelegate(driverOperations, selectorStrings,
-                                       2.0, out data); }))
+                                       Constants.FetchTimeout, out data); }))
                 return;
 
             // The sequence is turned into an array once, so the length check in SamplesAvailable

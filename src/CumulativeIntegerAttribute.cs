@@ -49,7 +49,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
                                             long value)
             : base(controllerModeAccess,
                     updateBehavior,
-                    0,
+                    AttributeIdentifiers.None,
                     selectorStringBuilder,
                     false,
                     resultOnlyUsage,

@@ -24,7 +24,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// Initializes a new instance of the SAnAttribute class for the DeembeddingActiveTableNameAttribute enum.
         /// </summary>
         /// <param name="selectedPortQueryStrategy">Interface that queries the selected port.</param>
-        public DeembeddingActiveTableNameAttribute(ISelectedPortQueryStrategy selectedPortQueryStrategy) : base(AttributeAccess.ReadWrite, UpdateBehavior.GetValueFromDriver, 0, new EmptySelectorStringBuilder(), false, false, "Table Name Index", InstrAttributeTag.DeembeddingActiveTableName.ToString(), "Instr Settings", new DeembeddingStateChecker(new SingleValueEnumStateChecker(InstrAttributeTag.DeembeddingActiveTableName.ToString())), ConvertEnumStringPairsToInformationPairs(new Dictionary<string, string>() { { "", "" } }), "", false, false)
+        public DeembeddingActiveTableNameAttribute(ISelectedPortQueryStrategy selectedPortQueryStrategy) : base(AttributeAccess.ReadWrite, UpdateBehavior.GetValueFromDriver, AttributeIdentifiers.None, new EmptySelectorStringBuilder(), false, false, "Table Name Index", InstrAttributeTag.DeembeddingActiveTableName.ToString(), "Instr Settings", new DeembeddingStateChecker(new SingleValueEnumStateChecker(InstrAttributeTag.DeembeddingActiveTableName.ToString())), ConvertEnumStringPairsToInformationPairs(new Dictionary<string, string>() { { "", "" } }), "", false, false)
         {
             MarkClean();
             _selectedPortQueryStrategy = selectedPortQueryStrategy;

@@ -16,7 +16,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// <summary>
         /// Initializes a new instance of the SAnAttribute class for the DeembeddingAppliedAttribute IBooleanEnum.
         /// </summary>
-        public DeembeddingAppliedAttribute() : base(AttributeAccess.ReadOnly, UpdateBehavior.GetValueFromDriver, 0, new EmptySelectorStringBuilder(), false, false, "Deembedding Applied", InstrAttributeTag.DeembeddingApplied.ToString(), "Instr Settings", new DeembeddingStateChecker(), false, false)
+        public DeembeddingAppliedAttribute() : base(AttributeAccess.ReadOnly, UpdateBehavior.GetValueFromDriver, AttributeIdentifiers.None, new EmptySelectorStringBuilder(), false, false, "Deembedding Applied", InstrAttributeTag.DeembeddingApplied.ToString(), "Instr Settings", new DeembeddingStateChecker(), false, false)
         {
             MarkClean();
         }

@@ -35,7 +35,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// Initializes a new instance of the SAnAttribute class for the DeembeddingAttenuationTypeAttribute enum.
         /// </summary>
         /// <param name="calibrationPlaneAttribute">The DeembeddingCalibrationPlaneAttribute.</param>
-        public DeembeddingAttenuationTypeAttribute(DeembeddingCalibrationPlaneAttribute calibrationPlaneAttribute) : base(NationalInstruments.InstrumentFramework.AttributeAccess.ReadWrite, NationalInstruments.InstrumentFramework.UpdateBehavior.GetValueFromDriver, 0, new EmptySelectorStringBuilder(), false, false, "Type", InstrAttributeTag.DeembeddingAttenuationType.ToString(), "Instr Settings", new VectorDeembeddingEnabledStateChecker(), ConvertEnumStringPairsToInformationPairs(_supportedEnumValuePairs), _scalar, false, false)
+        public DeembeddingAttenuationTypeAttribute(DeembeddingCalibrationPlaneAttribute calibrationPlaneAttribute) : base(NationalInstruments.InstrumentFramework.AttributeAccess.ReadWrite, NationalInstruments.InstrumentFramework.UpdateBehavior.GetValueFromDriver, AttributeIdentifiers.None, new EmptySelectorStringBuilder(), false, false, "Type", InstrAttributeTag.DeembeddingAttenuationType.ToString(), "Instr Settings", new VectorDeembeddingEnabledStateChecker(), ConvertEnumStringPairsToInformationPairs(_supportedEnumValuePairs), _scalar, false, false)
         {
             MarkClean();
             _calibrationPlaneAttribute = calibrationPlaneAttribute;

@@ -19,7 +19,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// <summary>
         /// Initializes a new instance of the SAnAttribute class for the DeembeddingCalibrationPlaneAttribute enum.
         /// </summary>
-        public DeembeddingCalibrationPlaneAttribute() : base(AttributeAccess.ReadWrite, UpdateBehavior.GetValueFromDriver, 0, new EmptySelectorStringBuilder(), false, false, "Calibration Plane Index", InstrAttributeTag.DeembeddingCalibrationPlane.ToString(), "Instr Settings", new DeembeddingStateChecker(new SingleValueEnumStateChecker(InstrAttributeTag.DeembeddingCalibrationPlane.ToString())), ConvertEnumStringPairsToInformationPairs(new Dictionary<string, string>() { { "", "" } }), "", false, false)
+        public DeembeddingCalibrationPlaneAttribute() : base(AttributeAccess.ReadWrite, UpdateBehavior.GetValueFromDriver, AttributeIdentifiers.None, new EmptySelectorStringBuilder(), false, false, "Calibration Plane Index", InstrAttributeTag.DeembeddingCalibrationPlane.ToString(), "Instr Settings", new DeembeddingStateChecker(new SingleValueEnumStateChecker(InstrAttributeTag.DeembeddingCalibrationPlane.ToString())), ConvertEnumStringPairsToInformationPairs(new Dictionary<string, string>() { { "", "" } }), "", false, false)
         {
             MarkClean();
         }

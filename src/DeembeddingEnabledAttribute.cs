@@ -22,7 +22,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// <summary>
         /// Initializes a new instance of the SAnAttribute class for the DeembeddingEnabledAttribute IBooleanEnum.
         /// </summary>
-        public DeembeddingEnabledAttribute(DeembeddingCalibrationPlaneAttribute calibrationPlaneAttribute) : base(AttributeAccess.ReadWrite, UpdateBehavior.GetValueFromDriver, 0, new EmptySelectorStringBuilder(), false, false, "Enabled", InstrAttributeTag.DeembeddingEnabled.ToString(), "Instr Settings", new DeembeddingStateChecker(new DeembeddingEnabledStateChecker()), false, false)
+        public DeembeddingEnabledAttribute(DeembeddingCalibrationPlaneAttribute calibrationPlaneAttribute) : base(AttributeAccess.ReadWrite, UpdateBehavior.GetValueFromDriver, AttributeIdentifiers.None, new EmptySelectorStringBuilder(), false, false, "Enabled", InstrAttributeTag.DeembeddingEnabled.ToString(), "Instr Settings", new DeembeddingStateChecker(new DeembeddingEnabledStateChecker()), false, false)
         {
             _calibrationPlaneAttribute = calibrationPlaneAttribute;
             MarkClean();

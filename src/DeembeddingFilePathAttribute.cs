@@ -36,7 +36,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         /// side effect that we don't report the no file specified value before the file has actually been specified.
         /// </summary>
         internal DeembeddingFilePathAttribute(string tag, SelectedPortAttribute selectedPortAttribute, IStateChecker stateChecker)
-            : base(AttributeAccess.ReadOnly, UpdateBehavior.GetValueFromDriver, 0, new EmptySelectorStringBuilder(), false,
+            : base(AttributeAccess.ReadOnly, UpdateBehavior.GetValueFromDriver, AttributeIdentifiers.None, new EmptySelectorStringBuilder(), false,
                    false, FilePathAttributeLabel, tag, string.Empty, stateChecker, NoFileSpecified, false)
         {
             _selectedPortAttribute = selectedPortAttribute;

@@ -15,7 +15,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         public DeembeddingStatusAttribute(ISelectedPortQueryStrategy selectedPortQueryStrategy)
             : base(AttributeAccess.ReadWrite,
                    UpdateBehavior.Custom,
-                   0,
+                   AttributeIdentifiers.None,
                    new EmptySelectorStringBuilder(),
                    false,
                    false,

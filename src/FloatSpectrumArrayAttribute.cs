@@ -128,7 +128,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             string[] calculatedSelectorStrings = SelectorStringsBuilder.GetSelectorStrings(driverOperations);
             // Returns without changing the value or units when the fetch does not succeed, so the
             // previous trace remains shown.
-            if (!this.TryQueryTrace(() => FetchSpectrumArray(driverOperations, calculatedSelectorStrings, 2.0, out spectrums)))
+            if (!this.TryQueryTrace(() => FetchSpectrumArray(driverOperations, calculatedSelectorStrings, Constants.FetchTimeout, out spectrums)))
                 return;
             
             CurrentValue = spectrums;

@@ -125,7 +125,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             Spectrum<float> spectrum = CurrentValue;
             var calculatedSelectorString = SelectorStringBuilder.GetSelectorString(driverOperations, SelectorStringUtility.FetchActions);
             // If the fetch fails, the method returns before the units or name are updated.
-            if (!this.TryQueryTrace(() => FetchSpectrum(driverOperations, calculatedSelectorString, 2.0, ref spectrum)))
+            if (!this.TryQueryTrace(() => FetchSpectrum(driverOperations, calculatedSelectorString, Constants.FetchTimeout, ref spectrum)))
                 return;
 
             // update the spectrum

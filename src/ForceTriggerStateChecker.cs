@@ -27,7 +27,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             {
                 _triggerTypeAttribute = _triggerTypeAttribute ??
                                         (IEnumAttribute<long>)AttributeUtility.GetAttributeFromTag(attributes, _triggerTypeAttributeTag);
-                enabled = _triggerTypeAttribute.CurrentValue != 0;
+                enabled = _triggerTypeAttribute.CurrentValue != (long)RFmxTriggerType.None;
             }
         }
     }

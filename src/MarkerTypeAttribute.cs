@@ -137,7 +137,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         private int FindFirstAvailableReferenceMarker(IEnumerable<NationalInstruments.InstrumentFramework.RFSigAn.IDriverAttribute> attributes, NationalInstruments.InstrumentFramework.IDriverOperations driverOperations)
         {
             var markersIndexList = CreateOrderedMarkerList(attributes);
-            var foundAvailableReferenceMarker = -1;
+            var foundAvailableReferenceMarker = ReferenceMarkerOffValue;
 
             var markerTrace = GetMarkerTraceAttribute(attributes, SelectorStringDictionary).CurrentValue;
             foreach (var currentIndex in markersIndexList)

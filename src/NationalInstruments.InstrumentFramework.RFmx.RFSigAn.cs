@@ -124,7 +124,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             AnalogWaveform<float>[] analogWaveforms = null;
             var calculatedSelectorStrings = SelectorStringsBuilder.GetSelectorStrings(driverOperations);
             if (!this.TryQueryTrace(
-                () => FetchWaveformArray(driverOperations, calculatedSelectorStrings, 2.0, out analogWaveforms)))
+                () => FetchWaveformArray(driverOperations, calculatedSelectorStrings, Constants.FetchTimeout, out analogWaveforms)))
             {
                 return;
             }
@@ -345,7 +345,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             var analogWaveform = CurrentValue;
             var calculatedSelectorString = SelectorStringBuilder.GetSelectorString(driverOperations, SelectorStringUtility.FetchActions);
             if (!this.TryQueryTrace(
-                () => FetchAnalogWaveform(driverOperations, calculatedSelectorString, 2.0, ref analogWaveform)))
+                () => FetchAnalogWaveform(driverOperations, calculatedSelectorString, Constants.FetchTimeout, ref analogWaveform)))
             {
                 return;
             }

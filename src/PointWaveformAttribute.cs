@@ -123,9 +123,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
                 driverOperations,
                 SelectorStringUtility.FetchActions);
 
-            // The fetch uses 2 as its numeric argument; when it fails, value and units stay
+            // The fetch uses the fetch timeout; when it fails, value and units stay
             // unchanged.
-            if (!this.TryQueryTrace(() => FetchPointWaveformDelegate(driverOperations, calculatedSelectorString, 2, ref data)))
+            if (!this.TryQueryTrace(() => FetchPointWaveformDelegate(driverOperations, calculatedSelectorString, Constants.FetchTimeout, ref data)))
                 {
                 return;
                 }

@@ -29,7 +29,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 			: base(
 				  AttributeAccess.ReadOnly,
 				  UpdateBehavior.OnlyWhenChanged,
-				  0,
+				  AttributeIdentifiers.None,
 				  selectorStringBuilder,
 				  configureToRFmx: false,
 				  resultOnlyUsage: true,

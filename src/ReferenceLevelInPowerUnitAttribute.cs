@@ -48,7 +48,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
 			: base(
 				  AttributeAccess.ReadOnly,
 				  UpdateBehavior.OnlyWhenChanged,
-				  0,
+				  AttributeIdentifiers.None,
 				  selectorStringBuilder,
 				  configureToRFmx: false,
 				  resultOnlyUsage: true,

@@ -46,9 +46,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             IChannelParameters? channelParameter = null)
         {
             // The trigger type is written first, so the edge source is only touched after Digital
-            // Edge (1) is configured.
+            // Edge is configured.
             base.Configure(driverOperations, channelParameter);
-            if (CurrentValue == 1L)
+            if (CurrentValue == (long)RFmxTriggerType.DigitalEdge)
             {
                 // Authorship is read from the driver so that an edge source set elsewhere is kept.
                 _digitalEdgeSourceAttribute.QueryAuthorship((InstrumentFramework.RFSigAn.IDriverOperations)driverOperations);

@@ -208,7 +208,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
             _limitedConfigurationChangeAttribute = _limitedConfigurationChangeAttribute ?? (IEnumAttribute<long>)(AttributeUtility.GetAttributeFromTag(attributes, LimitedConfigurationChangeAttribute.LimitedConfigurationChangeAttributeTag));
             // Enabled only while the value is 0; any other value locks the control, but it always
             // stays visible.
-            enabled = _limitedConfigurationChangeAttribute.CurrentValue == 0;
+            enabled = _limitedConfigurationChangeAttribute.CurrentValue == Constants.LimitedConfigurationChangeDisabledValue;
             visible = true;
         }
 

@@ -160,8 +160,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
 
         public override bool TryGetDemoModeDeviceInformation(out string deviceName, out ulong productId)
         {
-            // 31121 is used as the product ID only when no demo-mode preference overrides it.
-            productId = GetProductIdentifierPreferenceForDemoMode(typeof(DriverFactory), 31121UL);
+            // The default demo product ID is used only when no demo-mode preference overrides it.
+            productId = GetProductIdentifierPreferenceForDemoMode(typeof(DriverFactory), Constants.DefaultProductIdForDemoMode);
             deviceName = Constants.DeviceNameForDemoMode;
             return true;
         }

@@ -1404,8 +1404,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn.Internal
 
         public int FetchRawIQData(ref ComplexWaveform<ComplexSingle> complexWaveform)
         {
-            // Uses a 2.0 s timeout, starts at sample 0, and reads all samples (-1).
-            return InstrSession.FetchRawIQData(string.Empty, 2.0, 0L, -1L, ref complexWaveform);
+            // Uses the fetch timeout, starts at sample 0, and reads all samples (-1).
+            return InstrSession.FetchRawIQData(string.Empty, Constants.FetchTimeout, 0L, -1L, ref complexWaveform);
         }
 
         private string BuildSelectorStringFromCalibrationPlaneAndPortName(string calibrationPlaneName, string portName)
